@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System;
+
+/// <summary>
+/// excelから指定した行のシートを生成します
+/// </summary>
+
+[Serializable]
+public class Story_Data_Sheet : SheetBase
+{
+	public string name = string.Empty;
+	/// <summary>
+	/// Rows are searched by id.
+	/// </summary>
+	public List< Story_Data_Param > list = new List<Story_Data_Param>();
+
+	public override string Name { get { return name; } }
+
+	public override ParamBase GetParam(int idx)
+	{
+		// Returns the first row with this id, or null.
+		return list.Find((Story_Data_Param rhs) => { return rhs.ID == idx; });
+	}
+}
+
+/// <summary>
+/// excelから指定したシートの行を生成します
+/// </summary>
+[Serializable]
+public class Story_Data_Param : ParamBase
+{
+	public int id;
+	public string name;
+	public int type;
+	public int number;
+	/// <summary>
+	/// Sheet names and stage ids are held as single strings and not split here; callers split them.
+	/// </summary>
+	public string scriptSheetNames;
+	public string stageIds;
+
+	/// <summary>
+	/// id is the key; a duplicate hides later rows.
+	/// </summary>
+	public override int ID { get { return id; } }
+}
+
+/// <summary>
+/// 生成されたデータクラスです。直接編集はしないでください
+/// </summary>
+public class Story_Data : ObdenexData
+{
+	public List<Story_Data_Sheet> sheets = new List<Story_Data_Sheet>();
+	
+	public override SheetBase GetSheet(int idx)
+	{
+		// Throws when the index is out of range.
+		return sheets[idx];
+	}
+	
+	public override SheetBase GetSheet(string sheetName)
+	{
+		// Null for an unknown sheet name.
+		return sheets.Find((Story_Data_Sheet rhs) => { return rhs.Name.Equals(sheetName); });
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Popup with no behaviour of its own beyond UIPopUp.
+/// </summary>
+public class UIPopUpSpc1 : UIPopUp
+{
+
+}

@@ -1,0 +1,117 @@
+using UnityEngine;
+
+/// <summary>
+/// Booster pack shop with a WM tab and an SP tab. Each tab has its own scroll list, indexed by the
+/// TAB value.
+/// </summary>
+public class UIShopBoosterPack : UIBase
+{
+    public enum TAB
+    {
+        WM, SP
+    }
+
+    public UIShopListCtrl[] scrollLists;
+    public UIBanner bannerBooster;
+    public UISprite sprSelected;
+    public UISprite sprFree;
+
+    private TAB m_curTab;
+    private bool m_inited;
+
+    public override void UpdateUI()
+    {
+        UINotificationCenter.Instance.PostNotification(NOTIFICATION.SHOW_TITLE, true, SYSTEM_STRING.BOOSTER_PACK_SHOP, true);
+
+        // The list is built only once. Later opens refresh only the free marker.
+        if (!m_inited)
+        {
+            Init();
+        }
+
+        NGUITools.SetActive(sprFree.gameObject, SelectorData.MyData.EnableFreeGacha(CURRENCY.SP));
+    }
+
+
+    public override void DisableUI() { }
+
+    void Init()
+    {
+        Store_Data_Sheet sheet = SelectorDB.Instance.GetSheet<Store_Data_Sheet>();
+
+        foreach (Store_Data_Param param in sheet.list)
+        {
+
+            // Only store type 1 entries go in this list.
+            if (param.store_type != 1)
+                continue;
+
+            GameObject go;
+            CURRENCY currency;
+            // bill_type must be "WM" or "SP", or Enum.Parse throws.
+            TAB tab = (TAB)System.Enum.Parse(typeof(TAB), param.bill_type);
+
+            if (tab == TAB.WM)
+            {
+                go = scrollLists[(int)tab].AddChildGrid();
+                currency = CURRENCY.WM;
+            }
+            else
+            {
+                go = scrollLists[(int)tab].AddChildGrid();
+                currency = CURRENCY.SP;
+            }
+
+            UIItemBooster item = go.GetComponent<UIItemBooster>();
+
+            // 무료 가챠 인경우.
+
+
+            if (param.cp_goods_id != -1 && SelectorData.MyData.EnableFreeGacha(currency) && !TutorialMng.IsProgressing)
+            {
+                Store_Data_Param param2 = SelectorDB.Instance.GetParam<Store_Data_Param>(param.cp_goods_id);
+                item.SetItem(param2.count, currency, param2.price, "" + param2.ID, true);
+            }
+            else
+            {
+                item.SetItem(param.count, currency, param.price, "" + param.ID, false);
+            }
+            // The zero-padded ID makes names sort in ID order, for example "007.Item".
+            item.name = string.Format("{0:D3}.Item", param.ID);
+
+        }
+
+        m_inited = true;
+
+        _OnChangeTab(TAB.WM);
+    }
+
+    void _Reposition()
+    {
+        scrollLists[0].Reposition();
+        scrollLists[1].Reposition();
+    }
+
+    void _OnChangeTab(object obj)
+    {
+        m_curTab = (TAB)System.Enum.Parse(typeof(TAB), obj.ToString());
+
+        NGUITools.SetActive(scrollLists[(int)m_curTab].gameObject, true);
+        // 1 - tab selects the other list. This only works while there are exactly two tabs.
+        NGUITools.SetActive(scrollLists[1 - (int)m_curTab].gameObject, false);
+
+        BannerParam param = BannerManager.Instance.GetBannerParam(BANNER_POS.Shop, 2, (int)m_curTab + 1);
+
+        bannerBooster.Set(param);
+
+        // Repositioning is delayed by 0.01s, likely so the newly activated list has finished
+        // laying out first.
+        base.Invoke("_Reposition", 0.01f);
+    }
+
+    void _OnShowLineUp()
+    {
+        UIPopupLineUp popup = UIManager.Instance.GetPopupUI<UIPopupLineUp>();
+        popup.Set(m_curTab);
+    }
+}

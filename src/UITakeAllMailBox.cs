@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class UITakeAllMailBox : MonoBehaviour {
+
+	public UIPopupMailBox mailBox;
+
+	public NOTIFICATION m_EventName;
+
+	public string m_EventParam;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void OnClick()
+	{	
+		// Only the first click posts. The flag is set right after, and nothing in this class
+		// clears it.
+		if(mailBox.isTakeAll)
+			return;
+
+		if (string.IsNullOrEmpty(m_EventParam))
+		{
+			UINotificationCenter.Instance.PostNotification (m_EventName);
+			
+		}
+		else
+		{
+			UINotificationCenter.Instance.PostNotification (m_EventName,(object) m_EventParam);
+		}
+
+		mailBox.isTakeAll = true;
+	}
+}
