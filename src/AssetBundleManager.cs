@@ -721,7 +721,7 @@ public class AssetBundleManager : MonoBehaviour
                 {
                     PatchLogInfo PatchLog = PatchLogs[Keys[i]];
 
-                    IOTools.DeleteFile(SavePath + TargetName + "/" + PatchLog.DirectoryName + "/" + PatchLog.BundleName);
+                    IOTools.DeleteFile(SavePath + TargetName + "/" + PatchLog.DirectoryName + "/" + PatchLog.BundleName + PatchLog.BundleExtension);
 
                     PatchLogs.Remove(Keys[i]);
 
@@ -804,7 +804,7 @@ public class AssetBundleManager : MonoBehaviour
 
         if (bundlefile != null)
         {
-            string filepath = Application.persistentDataPath + "/" + TargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
+            string filepath = SavePath + TargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
             if (File.Exists(filepath))
             {
                 byte[] ResData = File.ReadAllBytes(filepath);

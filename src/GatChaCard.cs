@@ -60,7 +60,7 @@ public class GatChaCard : MonoBehaviour
 		m_cardBase = cardBase;
 		cardIllust.SetInfo(cardBase._cardType, cardBase._idx, cardBase._level, cardBase.SkillIdx, cardBase.SkillLevel, cardBase.IsWakeUped, cardBase.Rebirth);
 		
-		if (cardBase._cardType == CARD_TYPE.CHARACTER || cardBase._cardType == CARD_TYPE.ARTS)
+		if (cardBase._cardType == CARD_TYPE.RULIGU || cardBase._cardType == CARD_TYPE.ARTS)
 		{
 			sprBack.spriteName = "Gacha_card_white";
 		}
@@ -73,7 +73,7 @@ public class GatChaCard : MonoBehaviour
 		m_btnEvent.m_EventParam = cardBase._dbIdx.ToString();
 		
 		// The high effect shows only for STAR3 and above.
-		NGUITools.SetActive(goHighEff, cardBase.Rarity >= CARD_RARITY.STAR3);
+		NGUITools.SetActive(goHighEff, cardBase.Rarity >= RARITY.RARE);
 	}
 	
 	public void SetScale(Vector3 scale)

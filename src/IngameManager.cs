@@ -321,12 +321,12 @@ public class IngameManager : Master {
             if( SelectorData.InGameData._BattleType == BATTLE_TYPE.TIMEATTACK )
             {
                 TAC_Stages_Data_Param _Stages = SelectorDB.Instance.GetParam<TAC_Stages_Data_Param>( SelectorData.InGameData._StageIdx );
-                // The yield only pauses one frame. Execution then continues and reads _Stages.AI
-                // on a null reference.
+                // An invalid index ends the set-up here, so _Stages.AI is never read on a null
+                // reference.
                 if( _Stages == null )
                 {
                     SelectorLog.Instance.DebugErrorLog( string.Format( "Invalid TAC Stage Index({0})!!!", SelectorData.InGameData._StageIdx ) );
-                    yield return null;
+                    yield break;
                 }
 
                 SelectorData.InGameData._AIData = SelectorDB.Instance.GetParam<AI_Data_Param>( _Stages.AI );
@@ -339,7 +339,7 @@ public class IngameManager : Master {
                 if( _Stages == null )
                 {
                     SelectorLog.Instance.DebugErrorLog( string.Format( "Invalid Stage Index({0})!!!", SelectorData.InGameData._StageIdx ) );
-                    yield return null;
+                    yield break;
                 }
 
                 SelectorData.InGameData._AIData = SelectorDB.Instance.GetParam<AI_Data_Param>( _Stages.AI );
@@ -1848,7 +1848,7 @@ public class IngameManager : Master {
         List<CardBase> _list = new List<CardBase>();
         foreach( CardBase _card in SelectorData.InGameData._AIDeckList )
         {
-            if( _card.AtkType == UNIT_CLASS.RANGE || _card.AtkType == UNIT_CLASS.MAGIC || _card.AtkType == UNIT_CLASS.SPECIAL )
+            if( _card.AtkType == UNIT_CLASS.RANGE || _card.AtkType == UNIT_CLASS.MAGIC || _card.AtkType == UNIT_CLASS.MELEE )
                 _list.Add( _card );
         }
 

@@ -118,7 +118,7 @@ public sealed class SelectorDB
     /// <summary>
     /// Looked up by sheet class. The index is not range-checked here.
     /// </summary>
-    public T GetSheet<T>(int sheetIdx) where T : SheetBase
+    public T GetSheet<T>(int sheetIdx = 0) where T : SheetBase
     {
         ObdenexData data = null;
         if (!m_datasSheetType.TryGetValue(typeof(T), out data))

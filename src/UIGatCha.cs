@@ -95,7 +95,7 @@ public class UIGatCha : UIScene
                 maxRarity = card.Rarity;
             }
 
-            if (card._cardType == CARD_TYPE.MAGIC || card._cardType == CARD_TYPE.ARTS)
+            if (card._cardType == CARD_TYPE.RULIGU || card._cardType == CARD_TYPE.ARTS)
             {
                 cardBacks[index].spriteName = "Gacha_card_white";
             }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Text;
 using Repo;
+using MessageBox_SC = Repo.MessageBox_SC;
 using System.Collections;
 using System.Collections.Generic;
 

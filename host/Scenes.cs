@@ -1,0 +1,69 @@
+// The scenes a Unity scene file would hold, built in code: each scene's objects with the fields
+// the inspector would set, and nothing else.
+using System;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Loads a scene the way the game does and runs the frame that builds it.</summary>
+        public static void Load(string name)
+        {
+            Application.LoadLevel(name);
+            Engine.Frame(Program.FrameTime);
+        }
+
+        /// <summary>Engine.SceneLoader: builds the named scene's objects.</summary>
+        public static void Build(string name)
+        {
+            switch (name)
+            {
+                case "Logo": BuildLogo(); break;
+                case "Title": BuildTitle(); break;
+                case "LobbyScene": BuildLobby(); break;
+                default: throw new ArgumentException("no scene " + name);
+            }
+        }
+
+        static void BuildLogo()
+        {
+            GameObject root = new GameObject("Logo");
+            UITweenPlayer[] logos = new UITweenPlayer[2];
+            for (int i = 0; i < logos.Length; i++)
+            {
+                logos[i] = Add<UITweenPlayer>(root, "Logo" + i);
+                logos[i].gameObject.AddComponent<UISprite>().spriteName = "logo_" + i;
+            }
+            root.AddComponent<Logo>().tweenPlayerLogos = logos;
+        }
+
+        static void BuildTitle()
+        {
+            new GameObject("Title").AddComponent<TitleScene>();
+        }
+
+        /// <summary>Opens the lobby popup of that class through UIManager.</summary>
+        public static void OpenPopup(string typeName)
+        {
+            Type type = typeof(UIPopUp).Assembly.GetType(typeName, true);
+            UIPopUp popup = (UIPopUp)typeof(UIManager).GetMethod("GetPopupUI").MakeGenericMethod(type).Invoke(UIManager.Instance, null);
+            popup.OpenUI();
+        }
+
+        /// <summary>A child object of the given name under parent.</summary>
+        public static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+                go.transform.parent = parent.transform;
+            return go;
+        }
+
+        /// <summary>A child object carrying a component of type T.</summary>
+        public static T Add<T>(GameObject parent, string name) where T : Component
+        {
+            return Child(parent, name).AddComponent<T>();
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+/// <summary>
+/// Finds the banner of a screen position in the Banner table. The table is not one of SelectorDB's
+/// (eDB has no Banner), so the manager loads its bundle ("db", "banner") itself when it wakes; until
+/// it arrives no banner is found.
+/// </summary>
+public class BannerManager : MonoBehaviour
+{
+	static BannerManager s_instance = null;
+
+	Banner_Data m_table = null;
+
+	public static BannerManager Instance
+	{
+		get
+		{
+			if (s_instance == null)
+			{
+				s_instance = FindObjectOfType(typeof(BannerManager)) as BannerManager;
+
+				if (s_instance == null)
+				{
+					GameObject temp = new GameObject("[BannerManager]");
+					s_instance = temp.AddComponent<BannerManager>();
+				}
+			}
+			return s_instance;
+		}
+	}
+
+	void Awake()
+	{
+		s_instance = this;
+		DontDestroyOnLoad(gameObject);
+
+		ResourceMng.Load<Banner_Data>("db", "banner", _OnLoaded);
+	}
+
+	void OnDestroy()
+	{
+		if (s_instance == this)
+			s_instance = null;
+	}
+
+	void _OnLoaded(Object obj)
+	{
+		m_table = obj as Banner_Data;
+	}
+
+	/// <summary>
+	/// The banner in use at pos for screen a and tab b, banner id pos + a * 1000 + b: the shop's
+	/// booster screen (2) on its WM tab (1) is 22002001. Null when there is none.
+	/// </summary>
+	public BannerParam GetBannerParam(BANNER_POS pos, int a, int b)
+	{
+		if (m_table == null)
+			return null;
+
+		Banner_Data_Param row = m_table.GetSheet(0).GetParam((int)pos + a * 1000 + b) as Banner_Data_Param;
+
+		if (row == null || row.use == 0)
+			return null;
+
+		return new BannerParam(row);
+	}
+}

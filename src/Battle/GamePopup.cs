@@ -1,0 +1,105 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+	/// <summary>
+	/// Cast to int for GamePopup.ShowPopup/HidePopup.
+	/// </summary>
+	public enum eGamePopup
+	{
+		_PAUSE,
+		_RETRY,
+		_GIVEUP,
+	}
+
+	/// <summary>
+	/// The battle's pause, retry and give-up popups. The buttons call IngameManager's public methods.
+	/// </summary>
+	public class GamePopup : MonoBehaviour
+	{
+		public GameObject	_Pause;
+		public GameObject	_Retry;
+		public GameObject	_GiveUp;
+
+		public UIButton		_btnResume;		// pause: back to the battle
+		public UIButton		_btnRetry;		// pause: asks for a retry
+		public UIButton		_btnGiveUp;		// pause: asks for giving up
+		public UIButton		_btnRetryYes;
+		public UIButton		_btnRetryNo;
+		public UIButton		_btnGiveUpYes;
+		public UIButton		_btnGiveUpNo;
+
+		void Awake()
+		{
+			AddClick( _btnResume, () => { Manager().setPause(); } );
+			AddClick( _btnRetry, () => { Manager().RetryPopup(); } );
+			AddClick( _btnGiveUp, () => { Manager().GiveUpPopup(); } );
+			AddClick( _btnRetryYes, OnRetryYes );
+			AddClick( _btnRetryNo, () => { Close( eGamePopup._RETRY ); } );
+			AddClick( _btnGiveUpYes, OnGiveUpYes );
+			AddClick( _btnGiveUpNo, () => { HidePopup( (int)eGamePopup._GIVEUP ); ShowPopup( (int)eGamePopup._PAUSE ); } );
+		}
+
+		static void AddClick( UIButton button, EventDelegate.Callback callback )
+		{
+			if( button != null )
+				EventDelegate.Add( button.onClick, callback );
+		}
+
+		static IngameManager Manager()
+		{
+			return Object.FindObjectOfType( typeof(IngameManager) ) as IngameManager;
+		}
+
+		GameObject Popup( int type )
+		{
+			if( type == (int)eGamePopup._PAUSE ) return _Pause;
+			if( type == (int)eGamePopup._RETRY ) return _Retry;
+			if( type == (int)eGamePopup._GIVEUP ) return _GiveUp;
+			return null;
+		}
+
+		public void ShowPopup( int type )
+		{
+			GameObject popup = Popup( type );
+			if( popup != null )
+				popup.SetActive( true );
+		}
+
+		public void HidePopup( int type )
+		{
+			GameObject popup = Popup( type );
+			if( popup != null )
+				popup.SetActive( false );
+		}
+
+		/// <summary>
+		/// Hides one popup, and the whole layer when no other is open.
+		/// </summary>
+		void Close( eGamePopup type )
+		{
+			HidePopup( (int)type );
+			if( !IsOpen( _Pause ) && !IsOpen( _Retry ) && !IsOpen( _GiveUp ) )
+				gameObject.SetActive( false );
+		}
+
+		static bool IsOpen( GameObject popup )
+		{
+			return popup != null && popup.activeSelf;
+		}
+
+		void OnRetryYes()
+		{
+			HidePopup( (int)eGamePopup._PAUSE );
+			Close( eGamePopup._RETRY );
+			SelectorData.InGameData._bGamePause = false;
+			Manager().goReTry();
+		}
+
+		void OnGiveUpYes()
+		{
+			Close( eGamePopup._GIVEUP );
+			Manager().goLobbyScene();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AssemblyCSharp
+{
+	/// <summary>
+	/// Tutorial pointer at the field zone where a signi is dropped.
+	/// </summary>
+	public class SummonZone : TutorialGuide
+	{
+	}
+}

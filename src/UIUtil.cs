@@ -1,0 +1,259 @@
+using UnityEngine;
+
+/// <summary>
+/// Helpers shared by the screens: table texts and names, card kinds, scenes and battle music.
+/// </summary>
+public static class UIUtil
+{
+	/// <summary>
+	/// What a reward or mail id stands for, decided by the table that holds the id.
+	/// </summary>
+	public enum CATEGORY
+	{
+		LRIG,
+		SIGN,
+		ARTS,
+		SPELL,
+		ITEM,
+		NOTIFICANTION,
+	}
+
+	static bool s_isPlayBattleSound = false;
+
+	/// <summary>
+	/// The text of a String table row; an empty string when the row is missing.
+	/// </summary>
+	public static string GetText(SYSTEM_STRING id)
+	{
+		String_Data_Param param = SelectorDB.Instance.GetParam<String_Data_Param>((int)id);
+		if (param == null)
+		{
+			Debug.LogWarning("Can't found String - " + id);
+			return string.Empty;
+		}
+		return param.text_tw;
+	}
+
+	public static string GetText(SYSTEM_STRING id, params object[] args)
+	{
+		return string.Format(GetText(id), args);
+	}
+
+	/// <summary>
+	/// The name of what a mail or reward id gives: an item's name, or a card's.
+	/// </summary>
+	public static string GetItemName(int kind)
+	{
+		Item_Data_Param item = SelectorDB.Instance.GetParam<Item_Data_Param>(kind);
+		if (item != null)
+			return item.name_tw;
+
+		CardUnit_Data_Param unit = SelectorDB.Instance.GetParam<CardUnit_Data_Param>(kind);
+		if (unit != null)
+			return unit.name_tw;
+
+		CardSpell_Data_Param spell = SelectorDB.Instance.GetParam<CardSpell_Data_Param>(kind);
+		if (spell != null)
+			return spell.name_tw;
+
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// A card id's type from its table row: CardUnit rows are LRIG or SIGN, CardSpell rows ARTS or
+	/// SPELL, by their card_type column. UNKNOWN for any other id.
+	/// </summary>
+	public static CARD_TYPE GetCardType(int cardID)
+	{
+		CardUnit_Data_Param unit = SelectorDB.Instance.GetParam<CardUnit_Data_Param>(cardID);
+		if (unit != null)
+			return _IsType(unit.card_type, "LRIG", "RULIGU") ? CARD_TYPE.RULIGU : CARD_TYPE.SHIGUNI;
+
+		CardSpell_Data_Param spell = SelectorDB.Instance.GetParam<CardSpell_Data_Param>(cardID);
+		if (spell != null)
+			return _IsType(spell.card_type, "ARTS", "ARTS") ? CARD_TYPE.ARTS : CARD_TYPE.SPELL;
+
+		return CARD_TYPE.UNKNOWN;
+	}
+
+	static bool _IsType(string value, string name1, string name2)
+	{
+		if (string.IsNullOrEmpty(value))
+			return false;
+		return value.Equals(name1, System.StringComparison.OrdinalIgnoreCase) || value.Equals(name2, System.StringComparison.OrdinalIgnoreCase);
+	}
+
+	public static CATEGORY GetCategory(int kind)
+	{
+		if (SelectorDB.Instance.GetParam<Item_Data_Param>(kind) != null)
+			return CATEGORY.ITEM;
+
+		switch (GetCardType(kind))
+		{
+			case CARD_TYPE.RULIGU:
+				return CATEGORY.LRIG;
+			case CARD_TYPE.SHIGUNI:
+				return CATEGORY.SIGN;
+			case CARD_TYPE.ARTS:
+				return CATEGORY.ARTS;
+			case CARD_TYPE.SPELL:
+				return CATEGORY.SPELL;
+		}
+		return CATEGORY.NOTIFICANTION;
+	}
+
+	public static string CardTypeToString(CARD_TYPE type)
+	{
+		switch (type)
+		{
+			case CARD_TYPE.RULIGU:
+				return GetText(SYSTEM_STRING.LRIG);
+			case CARD_TYPE.SHIGUNI:
+				return GetText(SYSTEM_STRING.SIGN);
+			case CARD_TYPE.ARTS:
+				return GetText(SYSTEM_STRING.ARTS);
+			case CARD_TYPE.SPELL:
+				return GetText(SYSTEM_STRING.SPELL);
+		}
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// The sort id of a card type: CARD_SORT's RULIGU..SPELL run (14-17) in CARD_TYPE order.
+	/// </summary>
+	public static int GetTypeToSortID(CARD_TYPE type)
+	{
+		if (type < CARD_TYPE.RULIGU || type > CARD_TYPE.SPELL)
+			return (int)CARD_SORT.NONE;
+		return (int)CARD_SORT.RULIGU + (int)type;
+	}
+
+	/// <summary>
+	/// The device folder of the bundles, as ResourceMng names it.
+	/// </summary>
+	public static string GetDeviceType()
+	{
+		if (Application.platform == RuntimePlatform.IPhonePlayer ||
+			Application.platform == RuntimePlatform.OSXEditor)
+		{
+			return "iphone";
+		}
+		return "android";
+	}
+
+	/// <summary>
+	/// The three labels of a mission's progress: [0] the mission kind's text (String table,
+	/// formatted with param0, cur and target), [1] cur, [2] target.
+	/// </summary>
+	public static string[] GetMissionTargetString(MISSION_TYPE type, int param0, int cur, int target)
+	{
+		SYSTEM_STRING text = SYSTEM_STRING.MS_PROGRESS;
+		bool hasParam = param0 != 0;
+
+		switch (type)
+		{
+			case MISSION_TYPE.BATTLE_WIN: text = SYSTEM_STRING.MS_BATTLE_WIN; break;
+			case MISSION_TYPE.CLEAR_STORY: text = hasParam ? SYSTEM_STRING.MS_CLEAR_STORY2 : SYSTEM_STRING.MS_CLEAR_STORY1; break;
+			case MISSION_TYPE.CLEAR_STORY_CLEARED: text = SYSTEM_STRING.MS_CLEAR_STORY_CLEARED; break;
+			case MISSION_TYPE.CLEAR_DAILY_DUNGEON: text = SYSTEM_STRING.MS_CLEAR_DAILY_DUNGEON; break;
+			case MISSION_TYPE.MUGEN_BATTLE_WIN:
+				// Five texts, one for each streak length 1..5.
+				text = SYSTEM_STRING.MS_MUGEN_BATTLE_WIN1 + Mathf.Clamp(param0 - 1, 0, 4);
+				break;
+			case MISSION_TYPE.GET_CARD: text = SYSTEM_STRING.MS_GET_CARD; break;
+			case MISSION_TYPE.BUY_CARD: text = hasParam ? SYSTEM_STRING.MS_BUY_CARD_2 : SYSTEM_STRING.MS_BUY_CARD_1; break;
+			case MISSION_TYPE.LEVEL_UP: text = hasParam ? SYSTEM_STRING.MS_LEVEL_UP_2 : SYSTEM_STRING.MS_LEVEL_UP_1; break;
+			case MISSION_TYPE.COLLECT_CURRENCY: text = SYSTEM_STRING.MS_COLLECT_CURRENCY; break;
+			case MISSION_TYPE.COLLECT_SELECTOR_POINT: text = hasParam ? SYSTEM_STRING.MS_COLLECT_SELECTOR_POINT_2 : SYSTEM_STRING.MS_COLLECT_SELECTOR_POINT_1; break;
+			case MISSION_TYPE.COLLECT_WIXOS_MEDAL: text = hasParam ? SYSTEM_STRING.MS_COLLECT_WIXOS_MEDAL_2 : SYSTEM_STRING.MS_COLLECT_WIXOS_MEDAL_1; break;
+			case MISSION_TYPE.CARD_ENCHANT: text = SYSTEM_STRING.MS_CARD_ENCHANT; break;
+			case MISSION_TYPE.LRIG_UPGRADE: text = SYSTEM_STRING.MS_LRIG_UPGRADE; break;
+			case MISSION_TYPE.LRIG_EVOLUTION: text = SYSTEM_STRING.MS_LRIG_EVOLUTION; break;
+			case MISSION_TYPE.SIGN_UPGRADE: text = SYSTEM_STRING.MS_SIGN_UPGRADE; break;
+			case MISSION_TYPE.SIGN_UPGRADE_SP: text = SYSTEM_STRING.MS_SIGN_UPGRADE_SP; break;
+			case MISSION_TYPE.SIGN_REBIRTH: text = SYSTEM_STRING.MS_SIGN_REBIRTH; break;
+			case MISSION_TYPE.ARTS_UPGRADE: text = SYSTEM_STRING.MS_ARTS_UPGRADE; break;
+			case MISSION_TYPE.SPELL_UPGRADE: text = SYSTEM_STRING.MS_SPELL_UPGRADE; break;
+			case MISSION_TYPE.EXTEND_SLOT: text = SYSTEM_STRING.MS_EXTEND_SLOT; break;
+			case MISSION_TYPE.EXTEND_DECK_SLOT: text = SYSTEM_STRING.MS_EXTEND_DECK_SLOT; break;
+			case MISSION_TYPE.EXTEND_CARD_SLOT: text = SYSTEM_STRING.MS_EXTEND_CARD_SLOT; break;
+			case MISSION_TYPE.NEW_DECK: text = SYSTEM_STRING.MS_NEW_DECK; break;
+			case MISSION_TYPE.GET_LOGIN_BONUS: text = SYSTEM_STRING.MS_GET_LOGIN_BONUS; break;
+		}
+
+		return new string[] { GetText(text, param0, cur, target), cur.ToString(), target.ToString() };
+	}
+
+	/// <summary>
+	/// Back to the lobby at normal speed (a battle may have left the game sped up). flag is kept for
+	/// the callers; the lobby always opens on its first screen.
+	/// </summary>
+	public static void GoLobbyScene(bool flag = false)
+	{
+		Time.timeScale = 1f;
+		Application.LoadLevel("LobbyScene");
+	}
+
+	/// <summary>
+	/// The battle music of a battle type: tournament battles and time attack have their own.
+	/// </summary>
+	public static void PlayBattleSound(BATTLE_TYPE type)
+	{
+		string music;
+		switch (type)
+		{
+			case BATTLE_TYPE.PRELIMINARY:
+			case BATTLE_TYPE.FINAL:
+				music = "bgm_011";
+				break;
+			case BATTLE_TYPE.TIMEATTACK:
+				music = "bgm_012";
+				break;
+			default:
+				music = "bgm_010";
+				break;
+		}
+		AudioController.PlayMusic(music);
+		s_isPlayBattleSound = true;
+	}
+
+	public static void StopBattleSound()
+	{
+		AudioController.StopMusic();
+		s_isPlayBattleSound = false;
+	}
+
+	public static bool IsPlayBattleSound()
+	{
+		return s_isPlayBattleSound;
+	}
+
+	/// <summary>
+	/// A first-in script step takes the cards it handed out for the lesson back: param lists their
+	/// card ids, separated by ','.
+	/// </summary>
+	public static void RemoveFirstInCard(string param)
+	{
+		if (string.IsNullOrEmpty(param))
+			return;
+
+		foreach (string id in param.Split(','))
+		{
+			int cardID;
+			if (int.TryParse(id.Trim(), out cardID))
+				SelectorData.MyData.RemoveCardByID(cardID);
+		}
+	}
+
+	/// <summary>
+	/// "x,y" or "x,y,z" to a vector (z 0 when left out).
+	/// </summary>
+	public static Vector3 StringToVector(string s)
+	{
+		string[] values = s.Split(',');
+		float x = values.Length > 0 ? float.Parse(values[0].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0f;
+		float y = values.Length > 1 ? float.Parse(values[1].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0f;
+		float z = values.Length > 2 ? float.Parse(values[2].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0f;
+		return new Vector3(x, y, z);
+	}
+}

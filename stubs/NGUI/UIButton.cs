@@ -1,0 +1,65 @@
+// Stand-in for NGUI's UIButtonColor/UIButton (enabled state through the collider, onClick), UIProgressBar (value) and UICamera (control scheme).
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIButtonColor : UIWidgetContainer
+{
+	public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
+}
+
+public class UIButton : UIButtonColor
+{
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	// As NGUI: enabled with an enabled collider; switching it turns the collider (or, without one, the component) on or off.
+	public override bool isEnabled
+	{
+		get
+		{
+			if (!enabled) return false;
+			Collider col = GetComponent<Collider>();
+			return col != null && col.enabled;
+		}
+		set
+		{
+			if (isEnabled == value) return;
+			Collider col = GetComponent<Collider>();
+			if (col != null) col.enabled = value;
+			else enabled = value;
+		}
+	}
+
+	void OnClick()
+	{
+		if (isEnabled) EventDelegate.Execute(onClick);
+	}
+}
+
+public class UIProgressBar : UIWidgetContainer
+{
+	public UIWidget foregroundWidget;
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	[SerializeField] float mValue = 1f;
+
+	// Clamped to 0..1; a sprite foreground shows it as its fill amount.
+	public float value
+	{
+		get { return mValue; }
+		set
+		{
+			float v = Mathf.Clamp01(value);
+			if (v == mValue) return;
+			mValue = v;
+			UIBasicSprite sp = foregroundWidget as UIBasicSprite;
+			if (sp != null) sp.fillAmount = v;
+			EventDelegate.Execute(onChange);
+		}
+	}
+}
+
+public class UICamera : MonoBehaviour
+{
+	public enum ControlScheme { Mouse, Touch, Controller }
+
+	public static ControlScheme currentScheme = ControlScheme.Mouse;
+}
