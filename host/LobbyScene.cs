@@ -26,10 +26,20 @@ namespace Host
             managerObj.SetActive(true);
 
             Screen<UILobby>(root, SCENE_TYPE.UILobby, true);
+            BuildMailbox(root);
+            BuildShop(root);
+            BuildEvents(root);
+            BuildWidgets(root);
 
             manager.scenes = s_screens.ToArray();
             manager.popups = s_popups.ToArray();
         }
+
+        // Each part of the lobby adds its screens and popups in its own file.
+        static partial void BuildMailbox(GameObject root);
+        static partial void BuildShop(GameObject root);
+        static partial void BuildEvents(GameObject root);
+        static partial void BuildWidgets(GameObject root);
 
         static void BuildCommon(GameObject root)
         {

@@ -22,9 +22,14 @@ namespace Host
                 case "Logo": BuildLogo(); break;
                 case "Title": BuildTitle(); break;
                 case "LobbyScene": BuildLobby(); break;
+                case "InGameScene": BuildInGame(); break;
+                case "Samples": BuildSamples(); break;
                 default: throw new ArgumentException("no scene " + name);
             }
         }
+
+        static partial void BuildInGame();
+        static partial void BuildSamples();
 
         static void BuildLogo()
         {

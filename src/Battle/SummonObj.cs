@@ -57,7 +57,6 @@ namespace AssemblyCSharp
 		float _fSkillAtt, _fSkillDef, _fAuraAtt, _fAuraDef, _fBuffAtt, _fBuffDef;
 
 		bool _bSpellOver;
-		string _strSpellElemental;
 
 		bool IsMain { get { return _Type == eSummonType._MAIN_L || _Type == eSummonType._MAIN_R; } }
 		bool IsLeft { get { return _Type == eSummonType._MAIN_L || _Type == eSummonType._SUMMON_L; } }
@@ -442,12 +441,11 @@ namespace AssemblyCSharp
 
 		public void setSpellOver( string elemental, bool flag )
 		{
+			// The spell's element only tints its effect, which the spell itself shows (Spell_Common).
 			_bSpellOver = flag;
-			_strSpellElemental = flag ? elemental : null;
 		}
 
 		public bool getSpellOver() { return _bSpellOver; }
-		public string getSpellElemental() { return _strSpellElemental; }
 		public int getState() { return (int)_State; }
 		public float getWPRegen() { return _fWPRegen; }
 		public CardBase getCardBase() { return _Card; }
@@ -458,7 +456,6 @@ namespace AssemblyCSharp
 		public float getAtt() { return _fAtt + _fSkillAtt + _fAuraAtt + _fBuffAtt; }
 		public float getDef() { return _fDef + _fSkillDef + _fAuraDef + _fBuffDef; }
 		public int getLine() { return _nLine; }
-		public bool isLeft() { return IsLeft; }
 		public UNIT_CLASS getAttackType() { return _Card.AtkType; }
 
 		public Vector3 getLocalPosition()
