@@ -18,6 +18,7 @@ namespace Host
             s_popups.Clear();
             GameObject root = new GameObject("UIRoot");
             BuildCommon(root);
+            Button(root, "Back", NOTIFICATION.BACK, null);
 
             // The manager wakes first, as the scene's other scripts reach it in their Awake.
             GameObject managerObj = Child(root, "UIManager");

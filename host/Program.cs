@@ -86,6 +86,8 @@ namespace Host
                     Engine.Frame(FrameTime);
                     return "";
                 case "click":
+                    // No such object: an IMGUI button of that text (OnGUI sees it next frame).
+                    if (Find(arg) == null) { Engine.ClickGUI(arg); Engine.Frame(FrameTime); return ""; }
                     Send(arg, "OnClick", null);
                     return "";
                 case "press":
@@ -95,7 +97,16 @@ namespace Host
                     Send(arg, "OnPress", false);
                     return "";
                 case "drag":
+                    // As NGUI's UICamera: the drag starts, moves by DX DY and ends.
+                    Send(arg, "OnDragStart", null);
                     Send(arg, "OnDrag", new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+                    Send(arg, "OnDragEnd", null);
+                    return "";
+                case "battle":
+                    // Stands for the quest screen's start of a battle: battle TYPE STAGE.
+                    if (!UIUtil.GoBattleScene((BATTLE_TYPE)Enum.Parse(typeof(BATTLE_TYPE), arg), int.Parse(words[2])))
+                        return "no battle " + arg + " " + words[2] + "\n";
+                    Engine.Frame(FrameTime);
                     return "";
                 case "show":
                     return Show();

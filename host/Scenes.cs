@@ -45,6 +45,10 @@ namespace Host
 
         static void BuildTitle()
         {
+            // The common overlay and a UIManager without screens, for the download error's message box.
+            GameObject root = new GameObject("UIRoot");
+            BuildCommon(root);
+            Add<UIManager>(root, "UIManager").firstScene = SCENE_TYPE.UNKNOWN;
             new GameObject("Title").AddComponent<TitleScene>();
         }
 

@@ -596,13 +596,12 @@ public class IngameManager : Master {
         // 유닛 초기화
         InitUnit();
 
-        // The loop waits until something sets the state back to _INIT (InitBattle on retry). It
-        // then re-runs ReadyBattle and ends.
+        // The loop waits until something sets the state back to _INIT (InitBattle on retry) and
+        // ends; goReTry's ReloadUnit sets the battle up again.
         while (true)
         {
             if( SelectorData.InGameData._GameState == eGameState._INIT )
             {
-                ReadyBattle();
                 break;
             }
 

@@ -64,9 +64,11 @@ public static class MissionManager
 	/// </summary>
 	public static void UpdateMission(MISSION_TYPE type, int param, int value)
 	{
-		for (int i = s_curIdx; i < Missions.Count; i++)
+		// Missions first: a reload of the tables starts the list over at index 0.
+		List<MissionData> missions = Missions;
+		for (int i = s_curIdx; i < missions.Count; i++)
 		{
-			MissionData md = Missions[i];
+			MissionData md = missions[i];
 
 			if (md.MissionType != type || (md.Param != 0 && md.Param != param))
 				continue;

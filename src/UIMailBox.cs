@@ -77,6 +77,7 @@ public class UIMailBox : UIScene  {
 			Destroy(item.Value.gameObject);
 
 		m_itemList.Clear();
+		MailList.Clear();
 	}
 
 	/// <summary>

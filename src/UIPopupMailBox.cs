@@ -75,6 +75,8 @@ public class UIPopupMailBox : UIPopUp
         }
 
         m_itemList.Clear();
+        count = 0;
+        num = 0;
     }
 
     void _OnMail(object obj)

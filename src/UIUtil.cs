@@ -195,6 +195,52 @@ public static class UIUtil
 	}
 
 	/// <summary>
+	/// The quest screens' start of a battle: the stage's AI (Stages, or TAC_Stages for time attack)
+	/// with its LRIG and deck from the AIDecks row of that AI, against the current deck; then the
+	/// InGameScene. A tutorial needs no stage. False, staying here, when a row is missing.
+	/// </summary>
+	public static bool GoBattleScene(BATTLE_TYPE type, int stageIdx)
+	{
+		InGameData data = SelectorData.InGameData;
+		DeckInfo deck = SelectorData.MyData.GetCurDeck();
+		if (deck == null || SelectorData.MyData.GetCard(deck._ruliguIdx) == null)
+			return false;
+
+		data._AIDeckList.Clear();
+		data._AIFieldList.Clear();
+		if (type != BATTLE_TYPE.TUTORIAL_A && type != BATTLE_TYPE.TUTORIAL_B)
+		{
+			int ai = -1;
+			if (type == BATTLE_TYPE.TIMEATTACK)
+			{
+				TAC_Stages_Data_Param stage = SelectorDB.Instance.GetParam<TAC_Stages_Data_Param>(stageIdx);
+				if (stage != null)
+					ai = stage.AI;
+			}
+			else
+			{
+				Stages_Data_Param stage = SelectorDB.Instance.GetParam<Stages_Data_Param>(stageIdx);
+				if (stage != null)
+					ai = stage.AI;
+			}
+			AIDecks_Data_Param aiDeck = SelectorDB.Instance.GetParam<AIDecks_Data_Param>(ai);
+			data._AIData = SelectorDB.Instance.GetParam<AI_Data_Param>(ai);
+			if (aiDeck == null || data._AIData == null)
+				return false;
+
+			data._AILrig = new CardBase(aiDeck.lrig);
+			foreach (int cardID in aiDeck.cards)
+				data._AIDeckList.Add(new CardBase(cardID));
+		}
+
+		data._BattleType = type;
+		data._StageIdx = stageIdx;
+		data._Lrig = SelectorData.MyData.GetCard(deck._ruliguIdx);
+		Application.LoadLevel("InGameScene");
+		return true;
+	}
+
+	/// <summary>
 	/// The battle music of a battle type: tournament battles and time attack have their own.
 	/// </summary>
 	public static void PlayBattleSound(BATTLE_TYPE type)

@@ -112,7 +112,9 @@ namespace UnityEngine
 
 		public static void Run(float seconds, float frameTime = 1f / 30f)
 		{
-			for (double t = 0; t < seconds - 1e-6; t += frameTime) Frame(frameTime);
+			// A frame gives up the processor for a moment, as a device's frame takes real time, so that
+			// worker threads the scripts poll from frame to frame get to run.
+			for (double t = 0; t < seconds - 1e-6; t += frameTime) { Frame(frameTime); System.Threading.Thread.Sleep(1); }
 		}
 
 		public static List<GameObject> Roots()

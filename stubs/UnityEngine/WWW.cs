@@ -43,7 +43,7 @@ namespace UnityEngine
 			{
 				if (address.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				{
-					string path = new Uri(address).LocalPath;
+					string path = new Uri(address.Replace("file:////", "file:///")).LocalPath;	// Unity takes file:////abs too
 					if (!File.Exists(path)) { error = "Couldn't open file " + path; return; }
 					bytes = File.ReadAllBytes(path);
 					return;

@@ -19,6 +19,8 @@ namespace Selector.Tests
         public static string Start(string dataPath = null)
         {
             Engine.Reset();
+            // ResourceMng lives as long as the program; the reset destroyed it, so it may start again.
+            typeof(ResourceMng).GetField("s_isDestroy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
             dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "selector-test-" + Guid.NewGuid().ToString("N"));
             Host.Program.Start(dataPath);
             return dataPath;

@@ -1,0 +1,253 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Selector.Tests
+{
+    public class EventsTests
+    {
+        static object Get(object target, string field)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f != null)
+                    return f.GetValue(target);
+            }
+            return null;
+        }
+
+        static void Lobby()
+        {
+            World.Lobby();
+        }
+
+        static void Click(string path, float wait = 0.1f)
+        {
+            GameObject go = Host.Program.Find(path);
+            Assert.True(go != null, "no active " + path);
+            go.SendMessage("OnClick");
+            Engine.Run(wait);
+        }
+
+        static T Screen<T>(SCENE_TYPE type) where T : UIBase
+        {
+            UIManager.Instance.ChangeScene(type);
+            Engine.Run(1.5f);
+            return (T)UIManager.Instance.scenes.First(s => s.type == type).ui;
+        }
+
+        /// <summary>Days shown on the calendar's page.</summary>
+        static int[] Days(UILoginBonus screen)
+        {
+            return screen.grid.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => int.Parse(t.Find("Day").GetComponent<UILabel>().text)).ToArray();
+        }
+
+        [Fact]
+        public void LoginBonusOpensOnTodaysPageAndTakingPlaysEffectThenLobby()
+        {
+            Lobby();
+            UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            Assert.Equal(Enumerable.Range(9, 8), Days(screen));
+            Assert.Equal(1, MissionManager.CurMission().Cur);
+
+            Click("GetReward", 0.45f);
+            Transform today = screen.grid.transform.Find("Item_009");
+            Assert.True(today.Find("Taked").gameObject.activeSelf);
+            GameObject effect = screen.GetComponentsInChildren<CommonEffect>(true).Single().gameObject;
+            Assert.True(effect.activeSelf);
+            Engine.Run(2.5f);
+            Assert.False(effect.activeSelf);
+            Assert.True(UIManager.Instance.scenes.First(s => s.type == SCENE_TYPE.UILobby).ui.gameObject.activeSelf);
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void CalendarPagesStopAtTheEndsAndDaysBeforeTodayAreTaken()
+        {
+            Lobby();
+            SelectorData.MyData.AccAttendance = 17;
+            UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            // (17-1)/8 = page 2, the last of (20-1)/8: its four days and no next button.
+            Assert.Equal(new[] { 17, 18, 19, 20 }, Days(screen));
+            Assert.Null(Host.Program.Find("PageNext"));
+            Click("PagePrev");
+            Assert.Equal(Enumerable.Range(9, 8), Days(screen));
+            Click("PagePrev");
+            Assert.Equal(Enumerable.Range(1, 8), Days(screen));
+            Assert.Null(Host.Program.Find("PagePrev"));
+            // The page param is a step; the clamp keeps it at the ends.
+            screen.SendMessage("_OnChangePage", "5");
+            Assert.Equal(new[] { 17, 18, 19, 20 }, Days(screen));
+
+            foreach (Transform row in screen.grid.transform)
+            {
+                int day = int.Parse(row.Find("Day").GetComponent<UILabel>().text);
+                Assert.Equal(day == 17, row.Find("Today").gameObject.activeSelf);
+                Assert.Equal(day < 17, row.Find("Taked").gameObject.activeSelf);
+                // Day 5 is a card (1200002): its card shows, not an item icon.
+                Assert.Equal(day == 5 || day == 8 || day == 9, row.Find("Card").gameObject.activeSelf);
+            }
+            Assert.Equal("icon_sp", screen.grid.transform.Find("Item_001/Icon").GetComponent<UISprite>().spriteName);
+        }
+
+        [Fact]
+        public void CompletedMissionPlaysEffectThenRewardThenShowsNextMission()
+        {
+            Lobby();
+            MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 1);
+            Host.Scenes.OpenPopup("UIPopupMission");
+            UIPopupMission popup = UIManager.Instance.GetPopupUI<UIPopupMission>();
+            UIPopupMSReward reward = UIManager.Instance.GetPopupUI<UIPopupMSReward>();
+            Assert.Equal("領取登入獎勵", popup.labelTitle.text);
+            Engine.Run(2.5f);
+            Assert.True(reward.gameObject.activeSelf);
+            Assert.Equal("任務完成", reward.labelTitle.text);
+            Assert.Equal(new[] { "Selector點數" }, reward.grid.GetChildList().Select(t => t.Find("Name").GetComponent<UILabel>().text));
+
+            Click("UIPopupMSReward/Close", 2f);
+            Assert.False(reward.gameObject.activeSelf);
+            Assert.Equal("購買卡包", popup.labelTitle.text);
+            Assert.Equal(new[] { "購買卡包 1 次", "0", "1" }, new[] { popup.labelProgress.text, popup.labelProgressCur.text, popup.labelProgressMax.text });
+            Assert.Equal(1f / 3f, popup.progress.value, 3);
+            Assert.True(popup.gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void MissionProgressGoesToItsTypeAndClaimingHandsOver()
+        {
+            Lobby();
+            // Wrong type: nothing; progress stops at the target.
+            MissionManager.UpdateMission(MISSION_TYPE.BATTLE_WIN, 0, 5);
+            MissionData first = MissionManager.CurMission();
+            Assert.Equal(0, first.Cur);
+            Assert.Null(MissionManager.GetCompleteMissions());
+            MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 4);
+            Assert.Equal(1, first.Cur);
+            // The later battle mission (3) is full but waits its turn behind mission 2.
+            Assert.Same(first, MissionManager.GetCompleteMissions());
+            Assert.Equal(2, MissionManager.CurMission().ID);
+            Assert.Null(MissionManager.GetCompleteMissions());
+            MissionManager.UpdateMission(MISSION_TYPE.BUY_CARD, 0, 1);
+            Assert.Equal(2, MissionManager.GetCompleteMissions().ID);
+            Assert.Equal(3, MissionManager.CurMission().Cur);
+
+            // The last completed mission: effect, reward, then with none left the popup closes.
+            Host.Scenes.OpenPopup("UIPopupMission");
+            Engine.Run(2.5f);
+            Assert.Null(MissionManager.CurMission());
+            Click("UIPopupMSReward/Close", 2.5f);
+            Assert.False(UIManager.Instance.GetPopupUI<UIPopupMission>().gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        static UIPopUpFirstInScript StartMissionFirstIn()
+        {
+            Click("BtnMission");
+            Assert.Equal("要觀看任務的說明嗎？", Host.Program.Find("MsgBox/Message").GetComponent<UILabel>().text);
+            Click("MsgBox/OK");
+            UIPopUpFirstInScript script = UIManager.Instance.GetPopupUI<UIPopUpFirstInScript>();
+            Assert.True(script.IsProcessing && UIDragScrollView.s_dragLock);
+            return script;
+        }
+
+        static int Row(UIPopUpFirstInScript script)
+        {
+            return (int)Get(script, "m_dialogIdx") + 1;
+        }
+
+        [Fact]
+        public void FirstInSheetAdvancesPerTapWaitsForItsEventAndEndUnlocksDrag()
+        {
+            Lobby();
+            UIPopUpFirstInScript script = StartMissionFirstIn();
+            Assert.True(World.RunUntil(() => script.chrCtrls[0].texChr.mainTexture != null, 5f));
+            Engine.Run(0.5f);
+            // Character in (call back), then the first line typing.
+            Assert.Equal(2, Row(script));
+            Assert.Equal("chr_tama", script.chrCtrls[0].texChr.mainTexture.name);
+            Assert.NotEqual("完成任務就能獲得獎勵。", script.labelScript.text);
+            Click("Tap");
+            Assert.Equal(2, Row(script));
+            Assert.Equal("完成任務就能獲得獎勵。", script.labelScript.text);
+            Click("Tap", 0f);
+            Engine.Frame(Host.Program.FrameTime);
+            // BLINDER waits NONE: the arrow's row runs one frame later.
+            Assert.True(script.blinder.gameObject.activeSelf);
+            Assert.False(script.transArrow.gameObject.activeSelf);
+            Engine.Frame(Host.Program.FrameTime);
+            Assert.True(script.transArrow.gameObject.activeSelf);
+            Engine.Run(0.2f);
+            Assert.Equal(5, Row(script));
+            Assert.True(script.transArrow.gameObject.activeSelf);
+            Assert.Equal(new Vector3(0f, -120f, 0f), script.transArrow.localPosition);
+            Assert.Equal(script.pivots[0].localPosition, script.scriptPivot.localPosition);
+            Engine.Run(1f);
+            Click("Tap", 0f);
+            Engine.Frame(Host.Program.FrameTime);
+            // Text, arrow and blinder hide IMMEDIATELY in one frame, then the shop is asked for.
+            Assert.Equal(9, Row(script));
+            Assert.False(script.transArrow.gameObject.activeSelf || script.blinder.gameObject.activeSelf || script.scriptPivot.gameObject.activeSelf);
+
+            // A tap or another event does not move an event step on; its own event does.
+            Click("Tap", 0f);
+            UINotificationCenter.Instance.PostNotification(NOTIFICATION.FIRSTIN_EVENT, UIPopUpFirstInScript.WAIT_EVENT.MSG_OK);
+            Engine.Frame(Host.Program.FrameTime);
+            Assert.Equal(9, Row(script));
+            if (Row(script) == 9)
+                UINotificationCenter.Instance.PostNotification(NOTIFICATION.FIRSTIN_EVENT, UIPopUpFirstInScript.WAIT_EVENT.SCENE_CHANGE);
+            Engine.Run(2f);
+            Assert.False(script.IsProcessing || UIDragScrollView.s_dragLock || TutorialMng.IsProgressing);
+            Assert.False(script.gameObject.activeSelf);
+            Assert.True(SelectorData.MyData.IsClearFirstIn(3));
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void BlinderParsesRectAllAndHide()
+        {
+            Lobby();
+            UIPopUpFirstInScript script = StartMissionFirstIn();
+            MethodInfo set = typeof(UIPopUpFirstInScript).GetMethod("SetBlinder", BindingFlags.Instance | BindingFlags.NonPublic);
+            UIRectBlinder b = script.blinder;
+
+            set.Invoke(script, new object[] { new[] { "RECT", "0,-200,300,120" } });
+            Assert.True(b.gameObject.activeSelf);
+            // The open rect spans x -150..150, y -260..-140 of the 1280x720 area.
+            Assert.Equal(new[] { 1280, 500 }, new[] { b.maskTop.width, b.maskTop.height });
+            Assert.Equal(new[] { 1280, 100 }, new[] { b.maskBottom.width, b.maskBottom.height });
+            Assert.Equal(new[] { 490, 120 }, new[] { b.maskLeft.width, b.maskLeft.height });
+            Assert.Equal(new Vector3(395f, -200f, 0f), b.maskRight.transform.localPosition);
+
+            set.Invoke(script, new object[] { new[] { "ALL", "" } });
+            Assert.True(b.maskTop.gameObject.activeSelf && b.maskBottom.gameObject.activeSelf);
+            Assert.False(b.maskLeft.gameObject.activeSelf || b.maskRight.gameObject.activeSelf);
+            Assert.Equal(720, b.maskTop.height + b.maskBottom.height);
+
+            set.Invoke(script, new object[] { new[] { "HIDE", "" } });
+            Assert.False(b.gameObject.activeSelf);
+            Assert.ThrowsAny<System.Exception>(() => set.Invoke(script, new object[] { new[] { "RECT", "0,0,200" } }));
+        }
+
+        [Fact]
+        public void TutorialEndStartButtonFromBundleStartsTheGame()
+        {
+            Lobby();
+            typeof(TutorialMng).GetField("s_isProgressing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+            UITutorialEnd screen = Screen<UITutorialEnd>(SCENE_TYPE.UITutorialEnd);
+            bool ok = World.RunUntil(() => screen.GetComponentInChildren<GameStart>() != null, 5f);
+            Assert.True(ok, string.Join("|", Engine.Exceptions) + Host.Program.Show());
+            GameStart start = screen.GetComponentInChildren<GameStart>();
+            Assert.Equal(NOTIFICATION.GAME_START, start.goStartButton.GetComponent<UIButtonClick>().m_EventName);
+
+            Click("StartButton", 1.5f);
+            Assert.False(TutorialMng.IsProgressing);
+            Assert.False(screen.gameObject.activeSelf);
+            Assert.True(UIManager.Instance.scenes.First(s => s.type == SCENE_TYPE.UILobby).ui.gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}
