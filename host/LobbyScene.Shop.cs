@@ -116,18 +116,6 @@ namespace Host
             starterLineUp.prefabItem = thumb;
             ShopClose(starterLineUp);
 
-            // The card detail the line-ups and the gacha open (once in the scene: the mailbox may hold it).
-            if (!s_popups.Exists(p => p is UIPopupCardDetail))
-            {
-                UIPopupCardDetail detail = Popup<UIPopupCardDetail>(root);
-                detail.labelName = Add<UILabel>(detail.gameObject, "Name");
-                detail.labelType = Add<UILabel>(detail.gameObject, "Type");
-                detail.labelLevel = Add<UILabel>(detail.gameObject, "Level");
-                detail.gradeCtrl = ShopGrade<GradeCtrl>(detail.gameObject);
-                detail.texCardImage = ShopImage(detail.gameObject, "CardImage");
-                ShopClose(detail);
-            }
-
             BuildGatCha(root);
         }
 

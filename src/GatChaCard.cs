@@ -72,7 +72,7 @@ public class GatChaCard : MonoBehaviour
 		// This DB index is what GaChaAutoPlay copies when its own parameter is empty.
 		m_btnEvent.m_EventParam = cardBase._dbIdx.ToString();
 		
-		// The high effect shows only for STAR3 and above.
+		// The high effect shows only for RARE (three stars) and above.
 		NGUITools.SetActive(goHighEff, cardBase.Rarity >= RARITY.RARE);
 	}
 	
