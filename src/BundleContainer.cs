@@ -71,7 +71,9 @@ public class BundleContainer
 
         if (instance == null)
         {
-            Component original = _GetComponent(GetMainAsset());
+            // A loaded prefab comes as its GameObject; the component asked for is on it.
+            GameObject prefab = GetMainAsset() as GameObject;
+            Component original = (prefab != null) ? prefab.GetComponent(m_type) : null;
             if (original == null)
             {
                 Debug.LogError("BundleContainer: no " + m_type.Name + " in bundle " + m_name);
@@ -133,25 +135,5 @@ public class BundleContainer
             m_bundle.Unload(false);
             m_bundle = null;
         }
-    }
-
-    /// <summary>
-    /// Loaded prefabs come as their GameObject; the component asked for is on it.
-    /// </summary>
-    private Component _GetComponent(UnityEngine.Object asset)
-    {
-        Component comp = asset as Component;
-        if (comp != null)
-        {
-            return comp;
-        }
-
-        GameObject go = asset as GameObject;
-        if (go != null)
-        {
-            return go.GetComponent(m_type) as Component;
-        }
-
-        return null;
     }
 }

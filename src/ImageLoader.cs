@@ -32,9 +32,7 @@ public class ImageLoader : MonoBehaviour
         m_path = bundlePath;
         m_name = name;
 
-        string path = bundlePath;
-        string texName = name;
-        m_instanceKey = ResourceMng.Load<Texture2D>(bundlePath, name, (Object obj) => { _OnLoaded(path, texName, obj); });
+        m_instanceKey = ResourceMng.Load<Texture2D>(bundlePath, name, (Object obj) => { _OnLoaded(bundlePath, name, obj); });
     }
 
     /// <summary>

@@ -104,39 +104,16 @@ public class NetManager : MonoBehaviour
 		writer.WritePropertyName("args");
 		writer.WriteArrayStart();
 		foreach (object arg in args)
-			_WriteArg(writer, arg);
+		{
+			// An enum goes by its name; LitJson would write its number.
+			if (arg is Enum)
+				writer.Write(arg.ToString());
+			else
+				JsonMapper.ToJson(arg, writer);
+		}
 		writer.WriteArrayEnd();
 		writer.WriteObjectEnd();
 		return writer.ToString();
-	}
-
-	static void _WriteArg(JsonWriter writer, object arg)
-	{
-		if (arg == null)
-			writer.Write(null);
-		else if (arg is Enum)
-			writer.Write(arg.ToString());
-		else if (arg is string)
-			writer.Write((string)arg);
-		else if (arg is int)
-			writer.Write((int)arg);
-		else if (arg is long)
-			writer.Write((long)arg);
-		else if (arg is bool)
-			writer.Write((bool)arg);
-		else if (arg is float)
-			writer.Write((double)(float)arg);
-		else if (arg is double)
-			writer.Write((double)arg);
-		else if (arg is IEnumerable)
-		{
-			writer.WriteArrayStart();
-			foreach (object item in (IEnumerable)arg)
-				_WriteArg(writer, item);
-			writer.WriteArrayEnd();
-		}
-		else
-			JsonMapper.ToJson(arg, writer);
 	}
 
 	void _Apply(eReq req, JsonData answer)

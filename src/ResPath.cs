@@ -25,22 +25,13 @@ public static class ResPath
 	/// </summary>
 	public static string GenCardName(int cardID, CARD_IMAGE_TYPE type)
 	{
-		CARD_TYPE cardType = UIUtil.GetCardType(cardID);
-		switch (cardType)
-		{
-			case CARD_TYPE.RULIGU:
-			case CARD_TYPE.SHIGUNI:
-				return GenCardName(cardType, SelectorDB.Instance.GetParam<CardUnit_Data_Param>(cardID), type);
-			case CARD_TYPE.ARTS:
-			case CARD_TYPE.SPELL:
-				return GenCardName(cardType, SelectorDB.Instance.GetParam<CardSpell_Data_Param>(cardID), type);
-		}
-		return string.Empty;
+		return GenCardName(new CardBase(cardID), type);
 	}
 
 	public static string GenCardName(CardBase card, CARD_IMAGE_TYPE type)
 	{
-		return GenCardName(card._idx, type);
+		string imageID = card.ResPath;
+		return string.IsNullOrEmpty(imageID) ? string.Empty : _GenName(imageID, type);
 	}
 
 	public static string GenCardName(CARD_TYPE cardType, CardUnit_Data_Param param, CARD_IMAGE_TYPE type)

@@ -17,31 +17,10 @@ public class UICommon : MonoBehaviour
 
 	public UISprite spriteFade;
 
-	void Awake()
-	{
-		// The box's buttons post MSG_BOX_OK / MSG_BOX_CANCEL, which UIManager observes.
-		_SetButton(btnOK, NOTIFICATION.MSG_BOX_OK);
-		_SetButton(btnCancel, NOTIFICATION.MSG_BOX_CANCEL);
-	}
-
-	void _SetButton(GameObject btn, NOTIFICATION notice)
-	{
-		if (btn == null || btn.GetComponent<UIButtonClick>() != null)
-			return;
-
-		UIButtonClick comp = btn.AddComponent<UIButtonClick>();
-		comp.m_EventName = notice;
-	}
-
 	public void ShowLoading(bool show)
 	{
 		if (goLoading != null)
 			NGUITools.SetActive(goLoading, show);
-	}
-
-	public bool IsShowMessage
-	{
-		get { return goMsgBox != null && goMsgBox.activeSelf; }
 	}
 
 	/// <summary>

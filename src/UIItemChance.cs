@@ -8,12 +8,10 @@ public class UIItemChance : MonoBehaviour
 	public UILabel labelRarity;
 	public UILabel labelChance;
 
-	public string chanceFormat = "{0}%";
-
 	public void Set(int rarity, float probability)
 	{
 		// The rarity names run NORMAL..LEGEND in the String table.
-		labelRarity.text = UIUtil.GetText((SYSTEM_STRING)((int)SYSTEM_STRING.RARITY_NORMAL + rarity));
-		labelChance.text = string.Format(chanceFormat, probability);
+		labelRarity.text = UIUtil.GetText(SYSTEM_STRING.RARITY_NORMAL + rarity);
+		labelChance.text = probability + "%";
 	}
 }

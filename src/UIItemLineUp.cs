@@ -23,7 +23,7 @@ public class UIItemLineUp : MonoBehaviour
 		Clear();
 
 		// The rarity names run NORMAL..LEGEND in the String table.
-		labelRarity.text = UIUtil.GetText((SYSTEM_STRING)((int)SYSTEM_STRING.RARITY_NORMAL + rarity));
+		labelRarity.text = UIUtil.GetText(SYSTEM_STRING.RARITY_NORMAL + rarity);
 
 		for (int i = 0; i < cardIDs.Length; i++)
 		{

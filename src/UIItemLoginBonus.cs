@@ -14,11 +14,6 @@ public class UIItemLoginBonus : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The reward item that gives a card; the card id is then item_0_main_param.
-	/// </summary>
-	const int CARD_REWARD_ID = 1500034;
-
-	/// <summary>
 	/// The tween group of the "taken" stamp.
 	/// </summary>
 	const int TAKE_ANIGRP_IDX = 10101;
@@ -30,8 +25,6 @@ public class UIItemLoginBonus : MonoBehaviour
 	public GameObject goToday;
 	public GameObject goTaked;
 	public UITweenPlayer tweenTake;
-
-	public string dayFormat = "{0}";
 
 	bool m_isCard = false;
 
@@ -53,10 +46,11 @@ public class UIItemLoginBonus : MonoBehaviour
 
 	public void SetItem(Reward_Data_Param param, DAILY_REWARD_STATE state)
 	{
-		labelDay.text = string.Format(dayFormat, param.ID);
+		labelDay.text = param.ID.ToString();
 		labelAmount.text = param.item_0_amount.ToString();
 
-		m_isCard = (param.item_0_id == CARD_REWARD_ID);
+		// A card reward (its card id is item_0_main_param) shows the card.
+		m_isCard = (param.item_0_id == (int)SPC_ITEM_ID.CARD);
 		NGUITools.SetActive(rewardCard.gameObject, m_isCard);
 		NGUITools.SetActive(sprItemIcon.gameObject, !m_isCard);
 

@@ -30,7 +30,7 @@ public class UIPopupCardDetail : UIPopUp
 
 		labelName.text = card.Name;
 		labelType.text = UIUtil.CardTypeToString(card._cardType);
-		labelLevel.text = string.Format("{0}", card._level);
+		labelLevel.text = card._level.ToString();
 
 		// The grade shown is one above the zero-based rarity.
 		gradeCtrl.Set((int)card.Rarity + 1);

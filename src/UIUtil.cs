@@ -45,18 +45,7 @@ public static class UIUtil
 	public static string GetItemName(int kind)
 	{
 		Item_Data_Param item = SelectorDB.Instance.GetParam<Item_Data_Param>(kind);
-		if (item != null)
-			return item.name_tw;
-
-		CardUnit_Data_Param unit = SelectorDB.Instance.GetParam<CardUnit_Data_Param>(kind);
-		if (unit != null)
-			return unit.name_tw;
-
-		CardSpell_Data_Param spell = SelectorDB.Instance.GetParam<CardSpell_Data_Param>(kind);
-		if (spell != null)
-			return spell.name_tw;
-
-		return string.Empty;
+		return item != null ? item.name_tw : new CardBase(kind).Name;
 	}
 
 	/// <summary>
@@ -67,20 +56,13 @@ public static class UIUtil
 	{
 		CardUnit_Data_Param unit = SelectorDB.Instance.GetParam<CardUnit_Data_Param>(cardID);
 		if (unit != null)
-			return _IsType(unit.card_type, "LRIG", "RULIGU") ? CARD_TYPE.RULIGU : CARD_TYPE.SHIGUNI;
+			return unit.card_type == "LRIG" ? CARD_TYPE.RULIGU : CARD_TYPE.SHIGUNI;
 
 		CardSpell_Data_Param spell = SelectorDB.Instance.GetParam<CardSpell_Data_Param>(cardID);
 		if (spell != null)
-			return _IsType(spell.card_type, "ARTS", "ARTS") ? CARD_TYPE.ARTS : CARD_TYPE.SPELL;
+			return spell.card_type == "ARTS" ? CARD_TYPE.ARTS : CARD_TYPE.SPELL;
 
 		return CARD_TYPE.UNKNOWN;
-	}
-
-	static bool _IsType(string value, string name1, string name2)
-	{
-		if (string.IsNullOrEmpty(value))
-			return false;
-		return value.Equals(name1, System.StringComparison.OrdinalIgnoreCase) || value.Equals(name2, System.StringComparison.OrdinalIgnoreCase);
 	}
 
 	public static CATEGORY GetCategory(int kind)
@@ -297,9 +279,9 @@ public static class UIUtil
 	public static Vector3 StringToVector(string s)
 	{
 		string[] values = s.Split(',');
-		float x = values.Length > 0 ? float.Parse(values[0].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0f;
-		float y = values.Length > 1 ? float.Parse(values[1].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0f;
-		float z = values.Length > 2 ? float.Parse(values[2].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0f;
-		return new Vector3(x, y, z);
+		Vector3 v = Vector3.zero;
+		for (int i = 0; i < values.Length && i < 3; i++)
+			v[i] = float.Parse(values[i].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+		return v;
 	}
 }

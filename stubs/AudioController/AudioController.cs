@@ -28,16 +28,4 @@ public class AudioController : MonoBehaviour
 		if (CurrentMusic != null) Console.Error.WriteLine("[Audio] stop music " + CurrentMusic);
 		CurrentMusic = null;
 	}
-
-	public static void Stop(string audioID)
-	{
-		Console.Error.WriteLine("[Audio] stop " + audioID);
-		if (CurrentMusic == audioID) CurrentMusic = null;
-	}
-
-	// Only music lasts: a sound effect is over as soon as it is played.
-	public static bool IsPlaying(string audioID)
-	{
-		return audioID != null && audioID == CurrentMusic;
-	}
 }

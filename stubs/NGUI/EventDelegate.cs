@@ -21,9 +21,6 @@ public class EventDelegate
 
 	public EventDelegate(Callback call) { mCallback = call; }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
 	// Finds the parameterless instance method of that name (any access, base classes too) and calls it.
 	public bool Execute()
 	{

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class TypewriterEffect : MonoBehaviour
 {
-	public static TypewriterEffect current;
-
 	public int charsPerSecond = 20;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
@@ -14,8 +12,6 @@ public class TypewriterEffect : MonoBehaviour
 	int mCurrentOffset;
 	float mTime;
 	bool mActive;
-
-	public bool isActive { get { return mActive; } }
 
 	UILabel label { get { if (mLabel == null) mLabel = GetComponent<UILabel>(); return mLabel; } }
 
@@ -49,8 +45,6 @@ public class TypewriterEffect : MonoBehaviour
 		mActive = false;
 		mCurrentOffset = mFullText.Length;
 		if (label != null) label.text = mFullText;
-		current = this;
 		EventDelegate.Execute(onFinished);
-		current = null;
 	}
 }

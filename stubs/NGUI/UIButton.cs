@@ -1,18 +1,13 @@
-// Stand-in for NGUI's UIButtonColor/UIButton (enabled state through the collider, onClick), UIProgressBar (value) and UICamera (control scheme).
+// Stand-in for NGUI's UIButton (enabled state through the collider, onClick), UIProgressBar (value) and UICamera (control scheme).
 using System.Collections.Generic;
 using UnityEngine;
 
-public class UIButtonColor : UIWidgetContainer
-{
-	public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
-}
-
-public class UIButton : UIButtonColor
+public class UIButton : UIWidgetContainer
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	// As NGUI: enabled with an enabled collider; switching it turns the collider (or, without one, the component) on or off.
-	public override bool isEnabled
+	public bool isEnabled
 	{
 		get
 		{
@@ -59,7 +54,7 @@ public class UIProgressBar : UIWidgetContainer
 
 public class UICamera : MonoBehaviour
 {
-	public enum ControlScheme { Mouse, Touch, Controller }
+	public enum ControlScheme { Mouse, Controller }
 
 	public static ControlScheme currentScheme = ControlScheme.Mouse;
 }

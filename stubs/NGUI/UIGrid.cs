@@ -21,7 +21,7 @@ public abstract class UIWidgetContainer : MonoBehaviour
 public class UIGrid : UIWidgetContainer
 {
 	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { None, Alphabetic }
+	public enum Sorting { Alphabetic }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public Sorting sorting = Sorting.Alphabetic;
@@ -127,7 +127,7 @@ public class UITable : UIWidgetContainer
 // Drags its content (this object) along its movement; ResetPosition puts it back where it started.
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public enum Movement { Horizontal, Vertical }
 
 	public Movement movement = Movement.Horizontal;
 	Vector3 mStartPos;

@@ -22,7 +22,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDirection = 1f;
 	float mFactor;
 
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 	public float amountPerDelta { get { return mDirection * (duration > 0f ? 1f / duration : 1000f); } }
 
 	void Update()
@@ -91,9 +90,6 @@ public abstract class UITweener : MonoBehaviour
 		mDirection = forward ? 1f : -1f;
 		enabled = true;
 	}
-
-	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	// Back to the start of the current direction, the delay to wait again.
 	public void ResetToBeginning()

@@ -11,13 +11,11 @@ public class UIWidget : UIRect
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected int mWidth = 100;
 	[SerializeField] protected int mHeight = 100;
-	[SerializeField] protected int mDepth = 0;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public override float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }
 	public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
 	public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
-	public int depth { get { return mDepth; } set { mDepth = value; } }
 
 	public void SetDimensions(int w, int h)
 	{

@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (spine-unity SkeletonUtility/SkeletonRenderer, spine-csharp Skeleton/Slot): slots keep their colour, made on first use.
+// Stand-in for the Spine runtime (spine-unity SkeletonUtility/SkeletonRenderer, spine-csharp Skeleton/Slot): slots keep their alpha, made on first use.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -6,10 +6,7 @@ namespace Spine
 {
 	public class Slot
 	{
-		public readonly string name;
-		public float r = 1f, g = 1f, b = 1f, a = 1f;
-
-		public Slot(string name) { this.name = name; }
+		public float a = 1f;
 	}
 
 	public class Skeleton
@@ -19,7 +16,7 @@ namespace Spine
 		public Slot FindSlot(string slotName)
 		{
 			Slot slot;
-			if (!slots.TryGetValue(slotName, out slot)) slots[slotName] = slot = new Slot(slotName);
+			if (!slots.TryGetValue(slotName, out slot)) slots[slotName] = slot = new Slot();
 			return slot;
 		}
 	}

@@ -18,20 +18,12 @@ namespace UnityEngine
 			get { return m_gameObject != null ? m_gameObject.name : base.name; }
 			set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; }
 		}
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
 
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() where T : Component { return m_gameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) { m_gameObject.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -42,7 +34,6 @@ namespace UnityEngine
 			get { return m_enabled; }
 			set { if (m_enabled == value) return; m_enabled = value; if (m_gameObject != null) Engine.UpdateState(this); }
 		}
-		public bool isActiveAndEnabled { get { return m_live; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -50,23 +41,9 @@ namespace UnityEngine
 		internal readonly List<Engine.Routine> m_routines = new List<Engine.Routine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object r = Engine.Message(this, methodName, value);
-			return r is IEnumerator ? StartCoroutine((IEnumerator)r) : null;
-		}
-		public void StopCoroutine(string methodName) { Engine.StopRoutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopRoutines(this, null, routine.m_routine.first); }
 		public void StopAllCoroutines() { Engine.StopRoutines(this, null, null); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.s_invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-		public void CancelInvoke(string methodName) { Engine.s_invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.s_invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -87,7 +64,6 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -108,11 +84,8 @@ namespace UnityEngine
 		static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(b.x != 0f ? a.x / b.x : 0f, b.y != 0f ? a.y / b.y : 0f, b.z != 0f ? a.z / b.z : 0f); }
 
 		public void Rotate(float xAngle, float yAngle, float zAngle) { m_localRotation = m_localRotation * Quaternion.Euler(xAngle, yAngle, zAngle); }
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z); }
-		public void Translate(float x, float y, float z) { m_localPosition += new Vector3(x, y, z); }
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, m_parent)) return;
@@ -135,10 +108,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.parent = null; }
-		public int GetSiblingIndex() { return m_parent != null ? m_parent.m_children.IndexOf(this) : 0; }
-		public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -151,7 +120,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 	}
 
@@ -163,16 +131,13 @@ namespace UnityEngine
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 size { get; set; } = Vector3.one;
-		public Vector3 center { get; set; }
 	}
 
 	// Nothing is drawn; a renderer keeps its own material (made on first use, as Unity instantiates it).
 	public class Renderer : Component
 	{
 		Material m_material;
-		public bool enabled { get; set; } = true;
 		public Material material { get { if (m_material == null) m_material = new Material { name = name }; return m_material; } set { m_material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public class Material : Object

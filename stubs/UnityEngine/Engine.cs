@@ -43,8 +43,6 @@ namespace UnityEngine
 			Time.s_unscaledDelta = deltaTime;
 			Time.s_delta = deltaTime * Time.timeScale;
 			Time.s_time += Time.s_delta;
-			Time.s_realtime += deltaTime;
-			Time.s_frameCount++;
 
 			for (int pass = 0; pass < 100; pass++)
 			{
@@ -132,8 +130,7 @@ namespace UnityEngine
 			s_destroyQueue.Clear();
 			s_pendingLevel = null;
 			Exceptions.Clear();
-			Time.s_time = Time.s_delta = Time.s_unscaledDelta = Time.s_realtime = 0f;
-			Time.s_frameCount = 0;
+			Time.s_time = Time.s_delta = Time.s_unscaledDelta = 0f;
 			Time.timeScale = 1f;
 			Application.s_loadedLevelName = "";
 			Resources.s_cache.Clear();
@@ -458,17 +455,13 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static float s_time, s_delta, s_unscaledDelta, s_realtime;
-		internal static int s_frameCount;
-		public static float time { get { return s_time; } }
+		internal static float s_time, s_delta, s_unscaledDelta;
 		public static float deltaTime { get { return s_delta; } }
 		public static float unscaledDeltaTime { get { return s_unscaledDelta; } }
-		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale { get; set; } = 1f;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXEditor = 0, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{
@@ -476,8 +469,6 @@ namespace UnityEngine
 		public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-persistent");
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static bool runInBackground { get; set; }
 		// Like Unity 4: the level is loaded at the end of the current frame.
 		public static void LoadLevel(string name) { Engine.s_pendingLevel = name; }

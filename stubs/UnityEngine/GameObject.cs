@@ -14,10 +14,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool asset)
 		{
 			base.name = name;
@@ -33,7 +29,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
@@ -45,7 +40,6 @@ namespace UnityEngine
 				return p == null || p.m_gameObject.activeInHierarchy;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -78,20 +72,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public T[] GetComponents<T>() where T : Component { return Collect<T>(false, true, false).ToArray(); }
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> l = new List<Component>();
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && type.IsInstanceOfType(c)) l.Add(c);
-			return l.ToArray();
-		}
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			List<T> l = Collect<T>(false, false, true);
@@ -99,15 +79,6 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() where T : Component { return Collect<T>(false, false, false).ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Collect<T>(includeInactive, false, false).ToArray(); }
-		public T GetComponentInParent<T>() where T : Component
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				T c = t.m_gameObject.GetComponent<T>();
-				if (c != null && t.m_gameObject.activeInHierarchy) return c;
-			}
-			return null;
-		}
 
 		List<T> Collect<T>(bool includeInactive, bool selfOnly, bool firstOnly) where T : Component
 		{
@@ -134,7 +105,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (m_destroyed || !activeInHierarchy) return;
@@ -144,13 +114,6 @@ namespace UnityEngine
 				if (c.m_destroyed || (b != null && !b.enabled)) continue;
 				Engine.Message(c, methodName, value);
 			}
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.DontRequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			SendMessage(methodName, value, options);
-			foreach (Transform ch in m_transform.m_children.ToArray()) ch.m_gameObject.BroadcastMessage(methodName, value, options);
 		}
 
 		// Active scene objects only; "a/b" is a path ending at b ("/a/b" starts at a root).
@@ -170,7 +133,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> l = new List<GameObject>();

@@ -31,9 +31,7 @@ namespace UnityEngine
 		}
 
 		public WWW(string url) { Request(url, null, null); }
-		public WWW(string url, WWWForm form) { Request(url, form.data, form.headers); }
 		public WWW(string url, byte[] postData) { Request(url, postData ?? new byte[0], null); }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) { Request(url, postData ?? new byte[0], headers); }
 
 		void Request(string address, byte[] post, Dictionary<string, string> headers)
 		{
@@ -88,7 +86,6 @@ namespace UnityEngine
 
 		public void Dispose() { }
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 	}
 
 	// Fields only: application/x-www-form-urlencoded; with binary data: multipart/form-data.
@@ -100,8 +97,6 @@ namespace UnityEngine
 		bool m_multipart;
 
 		public void AddField(string fieldName, string value) { Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, "text/plain; charset=\"utf-8\""); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
 		{

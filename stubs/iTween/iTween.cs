@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	public string type;
 	public Vector3 amount;          // move: units; rotate: degrees
@@ -80,8 +80,7 @@ public class iTween : MonoBehaviour
 			Destroy(this);
 			return;
 		}
-		if (loopType == LoopType.pingPong) mReverse = !mReverse;
-		else Apply(0f);
+		mReverse = !mReverse;
 		mRunning = 0f;
 		mWait = delay;
 	}

@@ -85,6 +85,25 @@ namespace Selector.Tests
         }
 
         [Fact]
+        public void UnitsFightUntilALrigFallsWithoutAnyCardPlayed()
+        {
+            Battle(BATTLE_TYPE.STORY);
+            Click("InGame/Dash");
+            Click("InGame/Dash");
+            float hp = D._MainSummon.getHp();
+            for (int i = 0; i < 150 && D._GameState == eGameState._BATTLE; i++)
+                Engine.Run(1f);
+            // The AI's signi walk across, fight the Lrig and bring it down: a loss with its effect.
+            Assert.True(D._MainSummon.getHp() < hp);
+            Assert.Equal(eSummonState._DEAD, (eSummonState)D._MainSummon.getState());
+            Assert.False(D._bIsGameWin);
+            Assert.True(World.RunUntil(() => Host.Program.Find("Result/Result") != null, 10f));
+            Assert.Equal("LOSE", Host.Program.Find("Result/Result").GetComponent<UILabel>().text);
+            Assert.Equal(1f, Time.timeScale);      // the result plays at x1
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void AIPicksByTypeOrderAndCostPriorityUnderTheProbabilityCap()
         {
             IngameManager m = Battle(BATTLE_TYPE.STORY, 0.5f);

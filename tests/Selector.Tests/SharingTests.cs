@@ -70,6 +70,32 @@ namespace Selector.Tests
         }
 
         [Fact]
+        public void TimelineReplyReachesThePostCallbackAndLogoutsSignOut()
+        {
+            World.Lobby();
+            TwitterCombo.Reset();
+            FB.Reset();
+            List<string> replies = new List<string>();
+
+            // The timeline's reply goes to the post's callback, and has no errors.
+            TWManager.Instance.PostStatusUpdate("hello", replies.Add);
+            Host.Program.Run("click UIPopUpTwitter/Send");
+            TWManager.Instance.CustomRequest();
+            Assert.Equal("2", TwitterCombo.Requests[1].Parameters["count"]);
+            Assert.Equal(new[] { "", "" }, replies);
+
+            TWManager.Instance.LogOut();
+            Assert.False(TwitterCombo.isLoggedIn());
+            FBManager.Instance.CallFBFeed(r => { });
+            FBManager.Instance.CallFBLogout();
+            Assert.False(FB.IsLoggedIn);
+            FBManager.Instance.CallFBFeed(r => { });
+            Assert.True(FB.IsLoggedIn);
+            Assert.Equal(2, FB.Feeds.Count);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void CanvasLayoutFollowsTheCentringChoiceAndFallsBackOnUnparsableSizes()
         {
             World.Start();
