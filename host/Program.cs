@@ -87,7 +87,7 @@ namespace Host
                     return "";
                 case "click":
                     // No such object: an IMGUI button of that text (OnGUI sees it next frame).
-                    if (Find(arg) == null) { Engine.ClickGUI(arg); Engine.Frame(FrameTime); return ""; }
+                    if (Find(arg) == null) { Engine.ClickGUI(arg); Engine.Frame(FrameTime); return "no active object " + arg + ": pressed a GUI button of that text\n"; }
                     Send(arg, "OnClick", null);
                     return "";
                 case "press":
