@@ -53,7 +53,7 @@ namespace Host
             common.goMsgBox = Inactive(Child(commonObj, "MsgBox"));
             common.labelTitle = Add<UILabel>(common.goMsgBox, "Title");
             common.labelMsg = Add<UILabel>(common.goMsgBox, "Message");
-            common.btnOK = Button(common.goMsgBox, "OK", NOTIFICATION.MSG_BOX_OK, null);
+            Button(common.goMsgBox, "OK", NOTIFICATION.MSG_BOX_OK, null);
             common.btnCancel = Button(common.goMsgBox, "CANCEL", NOTIFICATION.MSG_BOX_CANCEL, null);
             common.spriteFade = Add<UISprite>(commonObj, "Fade");
             common.spriteFade.spriteName = "fade";

@@ -31,13 +31,10 @@ public class DeckInfo
 	}
 
 	/// <summary>
-	/// The deck's cards of one type (each type its own list; ALL gives every card).
+	/// The deck's cards of one type.
 	/// </summary>
 	public List<DeckCard> GetCardList(CARD_TYPE type)
 	{
-		if (type == CARD_TYPE.ALL)
-			return new List<DeckCard>(m_cards);
-
 		return m_cards.FindAll(rhs => UIUtil.GetCardType(rhs._idx) == type);
 	}
 }

@@ -11,7 +11,6 @@ using Repo.MessageBox_SC;
 /// </summary>
 public class MyData
 {
-	public string Nick = string.Empty;
 	/// <summary>
 	/// Today's login-bonus day, 1-based.
 	/// </summary>
@@ -72,8 +71,6 @@ public class MyData
 	/// </summary>
 	public void Apply(JsonData data)
 	{
-		if (Has(data, "nick"))
-			Nick = (string)data["nick"];
 		if (Has(data, "attendance"))
 			AccAttendance = ToInt(data["attendance"]);
 		if (Has(data, "card_slot"))

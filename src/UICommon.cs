@@ -12,7 +12,6 @@ public class UICommon : MonoBehaviour
 	public GameObject goMsgBox;
 	public UILabel labelTitle;
 	public UILabel labelMsg;
-	public GameObject btnOK;
 	public GameObject btnCancel;
 
 	public UISprite spriteFade;

@@ -2,12 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET, POST }
 }
 
 public delegate void FacebookDelegate(FBResult result);
@@ -44,14 +43,12 @@ public static class FB
 	// What was asked, in order (tests read them).
 	public static readonly List<Dictionary<string, string>> Feeds = new List<Dictionary<string, string>>();
 	public static readonly List<FBApiCall> ApiCalls = new List<FBApiCall>();
-	// The Text the next API call's result carries (once); by default the result names the recorded call.
-	public static string NextApiReply;
 
 	// Stand-in only: back to a fresh start (not initialized, logged out, nothing recorded).
 	public static void Reset()
 	{
 		IsInitialized = IsLoggedIn = false;
-		LastLoginScope = NextApiReply = null;
+		LastLoginScope = null;
 		Feeds.Clear();
 		ApiCalls.Clear();
 		Canvas.Width = Canvas.Height = Canvas.PreferredFullscreenWidth = 0;
@@ -113,37 +110,18 @@ public static class FB
 	static void Answer(FBApiCall call, FacebookDelegate callback)
 	{
 		ApiCalls.Add(call);
-		string text = NextApiReply ?? "{\"id\":\"api_" + ApiCalls.Count + "\"}";
-		NextApiReply = null;
+		string text = "{\"id\":\"api_" + ApiCalls.Count + "\"}";
 		Console.Error.WriteLine("[Facebook] api " + call.Method + " " + call.Query + " fields=" + string.Join(",", call.Fields.Keys) + " binary=" + string.Join(",", call.BinarySizes.Keys));
 		if (callback != null) callback(new FBResult(text));
 	}
 
-	// Reads the form back from what it would send (Unity's WWWForm shows nothing else): url-encoded or multipart.
+	// The form's text fields, and the byte size of its binary ones.
 	static void ReadForm(WWWForm form, FBApiCall call)
 	{
-		string type;
-		form.headers.TryGetValue("Content-Type", out type);
-		string body = Encoding.Latin1.GetString(form.data);   // one char a byte
-		int b = type != null ? type.IndexOf("boundary=") : -1;
-		if (b < 0)
+		for (int i = 0; i < form.names.Count; i++)
 		{
-			foreach (string pair in body.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] kv = pair.Split('=');
-				call.Fields[Uri.UnescapeDataString(kv[0])] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1]) : "";
-			}
-			return;
-		}
-		string boundary = "--" + type.Substring(b + 9).Trim('"');
-		foreach (string part in body.Split(new[] { boundary }, StringSplitOptions.None))
-		{
-			int end = part.IndexOf("\r\n\r\n");
-			Match name = Regex.Match(part, "name=\"([^\"]*)\"");
-			if (end < 0 || !name.Success) continue;
-			string value = part.Substring(end + 4, Math.Max(0, part.Length - end - 6));   // less the closing CRLF
-			if (part.Substring(0, end).Contains("filename=")) call.BinarySizes[name.Groups[1].Value] = value.Length;
-			else call.Fields[name.Groups[1].Value] = Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(value));
+			if (form.fileNames[i] != null) call.BinarySizes[form.names[i]] = form.values[i].Length;
+			else call.Fields[form.names[i]] = Encoding.UTF8.GetString(form.values[i]);
 		}
 	}
 

@@ -32,23 +32,13 @@ public class UIButton : UIWidgetContainer
 
 public class UIProgressBar : UIWidgetContainer
 {
-	public UIWidget foregroundWidget;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] float mValue = 1f;
 
-	// Clamped to 0..1; a sprite foreground shows it as its fill amount.
+	// Clamped to 0..1.
 	public float value
 	{
 		get { return mValue; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (v == mValue) return;
-			mValue = v;
-			UIBasicSprite sp = foregroundWidget as UIBasicSprite;
-			if (sp != null) sp.fillAmount = v;
-			EventDelegate.Execute(onChange);
-		}
+		set { mValue = Mathf.Clamp01(value); }
 	}
 }
 

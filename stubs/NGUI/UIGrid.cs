@@ -21,10 +21,8 @@ public abstract class UIWidgetContainer : MonoBehaviour
 public class UIGrid : UIWidgetContainer
 {
 	public enum Arrangement { Horizontal, Vertical }
-	public enum Sorting { Alphabetic }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public Sorting sorting = Sorting.Alphabetic;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -44,7 +42,7 @@ public class UIGrid : UIWidgetContainer
 
 	public List<Transform> GetChildList()
 	{
-		return SortedChildren(transform, hideInactive, sorting == Sorting.Alphabetic);
+		return SortedChildren(transform, hideInactive, true);
 	}
 
 	public bool RemoveChild(Transform t)
@@ -80,18 +78,8 @@ public class UITable : UIWidgetContainer
 	public Vector2 padding = Vector2.zero;
 	public bool sorted = true;
 	public bool hideInactive = true;
-	public bool repositionNow = false;
 
 	void Start() { Reposition(); }
-
-	void Update()
-	{
-		if (repositionNow)
-		{
-			repositionNow = false;
-			Reposition();
-		}
-	}
 
 	public void Reposition()
 	{

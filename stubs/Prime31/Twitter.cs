@@ -26,8 +26,6 @@ public class TwitterManager : MonoBehaviour
 	internal static void RaiseLoginSucceeded(string username) { if (loginSucceededEvent != null) loginSucceededEvent(username); }
 	internal static void RaiseLoginFailed(string error) { if (loginFailedEvent != null) loginFailedEvent(error); }
 	internal static void RaiseRequestDidFinish(object result) { if (requestDidFinishEvent != null) requestDidFinishEvent(result); }
-	internal static void RaiseRequestDidFail(string error) { if (requestDidFailEvent != null) requestDidFailEvent(error); }
-	internal static void RaiseTweetSheetCompleted(bool didSucceed) { if (tweetSheetCompletedEvent != null) tweetSheetCompletedEvent(didSucceed); }
 }
 
 // One performRequest as asked.
@@ -43,9 +41,8 @@ public static class TwitterCombo
 	public static string ConsumerKey;
 	public static string UserName = "stand-in user";
 	public static readonly List<TwitterRequest> Requests = new List<TwitterRequest>();
-	// Set by tests: the next request's reply (as parsed JSON), or its failure message; each used once.
+	// Set by tests: the next request's reply (as parsed JSON), used once.
 	public static Dictionary<string, object> NextReply;
-	public static string NextFailure;
 
 	static bool s_loggedIn;
 
@@ -56,7 +53,6 @@ public static class TwitterCombo
 		s_loggedIn = false;
 		Requests.Clear();
 		NextReply = null;
-		NextFailure = null;
 	}
 
 	public static void init(string consumerKey, string consumerSecret)
@@ -84,25 +80,13 @@ public static class TwitterCombo
 		Console.Error.WriteLine("[Twitter] logout");
 	}
 
-	public static void postStatusUpdate(string status)
-	{
-		performRequest("POST", "1.1/statuses/update.json", new Dictionary<string, string> { { "status", status } });
-	}
-
 	// Default reply: the plain success shape, echoing the parameters ("status" as the tweet's "text").
 	public static void performRequest(string methodType, string path, Dictionary<string, string> parameters)
 	{
 		Requests.Add(new TwitterRequest { Method = methodType, Path = path, Parameters = parameters != null ? new Dictionary<string, string>(parameters) : new Dictionary<string, string>() });
 		Console.Error.WriteLine("[Twitter] " + methodType + " " + path);
-		string failure = NextFailure;
 		Dictionary<string, object> reply = NextReply;
-		NextFailure = null;
 		NextReply = null;
-		if (failure != null)
-		{
-			TwitterManager.RaiseRequestDidFail(failure);
-			return;
-		}
 		P31RestKit.JsonReply result = reply != null ? new P31RestKit.JsonReply(reply) : new P31RestKit.JsonReply();
 		if (reply == null && parameters != null)
 			foreach (KeyValuePair<string, string> p in parameters) result[p.Key == "status" ? "text" : p.Key] = p.Value;

@@ -41,9 +41,9 @@ namespace UnityEngine
 		internal readonly List<Engine.Routine> m_routines = new List<Engine.Routine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopRoutines(this, null, null); }
+		public void StopAllCoroutines() { Engine.StopRoutines(this); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -149,9 +149,8 @@ namespace UnityEngine
 	public sealed class Animator : Behaviour
 	{
 		public readonly Dictionary<string, int> Integers = new Dictionary<string, int>();
-		public readonly List<string> Triggers = new List<string>();
 		public void SetInteger(string name, int value) { Integers[name] = value; }
 		public int GetInteger(string name) { int v; return Integers.TryGetValue(name, out v) ? v : 0; }
-		public void SetTrigger(string name) { Triggers.Add(name); }
+		public void SetTrigger(string name) { }
 	}
 }

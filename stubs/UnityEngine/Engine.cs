@@ -22,12 +22,11 @@ namespace UnityEngine
 		internal static string s_pendingLevel;
 		static int s_frame;
 
-		internal sealed class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
+		internal sealed class Invocation { public MonoBehaviour owner; public string method; public float due; }
 
 		internal sealed class Routine
 		{
 			public MonoBehaviour owner;
-			public IEnumerator first;
 			public List<IEnumerator> m_stack = new List<IEnumerator>();
 			public bool done, endOfFrame;
 			public int resumeFrame;
@@ -62,7 +61,7 @@ namespace UnityEngine
 			foreach (Invocation inv in s_invokes.ToArray())
 			{
 				if (!s_invokes.Contains(inv) || Time.s_time + 1e-5f < inv.due) continue;
-				if (inv.repeat >= 0f) inv.due += Math.Max(inv.repeat, 1e-4f); else s_invokes.Remove(inv);
+				s_invokes.Remove(inv);
 				if (!inv.owner.m_destroyed) Message(inv.owner, inv.method, null);
 			}
 
@@ -202,7 +201,7 @@ namespace UnityEngine
 			if (!go.activeInHierarchy)
 			{
 				if (c.m_live) { c.m_live = false; Call(c, "OnDisable"); }
-				if (c is MonoBehaviour) StopRoutines((MonoBehaviour)c, null, null);
+				if (c is MonoBehaviour) StopRoutines((MonoBehaviour)c);
 				return;
 			}
 			if (!c.m_awoken)
@@ -268,7 +267,7 @@ namespace UnityEngine
 			c.m_destroyed = true;
 			if (c is MonoBehaviour)
 			{
-				StopRoutines((MonoBehaviour)c, null, null);
+				StopRoutines((MonoBehaviour)c);
 				s_invokes.RemoveAll(i => ReferenceEquals(i.owner, c));
 			}
 			s_components.Remove(c);
@@ -276,9 +275,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
-			s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.s_time + time, repeat = repeat });
+			s_invokes.Add(new Invocation { owner = owner, method = method, due = Time.s_time + time });
 		}
 
 		// ---- coroutines ----
@@ -292,7 +291,6 @@ namespace UnityEngine
 				return null;
 			}
 			Routine r = new Routine { owner = owner };
-			r.first = e;
 			r.m_stack.Add(e);
 			r.handle = new Coroutine(r);
 			s_routines.Add(r);
@@ -301,12 +299,10 @@ namespace UnityEngine
 			return r.handle;
 		}
 
-		internal static void StopRoutines(MonoBehaviour owner, string method, IEnumerator e)
+		internal static void StopRoutines(MonoBehaviour owner)
 		{
 			foreach (Routine r in owner.m_routines.ToArray())
 			{
-				if (method != null && !r.first.GetType().Name.StartsWith("<" + method + ">")) continue;
-				if (e != null && r.first != e) continue;
 				r.done = true;
 				owner.m_routines.Remove(r);
 				s_routines.Remove(r);
@@ -355,7 +351,7 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Clone(Object original)
 		{
 			if ((object)original == null || original.m_destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -372,8 +368,6 @@ namespace UnityEngine
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
 			root.name = src.name + "(Clone)";
 			if (src.transform.m_parent != null) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; }
-			if (position.HasValue) root.transform.position = position.Value;
-			if (rotation.HasValue) root.transform.rotation = rotation.Value;
 			if (root.activeInHierarchy) Propagate(root);
 			return original is GameObject ? root : (Object)map[original];
 		}

@@ -74,31 +74,30 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public T GetComponentInChildren<T>() where T : Component
 		{
-			List<T> l = Collect<T>(false, false, true);
+			List<T> l = Collect<T>(false, true);
 			return l.Count > 0 ? l[0] : null;
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component { return Collect<T>(false, false, false).ToArray(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Collect<T>(includeInactive, false, false).ToArray(); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return Collect<T>(false, false).ToArray(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return Collect<T>(includeInactive, false).ToArray(); }
 
-		List<T> Collect<T>(bool includeInactive, bool selfOnly, bool firstOnly) where T : Component
+		List<T> Collect<T>(bool includeInactive, bool firstOnly) where T : Component
 		{
 			List<T> list = new List<T>();
-			Collect(this, list, includeInactive, selfOnly, firstOnly);
+			Collect(this, list, includeInactive, firstOnly);
 			return list;
 		}
-		static void Collect<T>(GameObject go, List<T> list, bool includeInactive, bool selfOnly, bool firstOnly) where T : Component
+		static void Collect<T>(GameObject go, List<T> list, bool includeInactive, bool firstOnly) where T : Component
 		{
-			if (!selfOnly && !includeInactive && !go.activeInHierarchy) return;
+			if (!includeInactive && !go.activeInHierarchy) return;
 			foreach (Component c in go.m_components)
 			{
 				if (c.m_destroyed || !(c is T)) continue;
 				list.Add((T)c);
 				if (firstOnly) return;
 			}
-			if (selfOnly) return;
 			foreach (Transform ch in go.m_transform.m_children)
 			{
-				Collect(ch.m_gameObject, list, includeInactive, false, firstOnly);
+				Collect(ch.m_gameObject, list, includeInactive, firstOnly);
 				if (firstOnly && list.Count > 0) return;
 			}
 		}

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
+		public static Object Instantiate(Object original) { return Engine.Clone(original); }
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
 		public static void DestroyObject(Object obj) { Engine.QueueDestroy(obj, 0f); }
 		public static void DontDestroyOnLoad(Object target)

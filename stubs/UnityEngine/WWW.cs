@@ -19,7 +19,6 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; }
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
-		public Dictionary<string, string> responseHeaders { get; private set; }
 		public string text { get { return bytes == null ? "" : AssetJson.Utf8(bytes); } }
 		public AssetBundle assetBundle
 		{
@@ -30,13 +29,12 @@ namespace UnityEngine
 			get { if (m_texture == null) { m_texture = Texture2D.FromImage(bytes); m_texture.name = Path.GetFileNameWithoutExtension(url.Split('?')[0]); } return m_texture; }
 		}
 
-		public WWW(string url) { Request(url, null, null); }
-		public WWW(string url, byte[] postData) { Request(url, postData ?? new byte[0], null); }
+		public WWW(string url) { Request(url, null); }
+		public WWW(string url, byte[] postData) { Request(url, postData ?? new byte[0]); }
 
-		void Request(string address, byte[] post, Dictionary<string, string> headers)
+		void Request(string address, byte[] post)
 		{
 			url = address;
-			responseHeaders = new Dictionary<string, string>();
 			try
 			{
 				if (address.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
@@ -57,24 +55,11 @@ namespace UnityEngine
 					req.Content = new ByteArrayContent(post);
 					req.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
 				}
-				if (headers != null)
-					foreach (var h in headers)
-					{
-						if (req.Content != null && h.Key.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
-						{
-							req.Content.Headers.Remove(h.Key);
-							req.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-						}
-						else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
-					}
 				using (HttpResponseMessage res = s_client.Send(req))
 				{
 					MemoryStream ms = new MemoryStream();
 					res.Content.ReadAsStream().CopyTo(ms);
 					bytes = ms.ToArray();
-					foreach (var h in res.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					foreach (var h in res.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					responseHeaders["STATUS"] = "HTTP/1.1 " + (int)res.StatusCode + " " + res.ReasonPhrase;
 					if (!res.IsSuccessStatusCode) error = (int)res.StatusCode + " " + res.ReasonPhrase;
 				}
 			}
@@ -88,55 +73,14 @@ namespace UnityEngine
 
 	}
 
-	// Fields only: application/x-www-form-urlencoded; with binary data: multipart/form-data.
+	// The fields as added, which the Facebook stand-in reads (its API is the only taker of a form).
 	public sealed class WWWForm
 	{
-		readonly List<string> m_names = new List<string>(), m_fileNames = new List<string>(), m_types = new List<string>();
-		readonly List<byte[]> m_values = new List<byte[]>();
-		readonly string m_boundary = "----UnityForm" + Guid.NewGuid().ToString("N").Substring(0, 16);
-		bool m_multipart;
+		internal readonly List<string> names = new List<string>(), fileNames = new List<string>();
+		internal readonly List<byte[]> values = new List<byte[]>();
 
-		public void AddField(string fieldName, string value) { Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, "text/plain; charset=\"utf-8\""); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-		{
-			m_multipart = true;
-			Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
-		}
-		void Add(string name, byte[] value, string fileName, string type) { m_names.Add(name); m_values.Add(value); m_fileNames.Add(fileName); m_types.Add(type); }
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				return new Dictionary<string, string> { { "Content-Type", m_multipart ? "multipart/form-data; boundary=\"" + m_boundary + "\"" : "application/x-www-form-urlencoded" } };
-			}
-		}
-
-		public byte[] data
-		{
-			get
-			{
-				MemoryStream ms = new MemoryStream();
-				if (!m_multipart)
-				{
-					List<string> parts = new List<string>();
-					for (int i = 0; i < m_names.Count; i++)
-						parts.Add(Uri.EscapeDataString(m_names[i]) + "=" + Uri.EscapeDataString(Encoding.UTF8.GetString(m_values[i])));
-					return Encoding.UTF8.GetBytes(string.Join("&", parts));
-				}
-				for (int i = 0; i < m_names.Count; i++)
-				{
-					string head = "--" + m_boundary + "\r\nContent-Type: " + m_types[i] + "\r\nContent-disposition: form-data; name=\"" + m_names[i] + "\""
-						+ (m_fileNames[i] != null ? "; filename=\"" + m_fileNames[i] + "\"" : "") + "\r\n\r\n";
-					Write(ms, Encoding.UTF8.GetBytes(head));
-					Write(ms, m_values[i]);
-					Write(ms, Encoding.UTF8.GetBytes("\r\n"));
-				}
-				Write(ms, Encoding.UTF8.GetBytes("--" + m_boundary + "--\r\n"));
-				return ms.ToArray();
-			}
-		}
-		static void Write(MemoryStream ms, byte[] b) { ms.Write(b, 0, b.Length); }
+		public void AddField(string fieldName, string value) { Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat"); }
+		void Add(string name, byte[] value, string fileName) { names.Add(name); values.Add(value); fileNames.Add(fileName); }
 	}
 }

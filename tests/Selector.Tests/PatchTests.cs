@@ -81,7 +81,6 @@ namespace Selector.Tests
             }
 
             // The account and the tables.
-            Assert.Equal("Selector", SelectorData.MyData.Nick);
             Assert.Equal(3000, SelectorData.MyData.GetCurrency(CURRENCY.SP));
             Item_Data_Param item = SelectorDB.Instance.GetParam<Item_Data_Param>(1500019);
             Assert.Equal("決賽入場券", item.name_tw);
