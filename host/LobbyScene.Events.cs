@@ -12,6 +12,7 @@ namespace Host
 
             UILoginBonus login = Screen<UILoginBonus>(root, SCENE_TYPE.UILoginBonus);
             GameObject go = login.gameObject;
+            Set(login, "m_eventPacket", eReq.Attendance);
             login.grid = Add<UIGrid>(go, "Grid");
             login.prefabReward = LoginBonusRow(prefabs);
             login.pageBtns = new[] {

@@ -27,7 +27,9 @@ public static class MissionManager
 				{
 					foreach (Mission_Data_Param param in sheet.list)
 					{
-						s_missions.Add(new MissionData(param));
+						// Missions the account has claimed are done with.
+						if (!SelectorData.MyData.IsClearMission(param.ID))
+							s_missions.Add(new MissionData(param));
 					}
 				}
 			}
@@ -55,6 +57,7 @@ public static class MissionManager
 			return null;
 
 		s_curIdx++;
+		NetManager.Instance.Send(eReq.Mission, null, md.ID);
 		return md;
 	}
 

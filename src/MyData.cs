@@ -31,6 +31,7 @@ public class MyData
 	Dictionary<CURRENCY, bool> m_freeGacha = new Dictionary<CURRENCY, bool>();
 	List<CardBase> m_cards = new List<CardBase>();
 	List<int> m_clearedFirstIn = new List<int>();
+	List<int> m_clearedMissions = new List<int>();
 	List<int> m_collection = new List<int>();
 	List<Message_listData> m_messages = new List<Message_listData>();
 	/// <summary>
@@ -56,6 +57,7 @@ public class MyData
 		m_freeGacha.Clear();
 		m_cards.Clear();
 		m_clearedFirstIn.Clear();
+		m_clearedMissions.Clear();
 		m_collection.Clear();
 		m_messages.Clear();
 		m_takenMessages.Clear();
@@ -103,6 +105,12 @@ public class MyData
 			m_clearedFirstIn.Clear();
 			foreach (JsonData id in data["first_in"])
 				m_clearedFirstIn.Add(ToInt(id));
+		}
+		if (Has(data, "missions"))
+		{
+			m_clearedMissions.Clear();
+			foreach (JsonData id in data["missions"])
+				m_clearedMissions.Add(ToInt(id));
 		}
 		if (Has(data, "collection"))
 		{
@@ -287,6 +295,14 @@ public class MyData
 	public bool IsClearFirstIn(int firstInID)
 	{
 		return m_clearedFirstIn.Contains(firstInID);
+	}
+
+	/// <summary>
+	/// Whether the server has recorded the mission (Mission table id) as claimed.
+	/// </summary>
+	public bool IsClearMission(int missionID)
+	{
+		return m_clearedMissions.Contains(missionID);
 	}
 
 	public void ClearFirstIn(int firstInID)

@@ -150,7 +150,8 @@ public class NetManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The ErrorCode table's text for a result, in a message box when the lobby is up.
+	/// The ErrorCode table's text for a result, in a message box when the scene has a UIManager; not
+	/// on the Title, whose tables are not loaded yet (TitleScene shows its own box).
 	/// </summary>
 	void _ShowError(int result)
 	{
@@ -167,7 +168,7 @@ public class NetManager : MonoBehaviour
 
 		Debug.LogError(string.Format("[Net] result {0}: {1}", result, text));
 
-		if (UIManager.Instance != null)
+		if (UIManager.Instance != null && Application.loadedLevelName != "Title")
 			UIManager.Instance.Message(UIUtil.GetText(SYSTEM_STRING.ERROR), text, MSG_BOX_TYPE.OK);
 	}
 }

@@ -11,12 +11,13 @@ using System;
 public class TitleScene : MonoBehaviour
 {
     /// <summary>
-    /// The step a retry after a failed download starts again from.
+    /// The step a retry after a failed download or account request starts again from.
     /// </summary>
     private enum STEP
     {
         FIRST_PATCH,
         BUNDLE_INFO,
+        USER_INFO,
     }
 
     private STEP m_step = STEP.FIRST_PATCH;
@@ -66,11 +67,15 @@ public class TitleScene : MonoBehaviour
             // Downloads the list and then every bundle that is new or changed since the patch log.
             AssetBundleManager.Instance.StartDownloadFirstPatchFile(true);
         }
-        else
+        else if (step == STEP.BUNDLE_INFO)
         {
             // Loads the full list and checks it against the patch log: bundles gone from the list
             // are deleted, the others are fetched on demand.
             AssetBundleManager.Instance.StartDownloadBundleInfoFile();
+        }
+        else
+        {
+            NetManager.Instance.Send(eReq.GetUserInfo, _OnUserInfo);
         }
     }
 
@@ -88,15 +93,16 @@ public class TitleScene : MonoBehaviour
     {
         ResourceMng.InPatch = false;
 
-        NetManager.Instance.Send(eReq.GetUserInfo, _OnUserInfo);
+        _StartStep(STEP.USER_INFO);
     }
 
     private void _OnUserInfo(int result)
     {
-        // A failed request has already been reported by NetManager.
+        // A failed request gets the download error's box, whose OK asks again.
         if (result != 0)
         {
             Debug.LogError("Title: GetUserInfo failed - " + result);
+            _OnDownloadError();
             return;
         }
 

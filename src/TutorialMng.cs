@@ -47,11 +47,19 @@ public static class TutorialMng
 	}
 
 	/// <summary>
-	/// The tutorial end screen's start button: the tutorial is over and the game starts on a fresh
-	/// lobby.
+	/// The tutorial end screen's start button: the account is created (Join), then the tutorial is
+	/// over and the game starts on a fresh lobby.
 	/// </summary>
 	public static void CreateAccountNGameStart()
 	{
+		NetManager.Instance.Send(eReq.Join, _OnJoin);
+	}
+
+	static void _OnJoin(int result)
+	{
+		if (result != 0)
+			return;
+
 		End();
 
 		UIManager.Instance.ClearHistory();

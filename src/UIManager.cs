@@ -152,6 +152,23 @@ public class UIManager : MonoBehaviour
 		m_changing = true;
 		UIButtonClick.s_locked = true;
 
+		// A screen's request goes first: it opens only on a result of 0 (NetManager shows any other).
+		UIScene uiScene = next as UIScene;
+		if (uiScene != null && uiScene.EventPacket != eReq.None)
+		{
+			int? result = null;
+			NetManager.Instance.Send(uiScene.EventPacket, r => result = r);
+			while (result == null)
+				yield return null;
+
+			if (result != 0)
+			{
+				UIButtonClick.s_locked = false;
+				m_changing = false;
+				yield break;
+			}
+		}
+
 		UIBase cur = _FindScene(m_curScene);
 		if (cur != null)
 		{
@@ -181,7 +198,6 @@ public class UIManager : MonoBehaviour
 		m_changing = false;
 
 		// A screen with sub-screens switches to the asked one (it locks the buttons itself).
-		UIScene uiScene = next as UIScene;
 		if (uiScene != null && uiScene.HasSubScene && !uiScene.ChangeSubScene(subScene))
 			Debug.LogError("UIManager: " + scene + " has no sub-screen " + subScene);
 	}

@@ -23,7 +23,7 @@ public class GameServer
 
 	// Item ids a mail or goods can carry besides cards (the game's SPC_ITEM_ID).
 	const int ITEM_FINAL_TICKET = 1500019, ITEM_CARD_SLOT5 = 1500021, ITEM_CARD_SLOT1 = 1500022,
-		ITEM_DECK_SLOT = 1500023, ITEM_SP = 1500029, ITEM_ENA = 1500031, ITEM_WM = 1500033;
+		ITEM_DECK_SLOT = 1500023, ITEM_SP = 1500029, ITEM_ENA = 1500031, ITEM_WM = 1500033, ITEM_CARD = 1500034;
 
 	public class Card
 	{
@@ -54,6 +54,7 @@ public class GameServer
 	{
 		public string nick;
 		public int attendance;
+		public string attendance_date;
 		public Dictionary<string, int> currency = new Dictionary<string, int>();
 		public int card_slot;
 		public int deck_slot;
@@ -68,6 +69,8 @@ public class GameServer
 		public int winning_streak;
 		public bool final_entered;
 		public bool tutorial_gacha;
+		public List<int> missions = new List<int>();
+		public bool created;
 	}
 
 	class Error : Exception
@@ -193,6 +196,9 @@ public class GameServer
 					case "ItemStore": ItemStore(Int(args[0]), answer); break;
 					case "StoreChk": StoreChk(Int(args[0]), Int(args[1])); break;
 					case "BattleDrop": BattleDrop(Int(args[0]), answer); break;
+					case "Attendance": Attendance(answer); break;
+					case "Mission": Mission(Int(args[0]), answer); break;
+					case "Join": Data.created = true; break;
 					default: throw new Error(NO_ID);
 				}
 			}
@@ -543,6 +549,46 @@ public class GameServer
 		Data.final_entered = false;
 		answer["winning_streak"] = Data.winning_streak;
 		answer["final_entered"] = Data.final_entered;
+	}
+
+	/// <summary>
+	/// The login bonus: the Reward table's Daily row of the account's attendance day (item 1500034
+	/// is the card of its main_param), once a day; a repeat the same day grants nothing.
+	/// </summary>
+	void Attendance(Dictionary<string, object> answer)
+	{
+		List<Card> added = new List<Card>();
+		string today = DateTime.Today.ToString("yyyy-MM-dd");
+		if (Data.attendance_date != today)
+		{
+			JsonData row = Rows("Reward", "Daily").Find(r => Int(r["PT"]) == Data.attendance);
+			if (row == null)
+				throw new Error(NO_ID);
+			for (int i = 0; Has(row, "item_" + i + "_id"); i++)
+			{
+				int kind = Int(row["item_" + i + "_id"]);
+				Grant(kind == ITEM_CARD ? Int(row["item_" + i + "_main_param"]) : kind, Int(row["item_" + i + "_amount"]), null, added);
+			}
+			Data.attendance_date = today;
+		}
+		AddChanges(answer, added);
+	}
+
+	/// <summary>
+	/// A completed mission's claim, once: its Mission table rewards (reward_N x count_N).
+	/// </summary>
+	void Mission(int id, Dictionary<string, object> answer)
+	{
+		JsonData row = Rows("Mission", null).Find(r => Int(r["mission_idx"]) == id);
+		if (row == null || Data.missions.Contains(id))
+			throw new Error(NO_ID);
+		List<Card> added = new List<Card>();
+		for (int i = 1; i <= 3; i++)
+			if (Int(row["reward_" + i]) != 0)
+				Grant(Int(row["reward_" + i]), Int(row["count_" + i]), null, added);
+		Data.missions.Add(id);
+		AddChanges(answer, added);
+		answer["missions"] = Data.missions;
 	}
 
 	// ---------------------------------------------------------------- tables

@@ -47,9 +47,13 @@ namespace Selector.Tests
         [Fact]
         public void LoginBonusOpensOnTodaysPageAndTakingPlaysEffectThenLobby()
         {
-            Lobby();
+            GameServer server = World.Lobby();
             UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
             Assert.Equal(Enumerable.Range(9, 8), Days(screen));
+            // Day 9's reward, card 1200003, granted once: the second open the same day adds nothing.
+            Assert.Equal(16, server.Data.cards.Count);
+            Assert.Equal(1200003, server.Data.cards.Last().card_id);
+            Assert.Equal(16, SelectorData.MyData.CardCount);
             Assert.Equal(1, MissionManager.CurMission().Cur);
 
             Click("GetReward", 0.45f);
@@ -61,6 +65,10 @@ namespace Selector.Tests
             Assert.False(effect.activeSelf);
             Assert.True(UIManager.Instance.scenes.First(s => s.type == SCENE_TYPE.UILobby).ui.gameObject.activeSelf);
             Assert.False(screen.gameObject.activeSelf);
+            Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            Assert.True(screen.gameObject.activeSelf);
+            Assert.Equal(16, server.Data.cards.Count);
+            Assert.Equal(16, SelectorData.MyData.CardCount);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -96,7 +104,7 @@ namespace Selector.Tests
         [Fact]
         public void CompletedMissionPlaysEffectThenRewardThenShowsNextMission()
         {
-            Lobby();
+            GameServer server = World.Lobby();
             MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 1);
             Host.Scenes.OpenPopup("UIPopupMission");
             UIPopupMission popup = UIManager.Instance.GetPopupUI<UIPopupMission>();
@@ -106,6 +114,9 @@ namespace Selector.Tests
             Assert.True(reward.gameObject.activeSelf);
             Assert.Equal("任務完成", reward.labelTitle.text);
             Assert.Equal(new[] { "Selector點數" }, reward.grid.GetChildList().Select(t => t.Find("Name").GetComponent<UILabel>().text));
+            // Claimed: the server granted its 100 SP and recorded it.
+            Assert.Equal(3100, server.Data.currency["SP"]);
+            Assert.Equal(3100, SelectorData.MyData.GetCurrency(CURRENCY.SP));
 
             Click("UIPopupMSReward/Close", 2f);
             Assert.False(reward.gameObject.activeSelf);
@@ -235,7 +246,7 @@ namespace Selector.Tests
         [Fact]
         public void TutorialEndStartButtonFromBundleStartsTheGame()
         {
-            Lobby();
+            GameServer server = World.Lobby();
             typeof(TutorialMng).GetField("s_isProgressing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
             UITutorialEnd screen = Screen<UITutorialEnd>(SCENE_TYPE.UITutorialEnd);
             bool ok = World.RunUntil(() => screen.GetComponentInChildren<GameStart>() != null, 5f);
@@ -244,6 +255,7 @@ namespace Selector.Tests
             Assert.Equal(NOTIFICATION.GAME_START, start.goStartButton.GetComponent<UIButtonClick>().m_EventName);
 
             Click("StartButton", 1.5f);
+            Assert.True(server.Data.created);
             Assert.False(TutorialMng.IsProgressing);
             Assert.False(screen.gameObject.activeSelf);
             Assert.True(UIManager.Instance.scenes.First(s => s.type == SCENE_TYPE.UILobby).ui.gameObject.activeSelf);

@@ -322,14 +322,22 @@ namespace Selector.Tests
             probe.Stop();
             SelectorData.GD.Server.DownLoadServer = dead;
             Host.Scenes.Load("Title");
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 3; i++)
             {
-                Assert.True(World.RunUntil(() => Msg("") != null, 5f));
+                Assert.True(World.RunUntil(() => Msg("") != null));
                 Assert.Equal("網路連線狀況不穩定。", Msg("/Message").GetComponent<UILabel>().text);
+                Assert.Equal("Title", Application.loadedLevelName);
+                // The second OK finds the patch server but not the game server (the account's box), the third both.
+                if (i == 1)
+                {
+                    World.Server();
+                    AssetBundleManager.Instance.ServerUrl = SelectorData.GD.Server.DownLoadServer + "/";
+                }
+                SelectorData.GD.Server.GameServer = i == 1 ? dead : SelectorData.GD.Server.DownLoadServer;
                 Msg("/OK").SendMessage("OnClick");
                 Assert.Null(Msg(""));
             }
-            Assert.Equal("Title", Application.loadedLevelName);
+            Assert.True(World.RunUntil(() => Application.loadedLevelName == "LobbyScene"));
             Assert.Empty(Engine.Exceptions);
         }
     }
