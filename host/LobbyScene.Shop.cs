@@ -11,6 +11,7 @@ namespace Host
         {
             UIShop shop = Screen<UIShop>(root, SCENE_TYPE.UIShop);
             GameObject go = shop.gameObject;
+            Set(shop, "m_NeedLoadBanner", true);
             Observe(shop, NOTIFICATION.BUY_ITEM, "_OnBuyItem", NOTIFICATION.BUY_WM, "_OnBuyWM", NOTIFICATION.SHOW_LINEUP_STARTER, "_OnShowDetail");
             // The row prefabs the lists and popups instantiate.
             GameObject prefabs = Inactive(Child(go, "Prefabs"));

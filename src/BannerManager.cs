@@ -29,6 +29,14 @@ public class BannerManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The table has arrived; UIManager waits for it before opening a screen that shows banners.
+	/// </summary>
+	public bool IsLoaded
+	{
+		get { return m_table != null; }
+	}
+
 	void Awake()
 	{
 		s_instance = this;

@@ -169,6 +169,10 @@ public class UIManager : MonoBehaviour
 			}
 		}
 
+		// A screen that shows banners waits for their table.
+		while (uiScene != null && uiScene.IsNeedLoadBanner && !BannerManager.Instance.IsLoaded)
+			yield return null;
+
 		UIBase cur = _FindScene(m_curScene);
 		if (cur != null)
 		{

@@ -51,6 +51,8 @@ namespace Selector.Tests
         {
             GameServer server = ShopAt(0);
             Click("UIShopMenu/BoosterPack", 1.5f);
+            // The banner shows the first time: the shop waited for the banner table.
+            Find("UIShopBoosterPack/Banner/ItemBanner");
             Click("ListWM/Grid/002.Item/Buy");
             Assert.Contains("50", MsgBox());
             Click("MsgBox/OK");
