@@ -553,7 +553,8 @@ public class GameServer
 
 	/// <summary>
 	/// The login bonus: the Reward table's Daily row of the account's attendance day (item 1500034
-	/// is the card of its main_param), once a day; a repeat the same day grants nothing.
+	/// is the card of its main_param), once a day; a repeat the same day grants nothing, and the
+	/// first claim of a later day moves on to the next day.
 	/// </summary>
 	void Attendance(Dictionary<string, object> answer)
 	{
@@ -561,6 +562,9 @@ public class GameServer
 		string today = DateTime.Today.ToString("yyyy-MM-dd");
 		if (Data.attendance_date != today)
 		{
+			// A later day than the last claim is the calendar's next day.
+			if (Data.attendance_date != null)
+				Data.attendance++;
 			JsonData row = Rows("Reward", "Daily").Find(r => Int(r["PT"]) == Data.attendance);
 			if (row == null)
 				throw new Error(NO_ID);
@@ -572,6 +576,7 @@ public class GameServer
 			Data.attendance_date = today;
 		}
 		AddChanges(answer, added);
+		answer["attendance"] = Data.attendance;
 	}
 
 	/// <summary>
