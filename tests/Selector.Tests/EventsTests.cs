@@ -75,8 +75,7 @@ namespace Selector.Tests
         [Fact]
         public void CalendarPagesStopAtTheEndsAndDaysBeforeTodayAreTaken()
         {
-            Lobby();
-            SelectorData.MyData.AccAttendance = 17;
+            World.Lobby().Data.attendance = 17;
             UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
             // (17-1)/8 = page 2, the last of (20-1)/8: its four days and no next button.
             Assert.Equal(new[] { 17, 18, 19, 20 }, Days(screen));
