@@ -325,7 +325,7 @@ public class MyData
 		{
 			Debug.LogError(string.Format("Can't Found Mail! ({0})", idx));
 			if (UIManager.Instance != null)
-				UIManager.Instance.Message(SYSTEM_STRING.ERROR, SYSTEM_STRING.NOTICE, MSG_BOX_TYPE.OK);
+				UIManager.Instance.Message(UIUtil.GetText(SYSTEM_STRING.ERROR), SelectorDB.Instance.GetParam<ErrorCode_Data_Param>((int)ERROR_CODE._NO_ID).text_tw, MSG_BOX_TYPE.OK);
 			return false;
 		}
 

@@ -158,15 +158,15 @@ public class  NotificationInfos
 }
 
 /// <summary>
-/// Inspector-configured registration. It adds each event/function pair for the target on Awake and
-/// removes them on destroy.
+/// Inspector-configured registration. It adds each event/function pair for the target while it is
+/// enabled, so a hidden screen or popup observes nothing.
 /// </summary>
 public class UINotificationContainer : MonoBehaviour 
 {
 	public MonoBehaviour m_targetBehaviour;
 	public NotificationInfos[] m_notifications = new NotificationInfos[0];
 	
-	void Awake()
+	void OnEnable()
 	{
 		
 		if(m_targetBehaviour == null)
@@ -178,7 +178,7 @@ public class UINotificationContainer : MonoBehaviour
 		}
 	}
 	
-	void OnDestroy()
+	void OnDisable()
 	{
 		foreach(NotificationInfos item in m_notifications)
 		{

@@ -152,7 +152,10 @@ public class UIPopupMailBox : UIPopUp
     {
         Debug.Log("result : " + result);
         if (result != 0)
+        {
+            isTakeAll = false;
             return;
+        }
 
         SelectorData.MyData.TakeAllMessage();
         _RemoveAllItem();

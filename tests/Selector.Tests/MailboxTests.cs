@@ -144,6 +144,7 @@ namespace Selector.Tests
             Assert.Equal(new long[] { 1, 2, 3, 4, 5 }, Rows(screen.grid));
             Assert.Equal(5, server.Data.mails.Count);
             Assert.False(SelectorData.MyData.IsTakeEnable(99));
+            Assert.Equal("不存在的ID。", UIManager.Instance.common.labelMsg.text);
         }
 
         [Fact]
@@ -152,7 +153,9 @@ namespace Selector.Tests
             GameServer server = World.Lobby();
             UIPopupMailBox popup = OpenPopup();
             server.Data.mails.RemoveAt(0);
-            foreach (Action take in new Action[] { () => Click(popup.grid, 1), () => Host.Program.Find("UIPopupMailBox/TakeAll").SendMessage("OnClick") })
+            Action takeAll = () => Host.Program.Find("UIPopupMailBox/TakeAll").SendMessage("OnClick");
+            // A refused take-all may be sent again: each shows its box, closed after.
+            foreach (Action take in new Action[] { () => Click(popup.grid, 1), takeAll, takeAll })
             {
                 take();
                 Engine.Run(1.2f);
@@ -162,6 +165,7 @@ namespace Selector.Tests
                 Assert.Equal(4, server.Data.mails.Count);
                 Assert.Equal(UIUtil.GetText(SYSTEM_STRING.ERROR), UIManager.Instance.common.labelTitle.text);
                 Assert.Equal("不存在的ID。", UIManager.Instance.common.labelMsg.text);
+                Host.Program.Find("MsgBox/OK").SendMessage("OnClick");
             }
         }
 
@@ -178,16 +182,15 @@ namespace Selector.Tests
                     StringWriter log = new StringWriter();
                     Console.SetError(log);
                     string button = fromPopup ? "UIPopupMailBox/TakeAll" : "UIMailBox/TakeAll";
+                    // Closed and opened again: the rows are those of the last opening, and the
+                    // hidden screen no longer takes the popup's mail.
+                    OpenScreen();
+                    UIManager.Instance.ChangeScene(SCENE_TYPE.UILobby);
+                    Engine.Run(1.5f);
                     if (fromPopup)
                         OpenPopup();
                     else
-                    {
-                        // Closed and opened again: the rows are those of the last opening.
                         OpenScreen();
-                        UIManager.Instance.ChangeScene(SCENE_TYPE.UILobby);
-                        Engine.Run(1.5f);
-                        OpenScreen();
-                    }
                     Host.Program.Find(button).SendMessage("OnClick");
                     Engine.Run(0.2f);
                     Console.SetError(stderr);
