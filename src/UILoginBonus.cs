@@ -109,7 +109,10 @@ public class UILoginBonus : UIScene
 
 	public override void DisableUI ()
 	{
-		
+		foreach(UIItemLoginBonus item in m_rewardList)
+			Destroy(item.gameObject);
+		m_rewardList.Clear();
+		m_isTaked = false;
 	}
 
 	void _OnGetDailyReward()

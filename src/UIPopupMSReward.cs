@@ -56,6 +56,9 @@ public class UIPopupMSReward : UIPopUp {
 
 	public override void DisableUI ()
 	{
+		foreach(Transform child in grid.GetChildList())
+			Destroy(child.gameObject);
+
 		if(m_action != null)
 		{
 			m_action();

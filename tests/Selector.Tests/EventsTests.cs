@@ -61,6 +61,12 @@ namespace Selector.Tests
             Assert.False(effect.activeSelf);
             Assert.True(UIManager.Instance.scenes.First(s => s.type == SCENE_TYPE.UILobby).ui.gameObject.activeSelf);
             Assert.False(screen.gameObject.activeSelf);
+
+            // Opened again it works as the first time: one row a day, and the take ends in the lobby.
+            Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            Assert.Equal(20, screen.grid.transform.childCount);
+            Click("GetReward", 3f);
+            Assert.False(screen.gameObject.activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -113,6 +119,12 @@ namespace Selector.Tests
             Assert.Equal(new[] { "購買卡包 1 次", "0", "1" }, new[] { popup.labelProgress.text, popup.labelProgressCur.text, popup.labelProgressMax.text });
             Assert.Equal(1f / 3f, popup.progress.value, 3);
             Assert.True(popup.gameObject.activeSelf);
+
+            // The next reward lists its own two items only.
+            MissionManager.UpdateMission(MISSION_TYPE.BUY_CARD, 0, 1);
+            Host.Scenes.OpenPopup("UIPopupMission");
+            Engine.Run(2.5f);
+            Assert.Equal(2, reward.grid.GetChildList().Count);
             Assert.Empty(Engine.Exceptions);
         }
 
