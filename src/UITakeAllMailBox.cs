@@ -19,8 +19,8 @@ public class UITakeAllMailBox : MonoBehaviour {
 
 	void OnClick()
 	{	
-		// Only the first click posts. The flag is set right after, and nothing in this class
-		// clears it.
+		// Only the first click posts until the popup has the answer. The flag is set right after,
+		// and the popup clears it.
 		if(mailBox.isTakeAll)
 			return;
 
