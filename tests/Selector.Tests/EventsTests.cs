@@ -217,8 +217,7 @@ namespace Selector.Tests
             UINotificationCenter.Instance.PostNotification(NOTIFICATION.FIRSTIN_EVENT, UIPopUpFirstInScript.WAIT_EVENT.MSG_OK);
             Engine.Frame(Host.Program.FrameTime);
             Assert.Equal(9, Row(script));
-            if (Row(script) == 9)
-                UINotificationCenter.Instance.PostNotification(NOTIFICATION.FIRSTIN_EVENT, UIPopUpFirstInScript.WAIT_EVENT.SCENE_CHANGE);
+            UINotificationCenter.Instance.PostNotification(NOTIFICATION.FIRSTIN_EVENT, UIPopUpFirstInScript.WAIT_EVENT.SCENE_CHANGE);
             Engine.Run(2f);
             Assert.False(script.IsProcessing || UIDragScrollView.s_dragLock || TutorialMng.IsProgressing);
             Assert.False(script.gameObject.activeSelf);
@@ -256,13 +255,14 @@ namespace Selector.Tests
         public void TutorialEndStartButtonFromBundleStartsTheGame()
         {
             GameServer server = World.Lobby();
-            typeof(TutorialMng).GetField("s_isProgressing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
+            TutorialMng.StartTutorial(TUTORIAL_TYPE.CONVERSATION_SCENE, "Tutorial_E");
             UITutorialEnd screen = Screen<UITutorialEnd>(SCENE_TYPE.UITutorialEnd);
             bool ok = World.RunUntil(() => screen.GetComponentInChildren<GameStart>() != null, 5f);
             Assert.True(ok, string.Join("|", Engine.Exceptions) + Host.Program.Show());
             GameStart start = screen.GetComponentInChildren<GameStart>();
             Assert.Equal(NOTIFICATION.GAME_START, start.goStartButton.GetComponent<UIButtonClick>().m_EventName);
 
+            Assert.True(TutorialMng.IsProgressing);
             Click("StartButton", 1.5f);
             Assert.True(server.Data.created);
             Assert.False(TutorialMng.IsProgressing);
