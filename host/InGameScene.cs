@@ -35,8 +35,12 @@ namespace Host
             Click(go, "Change", m.setChange);
             m._sprCharCircle = Add<UISprite>(go, "CharCircle");
             m._texLrigChar = Add<UITexture>(go, "LrigChar");
-            m._BaseCardObj = Child(go, "BaseCard");
-            m._BaseCardObj.AddComponent<Animator>();
+            // The base panel's Animator is on the manager's object, so its clips' event (SwitchCardPanel)
+            // reaches the manager on every switch.
+            m._BaseCardObj = go;
+            Animator baseAni = go.AddComponent<Animator>();
+            baseAni.AddEvent(1, "SwitchCardPanel", 1);
+            baseAni.AddEvent(2, "SwitchCardPanel", 2);
             m._CardPanel = Add<UIPanel>(m._BaseCardObj, "CardPanel");
             m._ArtsCardObj = Child(go, "ArtsCard");
             m._ArtsCardObj.AddComponent<Animator>();
@@ -57,23 +61,23 @@ namespace Host
 
             GamePopup popup = Add<GamePopup>(go, "GamePopup");
             popup._Pause = Inactive(Child(popup.gameObject, "PausePopup"));
-            popup._btnResume = Btn(popup._Pause, "Resume");
-            popup._btnRetry = Btn(popup._Pause, "Retry");
-            popup._btnGiveUp = Btn(popup._Pause, "GiveUp");
+            Click(popup._Pause, "Resume", m.setPause);
+            Click(popup._Pause, "Retry", m.RetryPopup);
+            Click(popup._Pause, "GiveUp", m.GiveUpPopup);
             popup._Retry = Inactive(Child(popup.gameObject, "RetryPopup"));
-            popup._btnRetryYes = Btn(popup._Retry, "Yes");
-            popup._btnRetryNo = Btn(popup._Retry, "No");
+            Click(popup._Retry, "Yes", popup.OnRetryYes);
+            Click(popup._Retry, "No", popup.OnRetryNo);
             popup._GiveUp = Inactive(Child(popup.gameObject, "GiveUpPopup"));
-            popup._btnGiveUpYes = Btn(popup._GiveUp, "Yes");
-            popup._btnGiveUpNo = Btn(popup._GiveUp, "No");
+            Click(popup._GiveUp, "Yes", popup.OnGiveUpYes);
+            Click(popup._GiveUp, "No", popup.OnGiveUpNo);
             m._GamePopupObj = popup;
             Inactive(popup.gameObject);
 
             Result result = Add<Result>(go, "Result");
             result._lbResult = Add<UILabel>(result.gameObject, "Result");
             result._lbKill = Add<UILabel>(result.gameObject, "Kill");
-            result._btnRetry = Btn(result.gameObject, "Retry");
-            result._btnLobby = Btn(result.gameObject, "Lobby");
+            Click(result.gameObject, "Retry", result.OnRetry);
+            Click(result.gameObject, "Lobby", m.goLobbyScene);
             m._ResultObj = result;
             Inactive(result.gameObject);
 

@@ -310,8 +310,7 @@ public class IngameManager : Master {
     {
         SelectorLog.Instance.DebugLog("InitBattle");
 
-        // Setting _INIT here is also what lets a waiting WaitingBattle loop go on and call
-        // ReadyBattle.
+        // Setting _INIT here is also what ends a waiting WaitingBattle loop.
         SelectorData.InGameData._GameState = eGameState._INIT;
 
         UIUtil.PlayBattleSound( SelectorData.InGameData._BattleType );
@@ -321,8 +320,8 @@ public class IngameManager : Master {
             if( SelectorData.InGameData._BattleType == BATTLE_TYPE.TIMEATTACK )
             {
                 TAC_Stages_Data_Param _Stages = SelectorDB.Instance.GetParam<TAC_Stages_Data_Param>( SelectorData.InGameData._StageIdx );
-                // An invalid index ends the set-up here, so _Stages.AI is never read on a null
-                // reference.
+                // An invalid index ends InitBattle here, so _Stages.AI is never read on a null
+                // reference; ReadyBattle still goes on to the main units and SetBattle.
                 if( _Stages == null )
                 {
                     SelectorLog.Instance.DebugErrorLog( string.Format( "Invalid TAC Stage Index({0})!!!", SelectorData.InGameData._StageIdx ) );
@@ -1504,6 +1503,10 @@ public class IngameManager : Master {
 
     public void goReTry()
     {
+        // The running battle (StartBattle's loop) stops, and the AI gets the stage's full deck again.
+        StopAllCoroutines();
+        UIUtil.SetAIDeck( SelectorData.InGameData._BattleType, SelectorData.InGameData._StageIdx );
+
         // 게임관련 초기화
         StartCoroutine( InitBattle() );
 

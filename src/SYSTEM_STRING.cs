@@ -9,8 +9,8 @@ public enum SYSTEM_STRING : int
     /// </summary>
     UNKNOWN = -1,
     /// <summary>
-    /// Interface texts run without gaps from 1000000 to 1000490. The next free number in this range
-    /// is 1000491.
+    /// Interface texts run without gaps from 1000000 to 1000491. The next free number in this range
+    /// is 1000492.
     /// </summary>
     HOME = 1000000,
     QUEST = 1000001,
@@ -558,6 +558,7 @@ public enum SYSTEM_STRING : int
     SORT_TITLE = 1000488,
     TAKE_ALLMAIL = 1000489,
     BATTLE_TAGET = 1000490,
+    LOSE = 1000491,
     /// <summary>
     /// Mission messages live in a second range from 4000001 to 4000034, well above the interface
     /// texts. The next free number is 4000035.

@@ -177,17 +177,31 @@ public static class UIUtil
 	}
 
 	/// <summary>
-	/// The quest screens' start of a battle: the stage's AI (Stages, or TAC_Stages for time attack)
-	/// with its LRIG and deck from the AIDecks row of that AI, against the current deck; then the
-	/// InGameScene. A tutorial needs no stage. False, staying here, when a row is missing.
+	/// The quest screens' start of a battle: the stage's AI against the current deck (SetAIDeck);
+	/// then the InGameScene. False, staying here, when a row is missing.
 	/// </summary>
 	public static bool GoBattleScene(BATTLE_TYPE type, int stageIdx)
 	{
 		InGameData data = SelectorData.InGameData;
 		DeckInfo deck = SelectorData.MyData.GetCurDeck();
-		if (deck == null || SelectorData.MyData.GetCard(deck._ruliguIdx) == null)
+		if (deck == null || SelectorData.MyData.GetCard(deck._ruliguIdx) == null || !SetAIDeck(type, stageIdx))
 			return false;
 
+		data._BattleType = type;
+		data._StageIdx = stageIdx;
+		data._Lrig = SelectorData.MyData.GetCard(deck._ruliguIdx);
+		Application.LoadLevel("InGameScene");
+		return true;
+	}
+
+	/// <summary>
+	/// The stage's AI (Stages, or TAC_Stages for time attack) with its LRIG and full deck from the
+	/// AIDecks row of that AI, for a battle's start and its retry. A tutorial needs no stage. False
+	/// when a row is missing.
+	/// </summary>
+	public static bool SetAIDeck(BATTLE_TYPE type, int stageIdx)
+	{
+		InGameData data = SelectorData.InGameData;
 		data._AIDeckList.Clear();
 		data._AIFieldList.Clear();
 		if (type != BATTLE_TYPE.TUTORIAL_A && type != BATTLE_TYPE.TUTORIAL_B)
@@ -214,11 +228,6 @@ public static class UIUtil
 			foreach (int cardID in aiDeck.cards)
 				data._AIDeckList.Add(new CardBase(cardID));
 		}
-
-		data._BattleType = type;
-		data._StageIdx = stageIdx;
-		data._Lrig = SelectorData.MyData.GetCard(deck._ruliguIdx);
-		Application.LoadLevel("InGameScene");
 		return true;
 	}
 

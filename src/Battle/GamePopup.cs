@@ -13,38 +13,14 @@ namespace AssemblyCSharp
 	}
 
 	/// <summary>
-	/// The battle's pause, retry and give-up popups. The buttons call IngameManager's public methods.
+	/// The battle's pause, retry and give-up popups. The scene points the buttons at IngameManager's
+	/// public methods and at the answers here.
 	/// </summary>
 	public class GamePopup : MonoBehaviour
 	{
 		public GameObject	_Pause;
 		public GameObject	_Retry;
 		public GameObject	_GiveUp;
-
-		public UIButton		_btnResume;		// pause: back to the battle
-		public UIButton		_btnRetry;		// pause: asks for a retry
-		public UIButton		_btnGiveUp;		// pause: asks for giving up
-		public UIButton		_btnRetryYes;
-		public UIButton		_btnRetryNo;
-		public UIButton		_btnGiveUpYes;
-		public UIButton		_btnGiveUpNo;
-
-		void Awake()
-		{
-			AddClick( _btnResume, () => { Manager().setPause(); } );
-			AddClick( _btnRetry, () => { Manager().RetryPopup(); } );
-			AddClick( _btnGiveUp, () => { Manager().GiveUpPopup(); } );
-			AddClick( _btnRetryYes, OnRetryYes );
-			AddClick( _btnRetryNo, () => { Close( eGamePopup._RETRY ); } );
-			AddClick( _btnGiveUpYes, OnGiveUpYes );
-			AddClick( _btnGiveUpNo, () => { HidePopup( (int)eGamePopup._GIVEUP ); ShowPopup( (int)eGamePopup._PAUSE ); } );
-		}
-
-		static void AddClick( UIButton button, EventDelegate.Callback callback )
-		{
-			if( button != null )
-				EventDelegate.Add( button.onClick, callback );
-		}
 
 		static IngameManager Manager()
 		{
@@ -88,7 +64,7 @@ namespace AssemblyCSharp
 			return popup != null && popup.activeSelf;
 		}
 
-		void OnRetryYes()
+		public void OnRetryYes()
 		{
 			HidePopup( (int)eGamePopup._PAUSE );
 			Close( eGamePopup._RETRY );
@@ -96,10 +72,21 @@ namespace AssemblyCSharp
 			Manager().goReTry();
 		}
 
-		void OnGiveUpYes()
+		public void OnRetryNo()
+		{
+			Close( eGamePopup._RETRY );
+		}
+
+		public void OnGiveUpYes()
 		{
 			Close( eGamePopup._GIVEUP );
 			Manager().goLobbyScene();
+		}
+
+		public void OnGiveUpNo()
+		{
+			HidePopup( (int)eGamePopup._GIVEUP );
+			ShowPopup( (int)eGamePopup._PAUSE );
 		}
 	}
 }

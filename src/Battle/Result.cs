@@ -10,21 +10,11 @@ namespace AssemblyCSharp
 	{
 		public UILabel	_lbResult;
 		public UILabel	_lbKill;
-		public UIButton	_btnRetry;
-		public UIButton	_btnLobby;
-
-		void Awake()
-		{
-			if( _btnRetry != null )
-				EventDelegate.Add( _btnRetry.onClick, OnRetry );
-			if( _btnLobby != null )
-				EventDelegate.Add( _btnLobby.onClick, OnLobby );
-		}
 
 		void OnEnable()
 		{
 			if( _lbResult != null )
-				_lbResult.text = SelectorData.InGameData._bIsGameWin ? "WIN" : "LOSE";
+				_lbResult.text = UIUtil.GetText( SelectorData.InGameData._bIsGameWin ? SYSTEM_STRING.WIN : SYSTEM_STRING.LOSE );
 			if( _lbKill != null )
 				_lbKill.text = SelectorData.InGameData._UnitKillList.Count.ToString();
 		}
@@ -42,16 +32,11 @@ namespace AssemblyCSharp
 			return Object.FindObjectOfType( typeof(IngameManager) ) as IngameManager;
 		}
 
-		void OnRetry()
+		public void OnRetry()
 		{
 			// Only once the battle has been cleared up (WaitingBattle), so a retry starts afresh.
 			if( SelectorData.InGameData._GameState == eGameState._WAITINGEND )
 				Manager().goReTry();
-		}
-
-		void OnLobby()
-		{
-			Manager().goLobbyScene();
 		}
 	}
 }

@@ -123,6 +123,17 @@ namespace AssemblyCSharp
 			circle._Circle = range.AddComponent<UITexture>();
 			circle.setCircle( _fAtkRange * 2f, IsLeft ? new Color( 0.3f, 0.6f, 1f, 0.4f ) : new Color( 1f, 0.3f, 0.3f, 0.4f ) );
 
+			// The weapon effect shows while the unit's skeleton shows its "Weapon" slot.
+			GameObject weapon = new GameObject( "Weapon" );
+			weapon.transform.parent = _Obj.transform;
+			weapon.transform.localPosition = Vector3.zero;
+			BattleEffect effect = weapon.AddComponent<BattleEffect>();
+			effect.master_obj = _Obj;
+			effect.effect_obj = new GameObject( "Effect" );
+			effect.effect_obj.transform.parent = weapon.transform;
+			_Obj.AddComponent<SkeletonRenderer>();
+			effect.sk_Utility = _Obj.AddComponent<SkeletonUtility>();
+
 			UnitLoader.Instance.AddUnitObject( _Obj );
 		}
 

@@ -145,12 +145,21 @@ namespace UnityEngine
 		public int renderQueue { get; set; } = 2000;
 	}
 
-	// Records the parameters set on it (no animation state machine is run).
+	// Records the parameters set on it and sends the clip event of a state entered (no animation state machine is run).
 	public sealed class Animator : Behaviour
 	{
 		public readonly Dictionary<string, int> Integers = new Dictionary<string, int>();
 		public readonly List<string> Triggers = new List<string>();
-		public void SetInteger(string name, int value) { Integers[name] = value; }
+		readonly Dictionary<int, KeyValuePair<string, int>> m_events = new Dictionary<int, KeyValuePair<string, int>>();
+		// A clip event, as the scene names it: entering the state (an integer parameter's value) sends the method with its int to this object's scripts.
+		public void AddEvent(int state, string method, int value) { m_events[state] = new KeyValuePair<string, int>(method, value); }
+		public void SetInteger(string name, int value)
+		{
+			KeyValuePair<string, int> e;
+			bool entered = GetInteger(name) != value;
+			Integers[name] = value;
+			if (entered && m_events.TryGetValue(value, out e)) gameObject.SendMessage(e.Key, e.Value);
+		}
 		public int GetInteger(string name) { int v; return Integers.TryGetValue(name, out v) ? v : 0; }
 		public void SetTrigger(string name) { Triggers.Add(name); }
 	}

@@ -63,21 +63,44 @@ namespace Selector.Tests
             Click("PausePopup/Resume");
             Assert.False(D._bGamePause);
 
-            D._fCurrentArts = 20000f;
-            D._MainEnemy.LoseHp(D._MainEnemy.getHp());
+            // The win comes from play: each card as the mana allows, the arts once the signi charged them.
+            bool cast = false;
+            Click("InGame/Dash");
+            Click("InGame/Dash");
+            for (int i = 0; i < 240 && D._GameState == eGameState._BATTLE; i++)
+            {
+                CardObj arts = D._ArtsCard.Find(c => c.getCardBase()._idx == 1300001 && c.getCardBase().Cost * CardObj.ARTS_UNIT <= D._fCurrentArts);
+                if ((arts != null) != D._bArtsPanel)
+                    Click("InGame/Change");
+                if (arts != null && D._bArtsPanel)
+                {
+                    Drag(arts.getTargetObj(), 150f);
+                    cast |= !D._ArtsCard.Contains(arts);
+                }
+                else if (D._Card.Count > 0)
+                    Drag(D._Card[0].getTargetObj(), 150f);
+                Engine.Run(0.5f);
+            }
+            Assert.True(cast);
             Assert.True(World.RunUntil(() => D._GameState == eGameState._WAITINGEND, 10f));
             Assert.True(D._bIsGameWin);
-            Assert.Equal("WIN", Host.Program.Find("Result/Result").GetComponent<UILabel>().text);
+            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.WIN), Host.Program.Find("Result/Result").GetComponent<UILabel>().text);
 
-            // Retry: one new deal, the arts carried over.
-            Click("Result/Retry");
-            Engine.Run(5f);
-            Assert.Equal(eGameState._BATTLE, D._GameState);
-            Assert.Equal(5, D._Card.Count);
-            Assert.True(D._fCurrentArts >= 20000f);
-            Assert.Null(Host.Program.Find("Result"));
+            // Retry, from the result and then from the pause menu: one new deal, the AI's full deck.
+            int aiDeck = SelectorDB.Instance.GetParam<AIDecks_Data_Param>(1).cards.Count;
+            foreach (string retry in new[] { "Result/Retry", "PausePopup/Retry" })
+            {
+                Click(retry);
+                if (retry != "Result/Retry")
+                    Click("RetryPopup/Yes");
+                Engine.Run(5f);
+                Assert.Equal(eGameState._BATTLE, D._GameState);
+                Assert.Equal(5, D._Card.Count);
+                Assert.Equal(aiDeck, D._AIDeckList.Count + D._Enemy.Count);
+                Assert.Null(Host.Program.Find("Result"));
+                Click("InGame/Pause");
+            }
 
-            Click("InGame/Pause");
             Click("PausePopup/GiveUp");
             Click("GiveUpPopup/Yes");
             Assert.True(World.RunUntil(() => Application.loadedLevelName == "LobbyScene", 5f));
@@ -98,7 +121,7 @@ namespace Selector.Tests
             Assert.Equal(eSummonState._DEAD, (eSummonState)D._MainSummon.getState());
             Assert.False(D._bIsGameWin);
             Assert.True(World.RunUntil(() => Host.Program.Find("Result/Result") != null, 10f));
-            Assert.Equal("LOSE", Host.Program.Find("Result/Result").GetComponent<UILabel>().text);
+            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.LOSE), Host.Program.Find("Result/Result").GetComponent<UILabel>().text);
             Assert.Equal(1f, Time.timeScale);      // the result plays at x1
             Assert.Empty(Engine.Exceptions);
         }
@@ -199,6 +222,9 @@ namespace Selector.Tests
             Click("InGame/Change");
             Assert.True(D._bArtsPanel);
             Assert.Equal(1, m._ArtsCardObj.GetComponent<Animator>().GetInteger("State"));
+            // The Animator's clip event: the hand's cards dimmed, the arts panel on top.
+            Assert.Equal(0.4f, D._Card[0].getTargetObj().GetComponent<UISprite>().color.r);
+            Assert.Equal(22, m._CardArtsPanel.depth);
             Engine.Run(1f);
             Click("InGame/Change");
             Assert.True(D._bArtsPanel);         // within 1.5 s of the last switch
@@ -206,6 +232,8 @@ namespace Selector.Tests
             Click("InGame/Change");
             Assert.False(D._bArtsPanel);
             Assert.Equal(1, m._BaseCardObj.GetComponent<Animator>().GetInteger("State"));
+            Assert.Equal(1f, D._Card[0].getTargetObj().GetComponent<UISprite>().color.r);
+            Assert.Equal(22, m._CardPanel.depth);
 
             string[] labels = { "x1.5", "x2", "x1" };
             float[] scales = { 1.5f, 2f, 1f };
