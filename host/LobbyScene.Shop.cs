@@ -136,7 +136,7 @@ namespace Host
             pack.AddComponent<UIGCHelpFinger>();
             gc.helperTweenPlayer = Add<UITweenPlayer>(pack, "HelpFinger");
             gc.cardTweenFirst = Child(pack, "PackClosed");
-            gc.cardTweenPlayer = Add<UITweenPlayer>(Inactive(Child(pack, "PackOpen")), "Burst");
+            gc.cardTweenPlayer = Inactive(Child(Child(pack, "PackOpen"), "Burst")).AddComponent<UITweenPlayer>();
             gc.cpAtlas = Add<UIAtlas>(pack, "AtlasFX");
             gc.cpAtlas_Add = Add<UIAtlas>(pack, "AtlasFXAdd");
             gc.cardpackTexture = Add<UISprite>(gc.cardTweenPlayer.gameObject, "FX");
@@ -194,6 +194,8 @@ namespace Host
             newCard.rarity.tweenPlayer = newCard.rarity.gameObject.AddComponent<UITweenPlayer>();
             ShopTween<TweenScale>(newCard.rarity.gameObject, 20101, 0.3f).from = Vector3.zero;
             newCard.raritys = ShopTween<TweenPosition>(newCard.rarity.gameObject, 20102, 0.3f);
+            // The showcase's close (the rarity leaving) lets the auto-open go on at normal speed.
+            newCard.raritys.onFinished.Add(new EventDelegate(gc, "_UnSkip"));
             newCard.animeCrad = Add<Animator>(newCard.gameObject, "CardAnime");
             newCard.animeNew = Child(newCard.gameObject, "New");
             newCard.anime_raritys = Add<Animator>(newCard.gameObject, "Raritys");

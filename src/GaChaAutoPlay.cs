@@ -11,7 +11,7 @@ public class GaChaAutoPlay : MonoBehaviour {
 	public bool m_hasFirstIn = false;
 	public int m_firstInID = -1;
 	public bool m_sendPressEvent = false;
-	bool isPlay = false;
+	[HideInInspector]public bool isPlay = false;
 	
 	void Start()
 	{

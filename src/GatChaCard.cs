@@ -71,6 +71,10 @@ public class GatChaCard : MonoBehaviour
 		
 		// This DB index is what GaChaAutoPlay copies when its own parameter is empty.
 		m_btnEvent.m_EventParam = cardBase._dbIdx.ToString();
+		// A new pack: the card is face down again and its auto-open starts over with this index.
+		isDraw = AutoClick.isPlay = false;
+		AutoClick.m_EventParam = string.Empty;
+		SetCountTime(0f);
 		
 		// The high effect shows only for RARE (three stars) and above.
 		NGUITools.SetActive(goHighEff, cardBase.Rarity >= RARITY.RARE);

@@ -10,9 +10,8 @@ public class SkipAllGaCha : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // Once every card is drawn the skip collider is disabled; nothing here enables it again.
-        if (uiGC.IsAllCardDrawed())
-	        colliderSkip.enabled = false;
+        // The skip collider is off once every card is drawn, and on again for the next pack.
+        colliderSkip.enabled = !uiGC.IsAllCardDrawed();
 	}
 
     void OnClick()

@@ -229,6 +229,10 @@ public class UIGatCha : UIScene
         NGUITools.SetActive(gatChaCardParent, false);
         NGUITools.SetActive(newCardResult.gameObject, false);
         NGUITools.SetActive(goOkBtn, false);
+        // The last pack's skip-all, opened pack and finger hint do not carry over.
+        StartSkip = isAllSkip = false;
+        NGUITools.SetActive(cardTweenFirst, true);
+        NGUITools.SetActive(helperTweenPlayer.gameObject, true);
 
         m_curState = GATCHA_STATE.READY;
 
