@@ -35,10 +35,10 @@ public class UIItemBooster : MonoBehaviour
         }
 
         // For a free draw the price label is cleared, and the price is shown on the label for that
-        // currency instead.
+        // currency instead; a paid one hides that currency's free mark.
+        NGUITools.SetActive(goFrees[(int)currency], isFree);
         if (isFree)
         {
-            NGUITools.SetActive(goFrees[(int)currency], true);
             labelPrice.text = string.Empty;
 
             if (labelPrices[(int)currency] != null)

@@ -42,6 +42,7 @@ public class UIPopupLineUp : UIPopUp
                 if (line.probability > 0)
                 {
                     chances[lineUpID].Set(lineUpID, line.probability);
+                    NGUITools.SetActive(chances[lineUpID].gameObject, true);
                     ++useLineUpCount;
                 } else {
                     NGUITools.SetActive(chances[lineUpID].gameObject, false);

@@ -40,6 +40,7 @@ public class UIPopupLineUpStarter : UIPopUp
 				item.name = string.Format("{0:D2}{1:D10}", UIUtil.GetTypeToSortID(UIUtil.GetCardType(line.card_id)), line.card_id);
             }
         }
+        grid.Reposition();
 
         OpenUI();
     }

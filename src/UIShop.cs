@@ -157,7 +157,8 @@ public class UIShop : UIScene
                 NetManager.Instance.Send(eReq.CardStore,null, storeItem.goods_id, m_currency, storeItem.store_type);
                 break;
             default:
-                NetManager.Instance.Send(eReq.ItemStore, null, storeItem.goods_id);
+                // The open shop screen shows the new bought counts as soon as the answer is in.
+                NetManager.Instance.Send(eReq.ItemStore, ret => m_subScenes[m_curScene].UpdateUI(), storeItem.goods_id);
                 break;
         }
     }

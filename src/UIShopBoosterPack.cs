@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Booster pack shop with a WM tab and an SP tab. Each tab has its own scroll list, indexed by the
@@ -18,15 +19,33 @@ public class UIShopBoosterPack : UIBase
 
     private TAB m_curTab;
     private bool m_inited;
+    private Dictionary<Store_Data_Param, UIItemBooster> m_items = new Dictionary<Store_Data_Param, UIItemBooster>();
 
     public override void UpdateUI()
     {
         UINotificationCenter.Instance.PostNotification(NOTIFICATION.SHOW_TITLE, true, SYSTEM_STRING.BOOSTER_PACK_SHOP, true);
 
-        // The list is built only once. Later opens refresh only the free marker.
+        // The list is built only once. Every open shows each row as the account stands, free or paid.
         if (!m_inited)
         {
             Init();
+        }
+
+        foreach (KeyValuePair<Store_Data_Param, UIItemBooster> pair in m_items)
+        {
+            Store_Data_Param param = pair.Key;
+            CURRENCY currency = (CURRENCY)System.Enum.Parse(typeof(CURRENCY), param.bill_type);
+
+            // 무료 가챠 인경우.
+            if (param.cp_goods_id != -1 && SelectorData.MyData.EnableFreeGacha(currency) && !TutorialMng.IsProgressing)
+            {
+                Store_Data_Param param2 = SelectorDB.Instance.GetParam<Store_Data_Param>(param.cp_goods_id);
+                pair.Value.SetItem(param2.count, currency, param2.price, "" + param2.ID, true);
+            }
+            else
+            {
+                pair.Value.SetItem(param.count, currency, param.price, "" + param.ID, false);
+            }
         }
 
         NGUITools.SetActive(sprFree.gameObject, SelectorData.MyData.EnableFreeGacha(CURRENCY.SP));
@@ -47,35 +66,13 @@ public class UIShopBoosterPack : UIBase
                 continue;
 
             GameObject go;
-            CURRENCY currency;
             // bill_type must be "WM" or "SP", or Enum.Parse throws.
             TAB tab = (TAB)System.Enum.Parse(typeof(TAB), param.bill_type);
 
-            if (tab == TAB.WM)
-            {
-                go = scrollLists[(int)tab].AddChildGrid();
-                currency = CURRENCY.WM;
-            }
-            else
-            {
-                go = scrollLists[(int)tab].AddChildGrid();
-                currency = CURRENCY.SP;
-            }
+            go = scrollLists[(int)tab].AddChildGrid();
 
             UIItemBooster item = go.GetComponent<UIItemBooster>();
-
-            // 무료 가챠 인경우.
-
-
-            if (param.cp_goods_id != -1 && SelectorData.MyData.EnableFreeGacha(currency) && !TutorialMng.IsProgressing)
-            {
-                Store_Data_Param param2 = SelectorDB.Instance.GetParam<Store_Data_Param>(param.cp_goods_id);
-                item.SetItem(param2.count, currency, param2.price, "" + param2.ID, true);
-            }
-            else
-            {
-                item.SetItem(param.count, currency, param.price, "" + param.ID, false);
-            }
+            m_items.Add(param, item);
             // The zero-padded ID makes names sort in ID order, for example "007.Item".
             item.name = string.Format("{0:D3}.Item", param.ID);
 
