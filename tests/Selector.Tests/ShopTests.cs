@@ -78,14 +78,7 @@ namespace Selector.Tests
             UIGatCha gc = Find("UIGatCha").GetComponent<UIGatCha>();
             List<CardBase> cards = new List<CardBase>(SelectorData.MyData.gatChaCards);
             // Only the first card is new to the collection.
-            List<int> known = cards.ConvertAll(c => c._idx).FindAll(id => id != cards[0]._idx);
-            Apply("{\"collection\": [" + string.Join(",", known) + "]}");
-
-            GameObject pack = Find("UIGatCha/CardPack");
-            pack.SendMessage("OnDragStart");
-            pack.SendMessage("OnDrag", new Vector2(60f, 0f));
-            pack.SendMessage("OnDragEnd");
-            Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha/Cards") != null, 5f), "the cards did not come out");
+            OpenPack(cards);
             Engine.Run(0.5f);
 
             Click("Cards/Card0", 1f);
@@ -109,7 +102,33 @@ namespace Selector.Tests
             Assert.NotNull(Host.Program.Find("UIShopBoosterPack"));
             Assert.Null(Host.Program.Find("UIGatCha"));
             Assert.Empty(SelectorData.MyData.gatChaCards);
+
+            // A second pack plays as the first: untouched, it opens card by card, the new one's showcase included.
+            Click("ListWM/Grid/002.Item/Buy");
+            Click("MsgBox/OK");
+            GachaOpens();
+            Engine.Run(1f);
+            OpenPack(new List<CardBase>(SelectorData.MyData.gatChaCards));
+            Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha/OkBtn") != null, 60f), "the second pack did not open");
+            Assert.True(gc.IsAllCardDrawed());
+            Assert.Equal(1f, Time.timeScale);
+            Click("UIGatCha/OkBtn", 2f);
+            Assert.NotNull(Host.Program.Find("UIShopBoosterPack"));
             Assert.Empty(Engine.Exceptions);
+        }
+
+        /// <summary>Only the pack's first card new; the closed pack dragged open bursts into the cards.</summary>
+        static void OpenPack(List<CardBase> cards)
+        {
+            Apply("{\"collection\": [" + string.Join(",", cards.ConvertAll(c => c._idx).FindAll(id => id != cards[0]._idx)) + "]}");
+            Assert.NotNull(Host.Program.Find("CardPack/HelpFinger"));
+            GameObject pack = Find("UIGatCha/CardPack/PackClosed").transform.parent.gameObject;
+            pack.SendMessage("OnDragStart");
+            pack.SendMessage("OnDrag", new Vector2(60f, 0f));
+            pack.SendMessage("OnDragEnd");
+            Assert.True(World.RunUntil(() => Host.Program.Find("PackOpen/Burst") != null, 2f), "the pack did not burst");
+            Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha/Cards") != null, 5f), "the cards did not come out");
+            Assert.Null(Host.Program.Find("CardPack/PackClosed"));
         }
 
         [Fact]
@@ -174,6 +193,10 @@ namespace Selector.Tests
             Assert.Equal("花代", Find("UIPopupCardDetail/Name").GetComponent<UILabel>().text);
             Click("UIPopupCardDetail/Close", 0.6f);
             Click("UIPopupLineUpStarter/Close", 0.6f);
+            // Opened again, the thumbnails are laid out again.
+            Click("UIShopStarterPack/List/Grid/003.Item/LineUp");
+            Assert.Equal(200f, Find("UIPopupLineUpStarter/Grid").GetComponent<UIGrid>().GetChildList()[1].localPosition.x);
+            Click("UIPopupLineUpStarter/Close", 0.6f);
 
             Click("UIShopStarterPack/List/Grid/003.Item/Buy");
             Click("MsgBox/OK");
@@ -218,6 +241,11 @@ namespace Selector.Tests
             UINotificationCenter.Instance.PostNotification(NOTIFICATION.BACK);
             Engine.Run(2.5f);
             Assert.Null(Host.Program.Find("TabSP/Free"));
+            // The free draw used, the SP row sells the paid booster (store 1) at its price.
+            Click("TabSP");
+            Assert.Null(Host.Program.Find("001.Item/FreeSP"));
+            Assert.Equal("SP x300", Find("ListSP/Grid/001.Item/Price").GetComponent<UILabel>().text);
+            Assert.Equal("1", Find("ListSP/Grid/001.Item/Buy").GetComponent<UIButtonClick>().m_EventParam);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -329,6 +357,13 @@ namespace Selector.Tests
 
             Click("LineUp4/Grid/000");
             Assert.Equal("大天使 弧光蓋因", Find("UIPopupCardDetail/Name").GetComponent<UILabel>().text);
+
+            // SP again: its NORMAL odds, hidden for WM, show again.
+            popup.CloseUI();
+            Engine.Run(0.6f);
+            popup.Set(UIShopBoosterPack.TAB.SP);
+            Engine.Run(0.1f);
+            Assert.True(popup.chances[0].gameObject.activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
     }
