@@ -40,7 +40,11 @@ namespace Host
                 logos[i] = Add<UITweenPlayer>(root, "Logo" + i);
                 logos[i].gameObject.AddComponent<UISprite>().spriteName = "logo_" + i;
             }
-            root.AddComponent<Logo>().tweenPlayerLogos = logos;
+            // A tap anywhere skips, as the scene's full-screen button does.
+            Button(root, "Skip", NOTIFICATION.SKIP_LOGO, null).GetComponent<BoxCollider>().size = new Vector3(1280f, 720f, 0f);
+            Logo logo = root.AddComponent<Logo>();
+            logo.tweenPlayerLogos = logos;
+            Observe(logo, NOTIFICATION.SKIP_LOGO, "OnSkip");
         }
 
         static void BuildTitle()

@@ -36,13 +36,13 @@ namespace Selector.Tests
         {
             List<string> loaded = StartLogo();
             Engine.Run(0.5f);
-            GameObject.Find("Logo").SendMessage("OnSkip");
+            Host.Program.Run("click Skip");
             Engine.Run(6.3f);
             Assert.DoesNotContain("Title", loaded);
 
             loaded = StartLogo();
             Engine.Run(1.6f);
-            GameObject.Find("Logo").SendMessage("OnSkip");
+            Host.Program.Run("click Skip");
             Engine.Run(5.2f);
             Assert.Contains("Title", loaded);
         }
