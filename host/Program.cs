@@ -126,28 +126,33 @@ namespace Host
             Engine.Frame(FrameTime);
         }
 
-        /// <summary>An active object by its name or by its path (or the end of it) in the hierarchy.</summary>
+        /// <summary>An active object by its name or by its path (or the end of it) in the hierarchy; PATH#N is the Nth match.</summary>
         public static GameObject Find(string path)
         {
+            int hash = path.LastIndexOf('#'), n;
+            if (hash <= 0 || !int.TryParse(path.Substring(hash + 1), out n))
+                n = 1;
+            else
+                path = path.Substring(0, hash);
             foreach (GameObject root in Engine.Roots())
             {
-                GameObject found = Find(root.transform, path);
+                GameObject found = Find(root.transform, path, ref n);
                 if (found != null)
                     return found;
             }
             return null;
         }
 
-        static GameObject Find(Transform t, string path)
+        static GameObject Find(Transform t, string path, ref int n)
         {
             if (!t.gameObject.activeSelf)
                 return null;
             string full = PathOf(t);
-            if (t.name == path || full == path || full.EndsWith("/" + path))
+            if ((t.name == path || full == path || full.EndsWith("/" + path)) && --n == 0)
                 return t.gameObject;
             for (int i = 0; i < t.childCount; i++)
             {
-                GameObject found = Find(t.GetChild(i), path);
+                GameObject found = Find(t.GetChild(i), path, ref n);
                 if (found != null)
                     return found;
             }
