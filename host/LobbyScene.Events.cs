@@ -73,12 +73,11 @@ namespace Host
             Observe(tutorialEnd, NOTIFICATION.GAME_START, "_OnGameStart");
 
             // The lobby's mission button opens the missions, explained the first time (first-in 3).
-            GameObject lobby = s_screens.Find(s => s.type == SCENE_TYPE.UILobby).ui.gameObject;
-            GameObject btnMission = Button(lobby, "BtnMission", NOTIFICATION.UNKNOWN, null);
-            UIButtonClick click = btnMission.GetComponent<UIButtonClick>();
+            UILobby lobby = (UILobby)s_screens.Find(s => s.type == SCENE_TYPE.UILobby).ui;
+            lobby.btnMission = Button(lobby.gameObject, "BtnMission", NOTIFICATION.OPEN_POPUP, "UIPopupMission");
+            UIButtonClick click = lobby.btnMission.GetComponent<UIButtonClick>();
             click.m_hasFirstIn = true;
             click.m_firstInID = 3;
-            btnMission.AddComponent<UIButton>().onClick.Add(new EventDelegate(mission, "OpenUI"));
         }
 
         /// <summary>A close button calling the popup's CloseUI, as an NGUI UIButton's On Click list does.</summary>

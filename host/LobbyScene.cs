@@ -26,7 +26,9 @@ namespace Host
             UIManager manager = managerObj.AddComponent<UIManager>();
             managerObj.SetActive(true);
 
-            Screen<UILobby>(root, SCENE_TYPE.UILobby, true);
+            UILobby lobby = Screen<UILobby>(root, SCENE_TYPE.UILobby, true);
+            lobby.labelMailCount = Add<UILabel>(lobby.gameObject, "MailCount");
+            Observe(lobby, NOTIFICATION.MISSION_BTN_SHOW, "_OnMissionBtnShow", NOTIFICATION.UPDATE_MAIL_COUNT, "_OnUpdateMailCount");
             BuildMailbox(root);
             BuildShop(root);
             BuildEvents(root);
@@ -34,6 +36,10 @@ namespace Host
 
             manager.scenes = s_screens.ToArray();
             manager.popups = s_popups.ToArray();
+            // Blank backgrounds at the indexes the screens ask for: shop 2, mailbox 3, login bonus 7.
+            manager.backgrounds = new GameObject[8];
+            foreach (int i in new[] { 2, 3, 7 })
+                manager.backgrounds[i] = Inactive(Child(root, "Background" + i));
         }
 
         // Each part of the lobby adds its screens and popups in its own file.
@@ -58,6 +64,8 @@ namespace Host
             common.spriteFade = Add<UISprite>(commonObj, "Fade");
             common.spriteFade.spriteName = "fade";
             common.spriteFade.gameObject.SetActive(false);
+            common.labelSceneTitle = Add<UILabel>(commonObj, "SceneTitle");
+            Observe(common, NOTIFICATION.SHOW_TITLE, "_OnShowTitle");
             commonObj.SetActive(true);
         }
 
@@ -68,6 +76,7 @@ namespace Host
             T screen = go.AddComponent<T>();
             Set(screen, "m_subScenes", subScenes);
             Set(screen, "m_historyClear", historyClear);
+            OpenCloseTweens(go);
             s_screens.Add(new UIManager.SceneInfo { type = type, ui = screen });
             return screen;
         }
@@ -76,8 +85,24 @@ namespace Host
         static T Popup<T>(GameObject root) where T : UIPopUp
         {
             T popup = Inactive(Child(root, typeof(T).Name)).AddComponent<T>();
+            OpenCloseTweens(popup.gameObject);
             s_popups.Add(popup);
             return popup;
+        }
+
+        /// <summary>The fade in (group 10001) OpenUI plays and the fade out (10002), on the object's panel; idle until played.</summary>
+        static void OpenCloseTweens(GameObject go)
+        {
+            go.AddComponent<UIPanel>();
+            foreach (int group in new[] { UIBase.OPEN_ANIGRP_IDX, UIBase.CLOSE_ANIGRP_IDX })
+            {
+                TweenAlpha tween = go.AddComponent<TweenAlpha>();
+                tween.tweenGroup = group;
+                tween.from = group == UIBase.OPEN_ANIGRP_IDX ? 0f : 1f;
+                tween.to = 1f - tween.from;
+                tween.duration = group == UIBase.OPEN_ANIGRP_IDX ? UIManager.FADE_IN_TIME : UIBase.CLOSE_FADE_TIME;
+                tween.enabled = false;
+            }
         }
 
         /// <summary>A button object posting a notification on click, as NGUI's UIButtonClick does.</summary>

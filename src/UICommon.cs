@@ -17,6 +17,8 @@ public class UICommon : MonoBehaviour
 
 	public UISprite spriteFade;
 
+	public UILabel labelSceneTitle;
+
 	public void ShowLoading(bool show)
 	{
 		if (goLoading != null)
@@ -37,6 +39,15 @@ public class UICommon : MonoBehaviour
 	public void CloseMessage()
 	{
 		NGUITools.SetActive(goMsgBox, false);
+	}
+
+	/// <summary>
+	/// The screen's title bar; the third argument, true wherever it is posted, is not used.
+	/// </summary>
+	void _OnShowTitle(bool show, SYSTEM_STRING title, bool always)
+	{
+		labelSceneTitle.text = show ? UIUtil.GetText(title) : string.Empty;
+		NGUITools.SetActive(labelSceneTitle.gameObject, show);
 	}
 
 	/// <summary>

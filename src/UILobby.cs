@@ -6,4 +6,19 @@ using UnityEngine;
 /// </summary>
 public class UILobby : UIScene
 {
+	public GameObject btnMission;
+	public UILabel labelMailCount;
+
+	/// <summary>
+	/// Hidden by the mission popup once no mission is left.
+	/// </summary>
+	void _OnMissionBtnShow(bool show)
+	{
+		NGUITools.SetActive(btnMission, show);
+	}
+
+	void _OnUpdateMailCount()
+	{
+		labelMailCount.text = SelectorData.MyData.GetMessageList().Count.ToString();
+	}
 }

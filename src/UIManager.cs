@@ -51,11 +51,13 @@ public class UIManager : MonoBehaviour
 	static readonly NOTIFICATION[] s_notices = {
 		NOTIFICATION.SCENE_CHANGE, NOTIFICATION.GO_SCENE, NOTIFICATION.BACK, NOTIFICATION.SHOW_LOADING,
 		NOTIFICATION.CHANGE_BACKGROUND, NOTIFICATION.MSG_BOX_OK, NOTIFICATION.MSG_BOX_CANCEL,
+		NOTIFICATION.OPEN_POPUP, NOTIFICATION.LOCK_ESCAPE,
 	};
 
 	SCENE_TYPE m_curScene = SCENE_TYPE.UNKNOWN;
 	int m_curSubScene = 0;
 	bool m_changing = false;
+	bool m_lockEscape = false;
 	Stack<KeyValuePair<SCENE_TYPE, int>> m_history = new Stack<KeyValuePair<SCENE_TYPE, int>>();
 
 	MessageInfo m_curMsg = null;
@@ -86,6 +88,8 @@ public class UIManager : MonoBehaviour
 		UINotificationCenter.Instance.AddObserver(this, "_OnChangeBackground", NOTIFICATION.CHANGE_BACKGROUND);
 		UINotificationCenter.Instance.AddObserver(this, "_OnMsgBoxOK", NOTIFICATION.MSG_BOX_OK);
 		UINotificationCenter.Instance.AddObserver(this, "_OnMsgBoxCancel", NOTIFICATION.MSG_BOX_CANCEL);
+		UINotificationCenter.Instance.AddObserver(this, "_OnOpenPopup", NOTIFICATION.OPEN_POPUP);
+		UINotificationCenter.Instance.AddObserver(this, "_OnLockEscape", NOTIFICATION.LOCK_ESCAPE);
 	}
 
 	void Start()
@@ -206,7 +210,7 @@ public class UIManager : MonoBehaviour
 
 	void _OnBack()
 	{
-		if (m_changing || m_history.Count == 0)
+		if (m_lockEscape || m_changing || m_history.Count == 0)
 			return;
 
 		KeyValuePair<SCENE_TYPE, int> prev = m_history.Pop();
@@ -227,6 +231,14 @@ public class UIManager : MonoBehaviour
 		_OnChangeBackground(-1);
 	}
 
+	/// <summary>
+	/// While locked (e.g. by the gacha until its OK), BACK does nothing.
+	/// </summary>
+	void _OnLockEscape(bool lockEscape)
+	{
+		m_lockEscape = lockEscape;
+	}
+
 	#endregion
 
 	#region Popups
@@ -242,6 +254,18 @@ public class UIManager : MonoBehaviour
 
 		Debug.LogError("UIManager: no popup " + typeof(T).Name);
 		return null;
+	}
+
+	/// <summary>
+	/// The param names the popup's class, e.g. "UIPopupMission".
+	/// </summary>
+	void _OnOpenPopup(string name)
+	{
+		foreach (UIPopUp popup in popups)
+		{
+			if (popup.GetType().Name == name)
+				popup.OpenUI();
+		}
 	}
 
 	#endregion

@@ -141,6 +141,7 @@ namespace Selector.Tests
             Assert.Null(MissionManager.CurMission());
             Click("UIPopupMSReward/Close", 2.5f);
             Assert.False(UIManager.Instance.GetPopupUI<UIPopupMission>().gameObject.activeSelf);
+            Assert.Null(Host.Program.Find("BtnMission"));
             Assert.Empty(Engine.Exceptions);
         }
 

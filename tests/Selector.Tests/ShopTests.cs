@@ -215,7 +215,11 @@ namespace Selector.Tests
             Assert.False(server.Data.free_gacha["SP"]);
             Assert.Equal(GATCHA_TYPE.NORMAL, SelectorData.MyData.gatChaType);
 
+            // The gacha locks BACK until its OK.
             UINotificationCenter.Instance.PostNotification(NOTIFICATION.BACK);
+            Engine.Run(2.5f);
+            Assert.NotNull(Host.Program.Find("UIGatCha"));
+            GatCha().OnOk();
             Engine.Run(2.5f);
             Assert.Null(Host.Program.Find("TabSP/Free"));
             Assert.Empty(Engine.Exceptions);
