@@ -152,7 +152,6 @@ namespace Host
             chr.texChr = chr.gameObject.AddComponent<UITexture>();
             chr.imgLoader = chr.gameObject.AddComponent<ImageLoader>();
             chr.bundlePath = "texture_character";
-            chr.slideOffset = new Vector3(name == "ChrLeft" ? -200f : 200f, 0f, 0f);
             return chr;
         }
     }
