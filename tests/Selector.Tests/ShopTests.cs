@@ -240,7 +240,11 @@ namespace Selector.Tests
             Assert.False(server.Data.free_gacha["SP"]);
             Assert.Equal(GATCHA_TYPE.NORMAL, SelectorData.MyData.gatChaType);
 
+            // The gacha locks BACK until its OK.
             UINotificationCenter.Instance.PostNotification(NOTIFICATION.BACK);
+            Engine.Run(2.5f);
+            Assert.NotNull(Host.Program.Find("UIGatCha"));
+            GatCha().OnOk();
             Engine.Run(2.5f);
             Assert.Null(Host.Program.Find("TabSP/Free"));
             // The free draw used, the SP row sells the paid booster (store 1) at its price.
