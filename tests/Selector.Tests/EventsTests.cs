@@ -185,15 +185,14 @@ namespace Selector.Tests
         {
             Lobby();
             UIPopUpFirstInScript script = StartMissionFirstIn();
-            Assert.True(World.RunUntil(() => script.chrCtrls[0].texChr.mainTexture != null, 5f));
-            Engine.Run(0.5f);
-            // Character in (call back), then the first line typing.
-            Assert.Equal(2, Row(script));
-            Assert.Equal("chr_tama", script.chrCtrls[0].texChr.mainTexture.name);
+            // The first line typing (the character comes in on its own); a tap shows it whole.
+            Assert.True(World.RunUntil(() => Row(script) == 2 && script.labelScript.text.Length > 0, 5f));
             Assert.NotEqual("完成任務就能獲得獎勵。", script.labelScript.text);
             Click("Tap");
             Assert.Equal(2, Row(script));
             Assert.Equal("完成任務就能獲得獎勵。", script.labelScript.text);
+            Assert.True(World.RunUntil(() => script.chrCtrls[0].texChr.mainTexture != null, 30f));
+            Assert.Equal("chr_tama", script.chrCtrls[0].texChr.mainTexture.name);
             Click("Tap", 0f);
             Engine.Frame(Host.Program.FrameTime);
             // BLINDER waits NONE: the arrow's row runs one frame later.
