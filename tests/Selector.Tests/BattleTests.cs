@@ -5,6 +5,7 @@ using System.Reflection;
 using AssemblyCSharp;
 using UnityEngine;
 using Xunit;
+using static Selector.Tests.World;
 
 namespace Selector.Tests
 {
@@ -37,11 +38,6 @@ namespace Selector.Tests
             Engine.Frame(Host.Program.FrameTime);
         }
 
-        static void Click(string path)
-        {
-            Host.Program.Run("click " + path);
-        }
-
         [Fact]
         public void BattleRunsFromDealToResultRetriesThenLeavesToTheLobby()
         {
@@ -57,21 +53,21 @@ namespace Selector.Tests
             Assert.Equal(mana - signi.getCardBase().Cost, D._fCurrentMana, 1);
             Assert.DoesNotContain(signi, D._Card);
 
-            Click("InGame/Pause");
+            Click("InGame/Pause", 0f);
             Assert.True(D._bGamePause);
             Assert.NotNull(Host.Program.Find("PausePopup"));
-            Click("PausePopup/Resume");
+            Click("PausePopup/Resume", 0f);
             Assert.False(D._bGamePause);
 
             // The win comes from play: each card as the mana allows, the arts once the signi charged them.
             bool cast = false;
-            Click("InGame/Dash");
-            Click("InGame/Dash");
+            Click("InGame/Dash", 0f);
+            Click("InGame/Dash", 0f);
             for (int i = 0; i < 240 && D._GameState == eGameState._BATTLE; i++)
             {
                 CardObj arts = D._ArtsCard.Find(c => c.getCardBase()._idx == 1300001 && c.getCardBase().Cost * CardObj.ARTS_UNIT <= D._fCurrentArts);
                 if ((arts != null) != D._bArtsPanel)
-                    Click("InGame/Change");
+                    Click("InGame/Change", 0f);
                 if (arts != null && D._bArtsPanel)
                 {
                     Drag(arts.getTargetObj(), 150f);
@@ -90,19 +86,19 @@ namespace Selector.Tests
             int aiDeck = SelectorDB.Instance.GetParam<AIDecks_Data_Param>(1).cards.Count;
             foreach (string retry in new[] { "Result/Retry", "PausePopup/Retry" })
             {
-                Click(retry);
+                Click(retry, 0f);
                 if (retry != "Result/Retry")
-                    Click("RetryPopup/Yes");
+                    Click("RetryPopup/Yes", 0f);
                 Engine.Run(5f);
                 Assert.Equal(eGameState._BATTLE, D._GameState);
                 Assert.Equal(5, D._Card.Count);
                 Assert.Equal(aiDeck, D._AIDeckList.Count + D._Enemy.Count);
                 Assert.Null(Host.Program.Find("Result"));
-                Click("InGame/Pause");
+                Click("InGame/Pause", 0f);
             }
 
-            Click("PausePopup/GiveUp");
-            Click("GiveUpPopup/Yes");
+            Click("PausePopup/GiveUp", 0f);
+            Click("GiveUpPopup/Yes", 0f);
             Assert.True(World.RunUntil(() => Application.loadedLevelName == "LobbyScene", 5f));
             Assert.Empty(Engine.Exceptions);
         }
@@ -111,8 +107,8 @@ namespace Selector.Tests
         public void UnitsFightUntilALrigFallsWithoutAnyCardPlayed()
         {
             Battle(BATTLE_TYPE.STORY);
-            Click("InGame/Dash");
-            Click("InGame/Dash");
+            Click("InGame/Dash", 0f);
+            Click("InGame/Dash", 0f);
             float hp = D._MainSummon.getHp();
             for (int i = 0; i < 150 && D._GameState == eGameState._BATTLE; i++)
                 Engine.Run(1f);
@@ -219,17 +215,17 @@ namespace Selector.Tests
         public void PanelSwitchWaitsItsCooldownAndSpeedCycles()
         {
             IngameManager m = Battle(BATTLE_TYPE.STORY);
-            Click("InGame/Change");
+            Click("InGame/Change", 0f);
             Assert.True(D._bArtsPanel);
             Assert.Equal(1, m._ArtsCardObj.GetComponent<Animator>().GetInteger("State"));
             // The Animator's clip event: the hand's cards dimmed, the arts panel on top.
             Assert.Equal(0.4f, D._Card[0].getTargetObj().GetComponent<UISprite>().color.r);
             Assert.Equal(22, m._CardArtsPanel.depth);
             Engine.Run(1f);
-            Click("InGame/Change");
+            Click("InGame/Change", 0f);
             Assert.True(D._bArtsPanel);         // within 1.5 s of the last switch
             Engine.Run(0.6f);
-            Click("InGame/Change");
+            Click("InGame/Change", 0f);
             Assert.False(D._bArtsPanel);
             Assert.Equal(1, m._BaseCardObj.GetComponent<Animator>().GetInteger("State"));
             Assert.Equal(1f, D._Card[0].getTargetObj().GetComponent<UISprite>().color.r);
@@ -239,7 +235,7 @@ namespace Selector.Tests
             float[] scales = { 1.5f, 2f, 1f };
             for (int i = 0; i < 3; i++)
             {
-                Click("InGame/Dash");
+                Click("InGame/Dash", 0f);
                 Assert.Equal(scales[i], Time.timeScale);
                 Assert.Equal(labels[i], m._lbSpeed.text);
             }
@@ -258,7 +254,7 @@ namespace Selector.Tests
                 {
                     server.Data.winning_streak = 5;
                     Battle(type, 0.5f);
-                    Click("InGame/Back");
+                    Click("InGame/Back", 0f);
                     Assert.True(World.RunUntil(() => Application.loadedLevelName == "LobbyScene", 5f));
                     Assert.Equal(type == BATTLE_TYPE.STORY ? 5 : 0, server.Data.winning_streak);
                 }

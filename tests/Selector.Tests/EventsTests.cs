@@ -2,6 +2,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Selector.Tests.World;
 
 namespace Selector.Tests
 {
@@ -23,21 +24,6 @@ namespace Selector.Tests
             World.Lobby();
         }
 
-        static void Click(string path, float wait = 0.1f)
-        {
-            GameObject go = Host.Program.Find(path);
-            Assert.True(go != null, "no active " + path);
-            go.SendMessage("OnClick");
-            Engine.Run(wait);
-        }
-
-        static T Screen<T>(SCENE_TYPE type) where T : UIBase
-        {
-            UIManager.Instance.ChangeScene(type);
-            Engine.Run(1.5f);
-            return (T)UIManager.Instance.scenes.First(s => s.type == type).ui;
-        }
-
         /// <summary>Days shown on the calendar's page.</summary>
         static int[] Days(UILoginBonus screen)
         {
@@ -48,7 +34,7 @@ namespace Selector.Tests
         public void LoginBonusOpensOnTodaysPageAndTakingPlaysEffectThenLobby()
         {
             GameServer server = World.Lobby();
-            UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus, true);
             Assert.Equal(Enumerable.Range(9, 8), Days(screen));
             // Day 9's reward, card 1200003, granted once: the second open the same day adds nothing.
             Assert.Equal(16, server.Data.cards.Count);
@@ -67,7 +53,7 @@ namespace Selector.Tests
             Assert.False(screen.gameObject.activeSelf);
 
             // Opened again it works as the first time, granting nothing more: one row a day, and the take ends in the lobby.
-            Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus, true);
             Assert.Equal(20, screen.grid.transform.childCount);
             Assert.Equal(16, server.Data.cards.Count);
             Assert.Equal(16, SelectorData.MyData.CardCount);
@@ -80,7 +66,7 @@ namespace Selector.Tests
         public void CalendarPagesStopAtTheEndsAndDaysBeforeTodayAreTaken()
         {
             World.Lobby().Data.attendance = 17;
-            UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus);
+            UILoginBonus screen = Screen<UILoginBonus>(SCENE_TYPE.UILoginBonus, true);
             // (17-1)/8 = page 2, the last of (20-1)/8: its four days and no next button.
             Assert.Equal(new[] { 17, 18, 19, 20 }, Days(screen));
             Assert.Null(Host.Program.Find("PageNext"));
@@ -256,7 +242,7 @@ namespace Selector.Tests
         {
             GameServer server = World.Lobby();
             TutorialMng.StartTutorial(TUTORIAL_TYPE.CONVERSATION_SCENE, "Tutorial_E");
-            UITutorialEnd screen = Screen<UITutorialEnd>(SCENE_TYPE.UITutorialEnd);
+            UITutorialEnd screen = Screen<UITutorialEnd>(SCENE_TYPE.UITutorialEnd, true);
             bool ok = World.RunUntil(() => screen.GetComponentInChildren<GameStart>() != null, 5f);
             Assert.True(ok, string.Join("|", Engine.Exceptions) + Host.Program.Show());
             GameStart start = screen.GetComponentInChildren<GameStart>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Selector.Tests.World;
 
 namespace Selector.Tests
 {
@@ -51,11 +52,6 @@ namespace Selector.Tests
             return probe;
         }
 
-        static GameObject Msg(string path)
-        {
-            return Host.Program.Find("UICommon/MsgBox" + path);
-        }
-
         static Probe[] Probes(params string[] names)
         {
             World.Start();
@@ -85,14 +81,6 @@ namespace Selector.Tests
             Assert.Empty(Engine.Exceptions);
         }
 
-        static GameObject Screen(SCENE_TYPE type)
-        {
-            foreach (UIManager.SceneInfo info in UIManager.Instance.scenes)
-                if (info.type == type)
-                    return info.ui.gameObject;
-            return null;
-        }
-
         [Fact]
         public void ScreenChangeKeepsHistoryAndBackReturnsThroughIt()
         {
@@ -107,13 +95,13 @@ namespace Selector.Tests
                     back.SendMessage("OnClick");
                 Engine.Run(1.5f);
                 foreach (SCENE_TYPE type in new[] { SCENE_TYPE.UILobby, SCENE_TYPE.UIMyInfo, SCENE_TYPE.UILoginBonus })
-                    Assert.True(Screen(type).activeSelf == (type == order[i]), type + " at step " + i);
+                    Assert.True(Screen<UIBase>(type).gameObject.activeSelf == (type == order[i]), type + " at step " + i);
             }
 
             // The history is used up: BACK stays.
             back.SendMessage("OnClick");
             Engine.Run(1.5f);
-            Assert.True(Screen(SCENE_TYPE.UILobby).activeSelf);
+            Assert.True(Screen<UIBase>(SCENE_TYPE.UILobby).gameObject.activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -228,20 +216,20 @@ namespace Selector.Tests
             // CANCEL: the event is posted and the prompt does not come again.
             buttons[1].SendMessage("OnClick");
             Assert.Empty(s_log);
-            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.TUTORIAL), Msg("/Title").GetComponent<UILabel>().text);
-            Assert.Equal("要觀看抽卡的說明嗎？", Msg("/Message").GetComponent<UILabel>().text);
-            Msg("/CANCEL").SendMessage("OnClick");
-            Assert.Null(Msg(""));
+            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.TUTORIAL), Msg("Title"));
+            Assert.Equal("要觀看抽卡的說明嗎？", Msg());
+            Click("MsgBox/CANCEL", 0f);
+            Assert.Null(Msg());
             Assert.Equal(new[] { "Probe:b2" }, s_log);
             Assert.True(SelectorData.MyData.IsClearFirstIn(2));
             buttons[1].SendMessage("OnClick");
-            Assert.Null(Msg(""));
+            Assert.Null(Msg());
             Assert.Equal(new[] { "Probe:b2", "Probe:b2" }, s_log);
 
             // OK: the first-in script starts on the row's sheet, and the event is still posted.
             buttons[0].SendMessage("OnClick");
-            Assert.Equal("要觀看商店的說明嗎？", Msg("/Message").GetComponent<UILabel>().text);
-            Msg("/OK").SendMessage("OnClick");
+            Assert.Equal("要觀看商店的說明嗎？", Msg());
+            Click("MsgBox/OK", 0f);
             Assert.Equal("Probe:b1", s_log[s_log.Count - 1]);
             Assert.True(SelectorData.MyData.IsClearFirstIn(1));
             Assert.True(UIManager.Instance.GetPopupUI<UIPopUpFirstInScript>().gameObject.activeSelf);
@@ -324,8 +312,8 @@ namespace Selector.Tests
             Host.Scenes.Load("Title");
             for (int i = 0; i < 3; i++)
             {
-                Assert.True(World.RunUntil(() => Msg("") != null));
-                Assert.Equal("網路連線狀況不穩定。", Msg("/Message").GetComponent<UILabel>().text);
+                Assert.True(World.RunUntil(() => Msg() != null));
+                Assert.Equal("網路連線狀況不穩定。", Msg());
                 Assert.Equal("Title", Application.loadedLevelName);
                 // The second OK finds the patch server but not the game server (the account's box), the third both.
                 if (i == 1)
@@ -334,8 +322,8 @@ namespace Selector.Tests
                     AssetBundleManager.Instance.ServerUrl = SelectorData.GD.Server.DownLoadServer + "/";
                 }
                 SelectorData.GD.Server.GameServer = i == 1 ? dead : SelectorData.GD.Server.DownLoadServer;
-                Msg("/OK").SendMessage("OnClick");
-                Assert.Null(Msg(""));
+                Click("MsgBox/OK", 0f);
+                Assert.Null(Msg());
             }
             Assert.True(World.RunUntil(() => Application.loadedLevelName == "LobbyScene"));
             Assert.Empty(Engine.Exceptions);

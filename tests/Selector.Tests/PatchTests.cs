@@ -19,7 +19,7 @@ namespace Selector.Tests
         static string CopyData()
         {
             string src = Host.Program.FindFolder(Path.Combine("src", "Data"));
-            string dst = Path.Combine(Path.GetTempPath(), "selector-test-server-" + Guid.NewGuid().ToString("N"));
+            string dst = Path.Combine(World.Temp, "server-" + Guid.NewGuid().ToString("N"));
             foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
             {
                 string to = Path.Combine(dst, Path.GetRelativePath(src, file));

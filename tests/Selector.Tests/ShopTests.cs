@@ -2,33 +2,15 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static Selector.Tests.World;
 
 namespace Selector.Tests
 {
     public class ShopTests
     {
-        static GameObject Find(string path)
-        {
-            GameObject go = Host.Program.Find(path);
-            Assert.True(go != null, "no active " + path);
-            return go;
-        }
-
-        static void Click(string path, float wait = 0.1f)
-        {
-            Find(path).SendMessage("OnClick");
-            Engine.Run(wait);
-        }
-
         static void GachaOpens()
         {
             Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha") != null, 3f), "the gacha screen did not open");
-        }
-
-        static string MsgBox(string label = "Message")
-        {
-            GameObject box = Host.Program.Find("UICommon/MsgBox");
-            return box == null ? null : Find("MsgBox/" + label).GetComponent<UILabel>().text;
         }
 
         static GameServer ShopAt(int subScene)
@@ -54,7 +36,7 @@ namespace Selector.Tests
             // The banner shows the first time: the shop waited for the banner table.
             Find("UIShopBoosterPack/Banner/ItemBanner");
             Click("ListWM/Grid/002.Item/Buy");
-            Assert.Contains("50", MsgBox());
+            Assert.Contains("50", Msg());
             Click("MsgBox/OK");
             GachaOpens();
             Engine.Run(1f);
@@ -143,11 +125,11 @@ namespace Selector.Tests
             // WM booster (50 WM, 7 cards): one medal short is refused, exactly enough is offered.
             Apply("{\"currency\": {\"WM\": 49}}");
             Buy("2");
-            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.NOT_ENOUGH_CURRENCY), MsgBox());
+            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.NOT_ENOUGH_CURRENCY), Msg());
             Click("MsgBox/OK");
             Apply("{\"currency\": {\"WM\": 50}}");
             Buy("2");
-            Assert.Equal(confirm, MsgBox("Title"));
+            Assert.Equal(confirm, Msg("Title"));
             Click("MsgBox/CANCEL");
 
             // 15 cards: a 7-card booster or starter does not fit 21 slots, fits 22.
@@ -155,12 +137,12 @@ namespace Selector.Tests
             foreach (string id in new[] { "2", "3" })
             {
                 Buy(id);
-                Assert.Equal(UIUtil.GetText(SYSTEM_STRING.NOT_ENOUGH_CARD_SLOT), MsgBox());
+                Assert.Equal(UIUtil.GetText(SYSTEM_STRING.NOT_ENOUGH_CARD_SLOT), Msg());
                 Click("MsgBox/OK");
             }
             Apply("{\"card_slot\": 22}");
             Buy("2");
-            Assert.Equal(confirm, MsgBox("Title"));
+            Assert.Equal(confirm, Msg("Title"));
             Click("MsgBox/CANCEL");
 
             // Card slots (limit 5) and deck slots (limit 3) at their limits; one below is offered.
@@ -168,17 +150,17 @@ namespace Selector.Tests
             foreach (string id in new[] { "4", "5" })
             {
                 Buy(id);
-                Assert.Equal(UIUtil.GetText(SYSTEM_STRING.MAX_EXTENDED), MsgBox());
+                Assert.Equal(UIUtil.GetText(SYSTEM_STRING.MAX_EXTENDED), Msg());
                 Click("MsgBox/OK");
             }
             Apply("{\"buy_count\": {\"SLOT\": 4, \"DECK\": 3}}");
             Buy("4");
-            Assert.Equal(confirm, MsgBox("Title"));
+            Assert.Equal(confirm, Msg("Title"));
             Click("MsgBox/CANCEL");
 
             // An unknown goods id is dropped.
             Buy("99");
-            Assert.Null(MsgBox());
+            Assert.Null(Msg());
             Engine.Run(0.5f);
             Assert.Equal(wm, server.Data.currency["WM"]);
             Assert.Equal(cards, server.Data.cards.Count);
@@ -202,7 +184,7 @@ namespace Selector.Tests
 
             Click("UIShopStarterPack/List/Grid/003.Item/Buy");
             Click("MsgBox/OK");
-            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.STARTER_PACK_CONFIRM), MsgBox());
+            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.STARTER_PACK_CONFIRM), Msg());
             Click("MsgBox/CANCEL", 0.5f);
             Assert.Equal(3000, server.Data.currency["SP"]);
 
@@ -244,7 +226,7 @@ namespace Selector.Tests
             UINotificationCenter.Instance.PostNotification(NOTIFICATION.BACK);
             Engine.Run(2.5f);
             Assert.NotNull(Host.Program.Find("UIGatCha"));
-            GatCha().OnOk();
+            Screen<UIGatCha>(SCENE_TYPE.UIGatCha).OnOk();
             Engine.Run(2.5f);
             Assert.Null(Host.Program.Find("TabSP/Free"));
             // The free draw used, the SP row sells the paid booster (store 1) at its price.
@@ -254,8 +236,6 @@ namespace Selector.Tests
             Assert.Equal("1", Find("ListSP/Grid/001.Item/Buy").GetComponent<UIButtonClick>().m_EventParam);
             Assert.Empty(Engine.Exceptions);
         }
-
-        static UIGatCha GatCha() { return (UIGatCha)System.Array.Find(UIManager.Instance.scenes, s => s.type == SCENE_TYPE.UIGatCha).ui; }
 
         static void ShowPack(UIGatCha gc, GATCHA_TYPE type, params int[] cardIDs)
         {
@@ -278,7 +258,7 @@ namespace Selector.Tests
         public void GatChaBackgroundFollowsTheBestRarityAndLayoutTheCardCount()
         {
             World.Lobby();
-            UIGatCha gc = GatCha();
+            UIGatCha gc = Screen<UIGatCha>(SCENE_TYPE.UIGatCha);
             // NORMAL and MAGIC silver, RARE gold, UNIQUE and LEGEND rainbow; IGNITION always silver.
             int[] best = { 1200001, 1200002, 1200003, 1300002, 1200004 };
             int[] bg = { 0, 0, 1, 2, 2 };
@@ -322,7 +302,7 @@ namespace Selector.Tests
         public void AllCardsDrawnOnlyCountsThePacksCards()
         {
             World.Lobby();
-            UIGatCha gc = GatCha();
+            UIGatCha gc = Screen<UIGatCha>(SCENE_TYPE.UIGatCha);
             SelectorData.MyData.gatChaCards.Clear();
             Assert.True(gc.IsAllCardDrawed());
             for (int i = 0; i < 3; i++)
