@@ -44,7 +44,7 @@ namespace Selector.Tests
         }
 
         [Fact]
-        public void BoosterBoughtInTheShopOpensTheGacha()
+        public void GachaOpensThePackRevealsEachCardSkipsTheRestAndReturns()
         {
             GameServer server = BuyWMBooster();
             Assert.Equal(250, SelectorData.MyData.GetCurrency(CURRENCY.WM));
@@ -52,13 +52,6 @@ namespace Selector.Tests
             Assert.Equal(7, SelectorData.MyData.gatChaCards.Count);
             Assert.Equal(GATCHA_TYPE.IGNITION, SelectorData.MyData.gatChaType);
             Assert.Equal(22, SelectorData.MyData.CardCount);
-            Assert.Empty(Engine.Exceptions);
-        }
-
-        [Fact]
-        public void GachaOpensThePackRevealsEachCardSkipsTheRestAndReturns()
-        {
-            BuyWMBooster();
             UIGatCha gc = Find("UIGatCha").GetComponent<UIGatCha>();
             List<CardBase> cards = new List<CardBase>(SelectorData.MyData.gatChaCards);
             // Only the first card is new to the collection.
