@@ -39,14 +39,14 @@ namespace Host
             mission.prefabEffect = Effect(prefabs, "MissionEffect");
             mission.start = new Vector3(-300f, 0f, 0f);
             mission.end = new Vector3(300f, 0f, 0f);
-            EventsClose(mission);
+            CloseButton(mission);
 
             UIPopupMSReward reward = Popup<UIPopupMSReward>(root);
             reward.labelTitle = Add<UILabel>(reward.gameObject, "Title");
             reward.labelDesc = Add<UILabel>(reward.gameObject, "Desc");
             reward.grid = Add<UIGrid>(reward.gameObject, "Grid");
             reward.prefab = RewardIcon(prefabs, "MSRewardItem").gameObject;
-            EventsClose(reward);
+            CloseButton(reward);
 
             UIPopUpFirstInScript script = Popup<UIPopUpFirstInScript>(root);
             go = script.gameObject;
@@ -79,14 +79,6 @@ namespace Host
             UIButtonClick click = lobby.btnMission.GetComponent<UIButtonClick>();
             click.m_hasFirstIn = true;
             click.m_firstInID = 3;
-        }
-
-        /// <summary>A close button calling the popup's CloseUI, as an NGUI UIButton's On Click list does.</summary>
-        static void EventsClose(UIPopUp popup)
-        {
-            UIButton close = Add<UIButton>(popup.gameObject, "Close");
-            close.gameObject.AddComponent<BoxCollider>();
-            close.onClick.Add(new EventDelegate(popup, "CloseUI"));
         }
 
         /// <summary>One day of the calendar (the row prefab).</summary>

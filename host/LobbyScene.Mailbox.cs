@@ -22,7 +22,7 @@ namespace Host
             takeAll.m_EventName = NOTIFICATION.TAK_ALLMAIL;
             takeAll.m_EventParam = "0";
             ObserveMail(popup);
-            MailClose(popup);
+            CloseButton(popup);
 
             UIPopupGetMailCard getCard = Popup<UIPopupGetMailCard>(root);
             getCard.labelDesc = Add<UILabel>(getCard.gameObject, "Desc");
@@ -34,7 +34,7 @@ namespace Host
             getCard.prefabItem.AddComponent<UITexture>();
             getCard.prefabItem.AddComponent<ImageLoader>();
             Observe(getCard, NOTIFICATION.OPEN_DETAIL_POPUP, "_OnOpenDetailPopup");
-            MailClose(getCard);
+            CloseButton(getCard);
 
             UIPopupCardDetail detail = Popup<UIPopupCardDetail>(root);
             detail.labelName = Add<UILabel>(detail.gameObject, "Name");
@@ -50,14 +50,14 @@ namespace Host
             }
             detail.texCardImage = Add<ImageLoader>(detail.gameObject, "Image");
             detail.texCardImage.gameObject.AddComponent<UITexture>();
-            MailClose(detail);
+            CloseButton(detail);
 
             UIPopupAncDetail anc = Popup<UIPopupAncDetail>(root);
             anc.labelTitle = Add<UILabel>(anc.gameObject, "Title");
             anc.labelDesc = Add<UILabel>(anc.gameObject, "Desc");
             anc.labelAmount = Add<UILabel>(anc.gameObject, "Amount");
             anc.icon = MailIcon(Child(anc.gameObject, "Icon"));
-            MailClose(anc);
+            CloseButton(anc);
         }
 
         /// <summary>
@@ -106,13 +106,6 @@ namespace Host
         static GameObject MailPrefabs(GameObject parent)
         {
             return Inactive(Child(parent, "Prefabs"));
-        }
-
-        static void MailClose(UIPopUp popup)
-        {
-            UIButton close = Add<UIButton>(popup.gameObject, "Close");
-            close.gameObject.AddComponent<BoxCollider>();
-            close.onClick.Add(new EventDelegate(popup, "CloseUI"));
         }
     }
 }

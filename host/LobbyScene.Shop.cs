@@ -107,7 +107,7 @@ namespace Host
             }
             lineUp.borders = new[] { Add<UISprite>(lineUp.gameObject, "BorderL"), Add<UISprite>(lineUp.gameObject, "BorderR") };
             lineUp.bottomBorder = Child(lineUp.gameObject, "BorderBottom").transform;
-            ShopClose(lineUp);
+            CloseButton(lineUp);
 
             UIPopupLineUpStarter starterLineUp = Popup<UIPopupLineUpStarter>(root);
             Observe(starterLineUp, NOTIFICATION.OPEN_DETAIL_POPUP, "_OnOpenDetailPopup");
@@ -115,7 +115,7 @@ namespace Host
             starterLineUp.grid = Add<UIGrid>(starterLineUp.gameObject, "Grid");
             starterLineUp.grid.maxPerLine = 5;
             starterLineUp.prefabItem = thumb;
-            ShopClose(starterLineUp);
+            CloseButton(starterLineUp);
 
             BuildGatCha(root);
         }
@@ -266,13 +266,6 @@ namespace Host
             tween.duration = duration;
             tween.enabled = false;
             return tween;
-        }
-
-        static void ShopClose(UIPopUp popup)
-        {
-            UIButton close = Add<UIButton>(popup.gameObject, "Close");
-            close.gameObject.AddComponent<BoxCollider>();
-            close.onClick.Add(new EventDelegate(popup, "CloseUI"));
         }
     }
 }

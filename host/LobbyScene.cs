@@ -90,6 +90,14 @@ namespace Host
             return popup;
         }
 
+        /// <summary>A close button calling the popup's CloseUI, as an NGUI UIButton's On Click list does.</summary>
+        static void CloseButton(UIPopUp popup)
+        {
+            UIButton close = Add<UIButton>(popup.gameObject, "Close");
+            close.gameObject.AddComponent<BoxCollider>();
+            close.onClick.Add(new EventDelegate(popup, "CloseUI"));
+        }
+
         /// <summary>The fade in (group 10001) OpenUI plays and the fade out (10002), on the object's panel; idle until played.</summary>
         static void OpenCloseTweens(GameObject go)
         {
