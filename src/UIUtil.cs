@@ -177,7 +177,7 @@ public static class UIUtil
 	}
 
 	/// <summary>
-	/// The quest screens' start of a battle: the stage's AI against the current deck (SetAIDeck);
+	/// Starts a battle of that type and stage: the stage's AI against the current deck (SetAIDeck);
 	/// then the InGameScene. False, staying here, when a row is missing.
 	/// </summary>
 	public static bool GoBattleScene(BATTLE_TYPE type, int stageIdx)
