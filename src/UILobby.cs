@@ -17,6 +17,16 @@ public class UILobby : UIScene
 		NGUITools.SetActive(btnMission, show);
 	}
 
+	/// <summary>
+	/// The mail count is shown again whenever the lobby shows: a take made on the hidden lobby's
+	/// behalf (the mailbox screen) posts while its observers are off.
+	/// </summary>
+	public override void UpdateUI()
+	{
+		base.UpdateUI();
+		_OnUpdateMailCount();
+	}
+
 	void _OnUpdateMailCount()
 	{
 		labelMailCount.text = SelectorData.MyData.GetMessageList().Count.ToString();
