@@ -195,8 +195,6 @@ namespace Host
             newCard.rarity.tweenPlayer = newCard.rarity.gameObject.AddComponent<UITweenPlayer>();
             ShopTween<TweenScale>(newCard.rarity.gameObject, 20101, 0.3f).from = Vector3.zero;
             newCard.raritys = ShopTween<TweenPosition>(newCard.rarity.gameObject, 20102, 0.3f);
-            // The showcase's close (the rarity leaving) lets the auto-open go on at normal speed.
-            newCard.raritys.onFinished.Add(new EventDelegate(gc, "_UnSkip"));
             newCard.animeCrad = Add<Animator>(newCard.gameObject, "CardAnime");
             newCard.animeNew = Child(newCard.gameObject, "New");
             newCard.anime_raritys = Add<Animator>(newCard.gameObject, "Raritys");

@@ -310,7 +310,8 @@ public class IngameManager : Master {
     {
         SelectorLog.Instance.DebugLog("InitBattle");
 
-        // Setting _INIT here is also what ends a waiting WaitingBattle loop.
+        // The battle starts again from _INIT; on a retry goReTry has already stopped a waiting
+        // WaitingBattle loop, with every other routine.
         SelectorData.InGameData._GameState = eGameState._INIT;
 
         UIUtil.PlayBattleSound( SelectorData.InGameData._BattleType );
@@ -595,8 +596,9 @@ public class IngameManager : Master {
         // 유닛 초기화
         InitUnit();
 
-        // The loop waits until something sets the state back to _INIT (InitBattle on retry) and
-        // ends; goReTry's ReloadUnit sets the battle up again.
+        // The loop waits for a state of _INIT, which nothing sets while it runs: a retry
+        // (goReTry) stops it with every other routine and sets the battle up again, and the
+        // lobby ends the scene.
         while (true)
         {
             if( SelectorData.InGameData._GameState == eGameState._INIT )

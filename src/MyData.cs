@@ -18,6 +18,10 @@ public class MyData
 	public int CardSlotCount;
 	public int InfiniteBattleNowWinningStreak;
 	public bool IsFinalBattleEntered;
+	/// <summary>
+	/// The account has been created (Join, at the new-player tutorial's end).
+	/// </summary>
+	public bool IsCreated;
 
 	/// <summary>
 	/// The cards of the last pack opened, shown by UIGatCha (which clears the list on close).
@@ -81,6 +85,8 @@ public class MyData
 			InfiniteBattleNowWinningStreak = ToInt(data["winning_streak"]);
 		if (Has(data, "final_entered"))
 			IsFinalBattleEntered = (bool)data["final_entered"];
+		if (Has(data, "created"))
+			IsCreated = (bool)data["created"];
 
 		if (Has(data, "currency"))
 		{

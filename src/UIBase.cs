@@ -40,10 +40,12 @@ public abstract class UIBase : Master
     }
 
     /// <summary>
-    /// Waits CLOSE_FADE_TIME before disabling, giving close tweens 0.5 seconds to play.
+    /// Plays the close tweens (CLOSE_ANIGRP_IDX) and waits CLOSE_FADE_TIME before disabling,
+    /// giving them 0.5 seconds to play.
     /// </summary>
     public virtual IEnumerator CR_CloseUI()
     {
+        PlayTween(CLOSE_ANIGRP_IDX, true);
         yield return new WaitForSeconds(CLOSE_FADE_TIME);
 
         DisableUI();

@@ -71,6 +71,14 @@ public class UIGatCha : UIScene
     public bool isAllSkip;
     public bool StartSkip;
     private bool m_isSkip;
+    private Vector3 m_cardsPos;
+
+    protected override void Awake()
+    {
+        base.Awake();
+        m_cardsPos = gatChaCardParent.transform.localPosition;
+    }
+
     /// <summary>
     /// Lays out the cards, picks the pack art and background, and resets the state to READY. It
     /// assumes there are at most 7 pulled cards, because every per-card array has 7 slots.
@@ -227,6 +235,8 @@ public class UIGatCha : UIScene
         }
 
         NGUITools.SetActive(gatChaCardParent, false);
+        // A 7-card pack's end moved the cards up (cardBottomUp); each pack starts where the first did.
+        gatChaCardParent.transform.localPosition = m_cardsPos;
         NGUITools.SetActive(newCardResult.gameObject, false);
         NGUITools.SetActive(goOkBtn, false);
         // The last pack's skip-all, opened pack and finger hint do not carry over.
@@ -441,6 +451,9 @@ public class UIGatCha : UIScene
                 }
 
                 NGUITools.SetActive(newCardResult.gameObject, false);
+                // However the showcase ended (played out, skipped or tapped), the auto-open goes
+                // on at normal speed.
+                _UnSkip();
                 card.isNew = false;
                 // The card parent was hidden for the showcase, so the card list is replayed to
                 // bring the cards back.

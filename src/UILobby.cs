@@ -18,13 +18,19 @@ public class UILobby : UIScene
 	}
 
 	/// <summary>
-	/// The mail count is shown again whenever the lobby shows: a take made on the hidden lobby's
-	/// behalf (the mailbox screen) posts while its observers are off.
+	/// Whenever the lobby shows: no background, the mission button while a mission is left, and the
+	/// mail count (a take made on the hidden lobby's behalf, on the mailbox screen, posts while its
+	/// observers are off). An account not yet created starts the new-player tutorial.
 	/// </summary>
 	public override void UpdateUI()
 	{
 		base.UpdateUI();
+		UINotificationCenter.Instance.PostNotification(NOTIFICATION.CHANGE_BACKGROUND, -1);
+		_OnMissionBtnShow(MissionManager.CurMission() != null);
 		_OnUpdateMailCount();
+
+		if (!SelectorData.MyData.IsCreated && !TutorialMng.IsProgressing)
+			TutorialMng.StartTutorial(TUTORIAL_TYPE.CONVERSATION_SCENE, "Tutorial_S");
 	}
 
 	void _OnUpdateMailCount()

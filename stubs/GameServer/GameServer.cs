@@ -198,7 +198,7 @@ public class GameServer
 					case "BattleDrop": BattleDrop(Int(args[0]), answer); break;
 					case "Attendance": Attendance(answer); break;
 					case "Mission": Mission(Int(args[0]), answer); break;
-					case "Join": Data.created = true; break;
+					case "Join": answer["created"] = Data.created = true; break;
 					default: throw new Error(NO_ID);
 				}
 			}

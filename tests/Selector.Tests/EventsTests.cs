@@ -109,13 +109,13 @@ namespace Selector.Tests
 
             Click("UIPopupMSReward/Close", 2f);
             Assert.False(reward.gameObject.activeSelf);
-            Assert.Equal("購買卡包", popup.labelTitle.text);
-            Assert.Equal(new[] { "購買卡包 1 次", "0", "1" }, new[] { popup.labelProgress.text, popup.labelProgressCur.text, popup.labelProgressMax.text });
+            Assert.Equal("再次領取登入獎勵", popup.labelTitle.text);
+            Assert.Equal(new[] { "領取登入獎勵 2 次", "0", "2" }, new[] { popup.labelProgress.text, popup.labelProgressCur.text, popup.labelProgressMax.text });
             Assert.Equal(1f / 3f, popup.progress.value, 3);
             Assert.True(popup.gameObject.activeSelf);
 
             // The next reward lists its own two items only.
-            MissionManager.UpdateMission(MISSION_TYPE.BUY_CARD, 0, 1);
+            MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 2);
             Host.Scenes.OpenPopup("UIPopupMission");
             Engine.Run(2.5f);
             Assert.Equal(2, reward.grid.GetChildList().Count);
@@ -131,15 +131,16 @@ namespace Selector.Tests
             MissionData first = MissionManager.CurMission();
             Assert.Equal(0, first.Cur);
             Assert.Null(MissionManager.GetCompleteMissions());
+            // The first mission of the type takes it all, even when full: the later ones wait their turn.
             MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 4);
             Assert.Equal(1, first.Cur);
-            // The later battle mission (3) is full but waits its turn behind mission 2.
+            MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 1);
             Assert.Same(first, MissionManager.GetCompleteMissions());
-            Assert.Equal(2, MissionManager.CurMission().ID);
+            Assert.Equal(0, MissionManager.CurMission().Cur);
             Assert.Null(MissionManager.GetCompleteMissions());
-            MissionManager.UpdateMission(MISSION_TYPE.BUY_CARD, 0, 1);
+            MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 2);
             Assert.Equal(2, MissionManager.GetCompleteMissions().ID);
-            Assert.Equal(3, MissionManager.CurMission().Cur);
+            MissionManager.UpdateMission(MISSION_TYPE.GET_LOGIN_BONUS, 0, 3);
 
             // The last completed mission: effect, reward, then with none left the popup closes.
             Host.Scenes.OpenPopup("UIPopupMission");
@@ -149,6 +150,10 @@ namespace Selector.Tests
             Assert.False(UIManager.Instance.GetPopupUI<UIPopupMission>().gameObject.activeSelf);
             Assert.Null(Host.Program.Find("BtnMission"));
             Assert.Empty(Engine.Exceptions);
+
+            // With every mission claimed, the lobby shows no mission button.
+            World.Lobby(s => s.Data.missions.AddRange(new[] { 1, 2, 3 }));
+            Assert.Null(Host.Program.Find("BtnMission"));
         }
 
         static UIPopUpFirstInScript StartMissionFirstIn()
@@ -237,23 +242,39 @@ namespace Selector.Tests
             Assert.ThrowsAny<System.Exception>(() => set.Invoke(script, new object[] { new[] { "RECT", "0,0,200" } }));
         }
 
-        [Fact]
-        public void TutorialEndStartButtonFromBundleStartsTheGame()
+        /// <summary>Taps the script on until done().</summary>
+        static void TapUntil(System.Func<bool> done)
         {
-            GameServer server = World.Lobby();
-            TutorialMng.StartTutorial(TUTORIAL_TYPE.CONVERSATION_SCENE, "Tutorial_E");
-            UITutorialEnd screen = Screen<UITutorialEnd>(SCENE_TYPE.UITutorialEnd, true);
-            bool ok = World.RunUntil(() => screen.GetComponentInChildren<GameStart>() != null, 5f);
-            Assert.True(ok, string.Join("|", Engine.Exceptions) + Host.Program.Show());
-            GameStart start = screen.GetComponentInChildren<GameStart>();
-            Assert.Equal(NOTIFICATION.GAME_START, start.goStartButton.GetComponent<UIButtonClick>().m_EventName);
+            Assert.True(World.RunUntil(() => { Host.Program.Find("UIPopUpFirstInScript/Tap")?.SendMessage("OnClick"); return done(); }), Host.Program.Show());
+        }
 
-            Assert.True(TutorialMng.IsProgressing);
+        [Fact]
+        public void NewPlayerTutorialRunsThroughTheShopsDrawAndTheGachaToJoin()
+        {
+            // A new account: the lobby starts the tutorial, whose opening sheet leads to the shop's "Gacha" sheet.
+            GameServer server = World.Lobby(s => s.Data.created = false);
+            UIPopUpFirstInScript script = UIManager.Instance.GetPopupUI<UIPopUpFirstInScript>();
+            Assert.True(TutorialMng.IsProgressing && script.IsProcessing);
+            TapUntil(() => script.labelScript.text == "這裡是商店。");
+            Assert.True(Screen<UIShop>(SCENE_TYPE.UIShop).gameObject.activeSelf);
+            TapUntil(() => !script.gameObject.activeSelf);
+
+            // Any buy is the tutorial's free draw.
+            Click("UIShopMenu/BoosterPack", 1.5f);
+            Click("ListWM/Grid/002.Item/Buy", 2f);
+            Assert.True(server.Data.tutorial_gacha);
+            Assert.Equal(300, server.Data.currency["WM"]);
+            ShopTests.OpenPack(new System.Collections.Generic.List<CardBase>(SelectorData.MyData.gatChaCards));
+            Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha/OkBtn") != null, 60f), "the pack did not open");
+
+            // OK: Tutorial_E, then the end screen, whose start button (from its bundle) creates the account.
+            Click("UIGatCha/OkBtn");
+            TapUntil(() => Host.Program.Find("UITutorialEnd/gamestart/StartButton") != null);
+            Assert.Equal(NOTIFICATION.GAME_START, Find("StartButton").GetComponent<UIButtonClick>().m_EventName);
             Click("StartButton", 1.5f);
             Assert.True(server.Data.created);
-            Assert.False(TutorialMng.IsProgressing);
-            Assert.False(screen.gameObject.activeSelf);
-            Assert.True(UIManager.Instance.scenes.First(s => s.type == SCENE_TYPE.UILobby).ui.gameObject.activeSelf);
+            Assert.False(TutorialMng.IsProgressing || script.gameObject.activeSelf);
+            Assert.True(Screen<UILobby>(SCENE_TYPE.UILobby).gameObject.activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
     }

@@ -93,10 +93,16 @@ namespace Selector.Tests
                     UIManager.Instance.ChangeScene(order[i]);
                 else
                     back.SendMessage("OnClick");
-                Engine.Run(1.5f);
+                // The closing lobby fades out (its group 10002 tween) before it hides.
+                Engine.Run(0.25f);
+                if (i == 0)
+                    Assert.InRange(Screen<UIBase>(SCENE_TYPE.UILobby).GetComponent<UIPanel>().alpha, 0.1f, 0.9f);
+                Engine.Run(1.25f);
                 foreach (SCENE_TYPE type in new[] { SCENE_TYPE.UILobby, SCENE_TYPE.UIMyInfo, SCENE_TYPE.UILoginBonus })
                     Assert.True(Screen<UIBase>(type).gameObject.activeSelf == (type == order[i]), type + " at step " + i);
             }
+            // The lobby shows no background: the mailbox screen's is gone.
+            Assert.Null(Host.Program.Find("Background3"));
 
             // The history is used up: BACK stays.
             back.SendMessage("OnClick");

@@ -53,6 +53,7 @@ namespace Selector.Tests
             Assert.Equal(GATCHA_TYPE.IGNITION, SelectorData.MyData.gatChaType);
             Assert.Equal(22, SelectorData.MyData.CardCount);
             UIGatCha gc = Find("UIGatCha").GetComponent<UIGatCha>();
+            Vector3 cardsAt = gc.gatChaCardParent.transform.localPosition;
             List<CardBase> cards = new List<CardBase>(SelectorData.MyData.gatChaCards);
             // Only the first card is new to the collection.
             OpenPack(cards);
@@ -74,18 +75,24 @@ namespace Selector.Tests
             Assert.True(gc.IsAllCardDrawed());
             Assert.Equal(1f, Time.timeScale);
             Engine.Run(0.5f);
+            Assert.NotEqual(cardsAt, gc.gatChaCardParent.transform.localPosition);
 
             Click("UIGatCha/OkBtn", 2f);
             Assert.NotNull(Host.Program.Find("UIShopBoosterPack"));
             Assert.Null(Host.Program.Find("UIGatCha"));
             Assert.Empty(SelectorData.MyData.gatChaCards);
 
-            // A second pack plays as the first: untouched, it opens card by card, the new one's showcase included.
+            // A second pack plays as the first, from where the first's cards started: untouched, it opens card by
+            // card, and the new one's showcase, tapped (5x), lets the rest open at normal speed.
             Click("ListWM/Grid/002.Item/Buy");
             Click("MsgBox/OK");
             GachaOpens();
             Engine.Run(1f);
+            Assert.Equal(cardsAt, gc.gatChaCardParent.transform.localPosition);
             OpenPack(new List<CardBase>(SelectorData.MyData.gatChaCards));
+            Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha/NewCard") != null, 10f), "no showcase");
+            Click("UIGatCha/NewCard", 0f);
+            Assert.Equal(5f, Time.timeScale);
             Assert.True(World.RunUntil(() => Host.Program.Find("UIGatCha/OkBtn") != null, 60f), "the second pack did not open");
             Assert.True(gc.IsAllCardDrawed());
             Assert.Equal(1f, Time.timeScale);
@@ -95,7 +102,7 @@ namespace Selector.Tests
         }
 
         /// <summary>Only the pack's first card new; the closed pack dragged open bursts into the cards.</summary>
-        static void OpenPack(List<CardBase> cards)
+        internal static void OpenPack(List<CardBase> cards)
         {
             Apply("{\"collection\": [" + string.Join(",", cards.ConvertAll(c => c._idx).FindAll(id => id != cards[0]._idx)) + "]}");
             Assert.NotNull(Host.Program.Find("CardPack/HelpFinger"));

@@ -99,12 +99,14 @@ namespace Selector.Tests
 
         /// <summary>
         /// The program's own start from the Title scene: patch, account and tables, on to the lobby
-        /// as the host builds it. The patched folder is kept for the next test.
+        /// as the host builds it, with the server's account first changed by setUp. The patched
+        /// folder is kept for the next test.
         /// </summary>
-        public static GameServer Lobby()
+        public static GameServer Lobby(Action<GameServer> setUp = null)
         {
             Start(s_patched);
             GameServer server = Server();
+            setUp?.Invoke(server);
             s_patched = Application.persistentDataPath;
             Host.Scenes.Load("Title");
             Assert.True(RunUntil(() => Application.loadedLevelName == "LobbyScene" && UIManager.Instance != null), "the lobby was not reached");
