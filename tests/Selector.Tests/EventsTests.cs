@@ -270,6 +270,10 @@ namespace Selector.Tests
             // OK: Tutorial_E, then the end screen, whose start button (from its bundle) creates the account.
             Click("UIGatCha/OkBtn");
             TapUntil(() => Host.Program.Find("UITutorialEnd/gamestart/StartButton") != null);
+            // The gacha closes behind the end screen with the tutorial's music; the tutorial runs on until Join.
+            Assert.True(World.RunUntil(() => AudioController.CurrentMusic != "bgm_003", 2f), "the gacha did not close");
+            Assert.Equal("bgm_005", AudioController.CurrentMusic);
+            Assert.True(TutorialMng.IsProgressing);
             Assert.Equal(NOTIFICATION.GAME_START, Find("StartButton").GetComponent<UIButtonClick>().m_EventName);
             Click("StartButton", 1.5f);
             Assert.True(server.Data.created);
