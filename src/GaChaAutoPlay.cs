@@ -32,7 +32,6 @@ public class GaChaAutoPlay : MonoBehaviour {
 			else
 			{
 				OpenCard();
-				isPlay = true;
 			}
 		}
 	}
@@ -58,6 +57,9 @@ public class GaChaAutoPlay : MonoBehaviour {
 		{
 			return;
 		}
+		
+		// Set only past the locks, so a card the locks held back opens on a later frame.
+		isPlay = true;
 		
 		// The first-in prompt shows only while this ID is uncleared; its answer callback sends the
 		// notice.

@@ -131,6 +131,6 @@ public class GatChaCard : MonoBehaviour
 	
 	public void SetCountTime(float time)
 	{
-		AutoClick.countTime = 0;
+		AutoClick.countTime = time;
 	}
 }

@@ -466,6 +466,8 @@ public class UIGatCha : UIScene
         }
         else
         {
+            // Skip-all plays no showcase, but a card not owned yet is still recorded as owned.
+            SelectorData.MyData.AddCardCollection(card.Idx);
             isPause = false;
         }
 

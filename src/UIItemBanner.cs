@@ -78,6 +78,8 @@ public class UIItemBanner : MonoBehaviour
             texMainImage.mainTexture = www.texture;
             texMainImage.MakePixelPerfect();
         }
+
+        www.Dispose();
     }
 
 }

@@ -32,7 +32,7 @@ public class UIItemMSReward : MonoBehaviour
 				                      ResPath.GenCardName(UIUtil.GetCardType(kind), pb as CardUnit_Data_Param, CARD_IMAGE_TYPE.THUMNAIL));
 				
 			}
-			if (labelName != null)
+			if (labelName != null && pb != null)
 				labelName.text = (pb as CardUnit_Data_Param).name_tw;
 
 			break;
@@ -49,7 +49,7 @@ public class UIItemMSReward : MonoBehaviour
 				                      ResPath.GenCardName(UIUtil.GetCardType(kind), pb as CardSpell_Data_Param, CARD_IMAGE_TYPE.THUMNAIL));
 				
 			}
-			if (labelName != null)
+			if (labelName != null && pb != null)
 				labelName.text = (pb as CardSpell_Data_Param).name_tw;
 			
 			break;

@@ -90,10 +90,10 @@ public class UIMailBox : UIScene  {
 
 		// The event param carries the mail idx as text, and long.Parse throws on anything
 		// non-numeric.
-		m_idx = long.Parse(obj.ToString());
+		long idx = long.Parse(obj.ToString());
 
 		UIPopupAncDetail detail = UIManager.Instance.GetPopupUI<UIPopupAncDetail> ();
-		detail.Set (m_idx);
+		detail.Set (idx);
 
 	}
 	
@@ -119,8 +119,8 @@ public class UIMailBox : UIScene  {
 	
 	void _OnShowMail(object obj)
 	{
-		m_idx = long.Parse(obj.ToString());
-		SelectorData.MyData.ShowMessage(m_idx);
+		long idx = long.Parse(obj.ToString());
+		SelectorData.MyData.ShowMessage(idx);
 
 	}
 

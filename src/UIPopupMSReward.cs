@@ -61,9 +61,11 @@ public class UIPopupMSReward : UIPopUp {
 
 		if(m_action != null)
 		{
-			m_action();
-			// Cleared after the call so a later disable does not run it again.
+			// Cleared before the call so a later disable does not run it again, and a callback
+			// that sets a new one keeps it.
+			System.Action action = m_action;
 			m_action = null;
+			action();
 		}
 	}
 }

@@ -82,9 +82,9 @@ public class UIPopupMailBox : UIPopUp
     void _OnMail(object obj)
     {
         //같은 커버화면의 팝업을 띄운다.
-        m_idx = long.Parse(obj.ToString());
+        long idx = long.Parse(obj.ToString());
         UIPopupAncDetail detail = UIManager.Instance.GetPopupUI<UIPopupAncDetail>();
-        detail.Set(m_idx);
+        detail.Set(idx);
     }
 
     void _OnTakeMail(object obj)
@@ -129,8 +129,8 @@ public class UIPopupMailBox : UIPopUp
     void _OnShowMail(object obj)
     {
 
-        m_idx = long.Parse(obj.ToString());
-        SelectorData.MyData.ShowMessage(m_idx, true);
+        long idx = long.Parse(obj.ToString());
+        SelectorData.MyData.ShowMessage(idx, true);
 
     }
 

@@ -32,10 +32,10 @@ namespace Selector.Tests
             return grid.GetChildList().Select(t => long.Parse(t.Find("Take").GetComponent<UIButtonClick>().m_EventParam)).ToList();
         }
 
-        static void Click(UIGrid grid, long idx, string button = "Take")
+        static void Click(UIGrid grid, long idx, string button = "Take", float wait = 0.2f)
         {
             grid.GetChildList().First(t => t.Find("Take").GetComponent<UIButtonClick>().m_EventParam == idx.ToString()).Find(button).gameObject.SendMessage("OnClick");
-            Engine.Run(0.2f);
+            Engine.Run(wait);
         }
 
         static List<long> Mails()
@@ -129,6 +129,23 @@ namespace Selector.Tests
             Engine.Run(1f);
             OpenPopup();
             Assert.Equal(100, Rows(popup.grid).Count);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ViewingAnotherMailBeforeTheTakesReplyStillTakesTheTakenOne()
+        {
+            foreach (bool fromPopup in new[] { false, true })
+            {
+                GameServer server = World.Lobby();
+                UIGrid grid = fromPopup ? OpenPopup().grid : OpenScreen().grid;
+                Click(grid, 1, "Take", 0f);
+                Click(grid, 3, "Icon", 0f);
+                Engine.Run(1.2f);
+                Assert.Equal(new long[] { 2, 3, 4, 5 }, Rows(grid));
+                Assert.Equal(new long[] { 2, 3, 4, 5 }, Mails());
+                Assert.Equal(new long[] { 2, 3, 4, 5 }, ServerMails(server));
+            }
             Assert.Empty(Engine.Exceptions);
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -65,13 +66,22 @@ namespace Selector.Tests
             Assert.True(World.RunUntil(() => gc.cardObjs[0].isDraw, 10f), "the new card's showcase did not end");
 
             Click("UIGatCha/SkipAll");
+            int notOwned = 0;
             for (int i = 1; i < 7; i++)
             {
                 Engine.Run(0.3f);
                 Click("Cards/Card" + i);
                 Assert.True(World.RunUntil(() => gc.cardObjs[i].isDraw, 3f), "card " + i + " did not flip");
                 Assert.Null(Host.Program.Find("UIGatCha/NewCard"));
+                if (i == 1)
+                {
+                    // Skip-all holds from here: a card not owned yet plays no showcase, and is still recorded as owned.
+                    Assert.True(gc.isAllSkip);
+                    notOwned = cards[Enumerable.Range(2, 5).First(k => !gc.cardObjs[k].isDraw)]._idx;
+                    Apply("{\"collection\": [" + string.Join(",", cards.ConvertAll(c => c._idx).FindAll(id => id != notOwned)) + "]}");
+                }
             }
+            Assert.True(SelectorData.MyData.HasedCard(notOwned));
             Assert.True(gc.IsAllCardDrawed());
             Assert.Equal(1f, Time.timeScale);
             Engine.Run(0.5f);
