@@ -38,7 +38,12 @@ namespace Host
             for (int i = 0; i < logos.Length; i++)
             {
                 logos[i] = Add<UITweenPlayer>(root, "Logo" + i);
-                logos[i].gameObject.AddComponent<UISprite>().spriteName = "logo_" + i;
+                UISprite sprite = logos[i].gameObject.AddComponent<UISprite>();
+                sprite.spriteName = "logo_" + i;
+                // Hidden until its player fades it in (10201) and out (10202).
+                sprite.alpha = 0f;
+                ShopTween<TweenAlpha>(sprite.gameObject, 10201, 0.5f).from = 0f;
+                ShopTween<TweenAlpha>(sprite.gameObject, 10202, 0.5f).to = 0f;
             }
             // A tap anywhere skips, as the scene's full-screen button does.
             Button(root, "Skip", NOTIFICATION.SKIP_LOGO, null).GetComponent<BoxCollider>().size = new Vector3(1280f, 720f, 0f);

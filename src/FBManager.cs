@@ -139,6 +139,7 @@ public sealed class FBManager : MonoBehaviour {
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         byte[] screenshot = tex.EncodeToPNG();
+        Destroy(tex);
 
         var wwwForm = new WWWForm();
         // DateTime.Now.ToString depends on the device culture, so the file name format varies.

@@ -32,7 +32,8 @@ public class Logo : MonoBehaviour {
 
 	IEnumerator CT_ShowLogo()
 	{
-		// Skipping is ignored until skipAbleTime seconds have passed.
+		// The current logo fades in (10201); skipping is ignored until skipAbleTime seconds have passed.
+		tweenPlayerLogos[m_curLogoIdx].Play(10201, true);
 		yield return new WaitForSeconds(skipAbleTime);
 		m_skipEnable = true;
 
@@ -43,6 +44,8 @@ public class Logo : MonoBehaviour {
 			m_elapsedTime += Time.deltaTime;
 		}
 
+		// It fades out (10202) before the next one.
+		tweenPlayerLogos[m_curLogoIdx].Play(10202, true);
 		yield return new WaitForSeconds(1.0f);
 		m_curLogoIdx ++;
 		ShowNextLogo();

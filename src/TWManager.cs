@@ -78,18 +78,20 @@ public class TWManager : MonoBehaviour
     {
         Debug.Log("requestDidFailEvent: " + error);
 
-        m_postCallBack(error);
+        if (m_postCallBack != null)
+            m_postCallBack(error);
     }
 
     /// <summary>
-    /// A null result calls nothing. Otherwise the JSON is read, and the callback gets an empty
-    /// string on success or the first error's message.
+    /// A null result, or no callback yet, calls nothing. Otherwise the JSON is read (a list, such
+    /// as the timeline, has no errors), and the callback gets an empty string on success or the
+    /// first error's message.
     /// </summary>
     private void requestDidFinishEvent(object result)
     {
-        if (result != null)
+        if (result != null && m_postCallBack != null)
         {
-            Result twResult = LitJson.JsonMapper.ToObject<Result>(result.ToString());
+            Result twResult = result is System.Collections.IList ? new Result() : LitJson.JsonMapper.ToObject<Result>(result.ToString());
 
             if (twResult.errors == null || twResult.errors.Length == 0)
             {

@@ -43,8 +43,8 @@ public class Test :	MonoBehaviour {
 		if (isPress)
 		{
 			StartCoroutine (CT_PressProcess());
-			m_isPressed = isPress;
 		}
+		m_isPressed = isPress;
 	}
 
 	IEnumerator CT_PressProcess()

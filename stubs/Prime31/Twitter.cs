@@ -13,6 +13,14 @@ namespace P31RestKit
 
 		public override string ToString() { return LitJson.JsonMapper.ToJson(this); }
 	}
+
+	// A reply that is a JSON array, such as a timeline.
+	public class JsonList : List<object>
+	{
+		public JsonList(IEnumerable<object> values) : base(values) { }
+
+		public override string ToString() { return LitJson.JsonMapper.ToJson(this); }
+	}
 }
 
 public class TwitterManager : MonoBehaviour
@@ -41,8 +49,8 @@ public static class TwitterCombo
 	public static string ConsumerKey;
 	public static string UserName = "stand-in user";
 	public static readonly List<TwitterRequest> Requests = new List<TwitterRequest>();
-	// Set by tests: the next request's reply (as parsed JSON), used once.
-	public static Dictionary<string, object> NextReply;
+	// Set by tests: the next request's reply (as parsed JSON: a dictionary, or a list for an array), used once.
+	public static object NextReply;
 
 	static bool s_loggedIn;
 
@@ -85,8 +93,14 @@ public static class TwitterCombo
 	{
 		Requests.Add(new TwitterRequest { Method = methodType, Path = path, Parameters = parameters != null ? new Dictionary<string, string>(parameters) : new Dictionary<string, string>() });
 		Console.Error.WriteLine("[Twitter] " + methodType + " " + path);
-		Dictionary<string, object> reply = NextReply;
+		Dictionary<string, object> reply = NextReply as Dictionary<string, object>;
+		List<object> list = NextReply as List<object>;
 		NextReply = null;
+		if (list != null)
+		{
+			TwitterManager.RaiseRequestDidFinish(new P31RestKit.JsonList(list));
+			return;
+		}
 		P31RestKit.JsonReply result = reply != null ? new P31RestKit.JsonReply(reply) : new P31RestKit.JsonReply();
 		if (reply == null && parameters != null)
 			foreach (KeyValuePair<string, string> p in parameters) result[p.Key == "status" ? "text" : p.Key] = p.Value;

@@ -24,8 +24,16 @@ namespace Selector.Tests
         public void LogosRunThenTitleLoads()
         {
             List<string> loaded = StartLogo();
-            // Two logos of 1.5 s wait, 1.0 s show and 1.0 s pause each.
-            Engine.Run(6.8f);
+            UISprite first = Host.Program.Find("Logo0").GetComponent<UISprite>();
+            UISprite second = Host.Program.Find("Logo1").GetComponent<UISprite>();
+            // Two logos of 1.5 s wait, 1.0 s show and 1.0 s pause each: each fades in, then out in its pause.
+            Engine.Run(1f);
+            Assert.Equal(new[] { 1f, 0f }, new[] { first.alpha, second.alpha });
+            Engine.Run(2.2f);
+            Assert.Equal(0f, first.alpha);
+            Engine.Run(1.3f);
+            Assert.Equal(new[] { 0f, 1f }, new[] { first.alpha, second.alpha });
+            Engine.Run(2.3f);
             Assert.Equal(new[] { "Logo" }, loaded);
             Engine.Run(0.5f);
             Assert.Equal(new[] { "Logo", "Title" }, loaded);

@@ -77,9 +77,10 @@ namespace Selector.Tests
             FB.Reset();
             List<string> replies = new List<string>();
 
-            // The timeline's reply goes to the post's callback, and has no errors.
+            // The timeline's reply, a JSON array, goes to the post's callback, and has no errors.
             TWManager.Instance.PostStatusUpdate("hello", replies.Add);
             Host.Program.Run("click UIPopUpTwitter/Send");
+            TwitterCombo.NextReply = new List<object> { new Dictionary<string, object> { { "id", 1 }, { "text", "hello" } } };
             TWManager.Instance.CustomRequest();
             Assert.Equal("2", TwitterCombo.Requests[1].Parameters["count"]);
             Assert.Equal(new[] { "", "" }, replies);
