@@ -313,6 +313,7 @@ public class AssetBundleManager : MonoBehaviour
         {
             OnDownloadAssetBundleError();
             Debug.Log("Download error:" + www.url + "\n" + www.error);
+            www.Dispose();
             yield break;
         }
 
@@ -500,6 +501,7 @@ public class AssetBundleManager : MonoBehaviour
         {
             OnDownloadFirstPatchABError();
             Debug.Log("Download error:" + www.url + "\n" + www.error);
+            www.Dispose();
             yield break;
         }
 
@@ -662,6 +664,10 @@ public class AssetBundleManager : MonoBehaviour
             sw.WriteLine("MD5:" + MD5);
             sw.Close();
             iOSSetNoBackupFlag(path);
+
+            // Kept in the dictionary too, so that a later rewrite of the whole log keeps this entry.
+            if (PatchLogs != null)
+                PatchLogs.Add(BundleName, new PatchLogInfo { BundleName = BundleName, BundleExtension = BundleExtension, DirectoryName = DirectoryName, MD5 = MD5 });
         }
 
     }
@@ -820,9 +826,9 @@ public class AssetBundleManager : MonoBehaviour
                     {
                         TempObject = TempAssetBundle.Load(bundlefile.FileName, type);
                     }
-                }
 
-                TempAssetBundle.Unload(false);
+                    TempAssetBundle.Unload(false);
+                }
             }
         }
 

@@ -386,6 +386,8 @@ public class ResourceMng : MonoBehaviour
 
                 bc.Restore(obj);
             }
+
+            www.Dispose();
         }
     }
 
@@ -538,7 +540,9 @@ public class ResourceMng : MonoBehaviour
     /// <returns></returns>
     private string _GetResourcesPath(string _path, string _name)
     {
-        return String.Format(m_resourcesPathFM, _path, _name);
+        // The name is lower-cased as the stored name and the bundle path are, so LoadBundle finds
+        // the entry that LoadResource made.
+        return String.Format(m_resourcesPathFM, _path, _name.ToLower());
     }
 
     /// <summary>
@@ -567,7 +571,7 @@ public class ResourceMng : MonoBehaviour
     public void Clear()
     {
         // Pending LoadBundle coroutines are stopped first so none adds to the dictionaries after
-        // they are emptied.
+        // they are emptied; the queue goes with them.
         StopAllCoroutines();
 
         foreach (var data in m_loadedDatas)
@@ -577,7 +581,12 @@ public class ResourceMng : MonoBehaviour
 
         m_loadedDatas.Clear();
         m_loadingDatas.Clear();
+        m_loadingQueue.Clear();
         m_removedDatas.Clear();
+
+        // A stopped LoadBundle no longer frees its connection, so LateUpdate may start the next load.
+        m_curConnect = 0;
+        InDownload = false;
     }
 
     /// <summary>

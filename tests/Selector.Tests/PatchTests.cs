@@ -191,7 +191,8 @@ namespace Selector.Tests
             List<string> calls = new List<string>();
             UnityEngine.Object a = null, b = null;
             int idA = ResourceMng.Load<Texture2D>("texture_cardoriginal", "card_c1400002", o => { calls.Add("a"); a = o; });
-            int idB = ResourceMng.Load<Texture2D>("texture_cardoriginal", "card_c1400002", o => { calls.Add("b"); b = o; });
+            // The name's case does not matter: the bundle's name is lower case.
+            int idB = ResourceMng.Load<Texture2D>("texture_cardoriginal", "Card_C1400002", o => { calls.Add("b"); b = o; });
             Assert.NotEqual(0, idA);
             Assert.NotEqual(idA, idB);
             Assert.Empty(calls);
@@ -204,6 +205,24 @@ namespace Selector.Tests
 
             ResourceMng.Load<Texture2D>("texture_cardoriginal", "card_c1400002", o => { calls.Add("c"); Assert.Same(a, o); });
             Assert.Equal(new[] { "a", "b", "c" }, calls);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void ClearWhileABundleLoadsLetsTheNextLoadRun()
+        {
+            World.Lobby();
+            List<string> calls = new List<string>();
+            ResourceMng.Load<Texture2D>("texture_uniticon", "c1100001", o => calls.Add("a"));
+            ResourceMng.Load<Texture2D>("texture_uniticon", "c1100002", o => calls.Add("b"));
+            // a's LoadBundle waits on its file, b on the queue, when Clear drops both.
+            Engine.Frame(Host.Program.FrameTime);
+            ResourceMng.Clear(false);
+            ResourceMng.Load<Texture2D>("texture_uniticon", "c1200001", o => calls.Add("c"));
+
+            Assert.True(World.RunUntil(() => calls.Count > 0, 5f));
+            Engine.Run(0.5f);
+            Assert.Equal(new[] { "c" }, calls);
             Assert.Empty(Engine.Exceptions);
         }
 
