@@ -97,7 +97,7 @@ namespace Selector.Tests
             Assert.True(card.gameObject.activeSelf);
             Assert.Equal("大天使 弧光蓋因", card.labelCardName.text);
             Transform slot = card.grid.GetChildList()[0];
-            Assert.True(World.RunUntil(() => slot.GetComponent<UITexture>().mainTexture != null, 5f));
+            Assert.True(World.RunUntil(() => slot.GetComponent<UITexture>().mainTexture != null));
             Assert.Equal("thum_c1200004", slot.GetComponent<UITexture>().mainTexture.name);
 
             slot.gameObject.SendMessage("OnClick");
@@ -105,7 +105,7 @@ namespace Selector.Tests
             UIPopupCardDetail detail = UIManager.Instance.GetPopupUI<UIPopupCardDetail>();
             Assert.Equal("大天使 弧光蓋因", detail.labelName.text);
             Assert.Equal("3", detail.labelLevel.text);
-            Assert.True(World.RunUntil(() => detail.texCardImage.GetComponent<UITexture>().mainTexture != null, 5f));
+            Assert.True(World.RunUntil(() => detail.texCardImage.GetComponent<UITexture>().mainTexture != null));
             Assert.Equal("card_c1200004", detail.texCardImage.GetComponent<UITexture>().mainTexture.name);
             Assert.Empty(Engine.Exceptions);
         }

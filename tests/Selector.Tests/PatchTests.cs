@@ -197,7 +197,7 @@ namespace Selector.Tests
             Assert.NotEqual(idA, idB);
             Assert.Empty(calls);
 
-            Assert.True(World.RunUntil(() => calls.Count == 2, 5f));
+            Assert.True(World.RunUntil(() => calls.Count == 2));
             Engine.Run(0.5f);
             Assert.Equal(new[] { "a", "b" }, calls);
             Assert.Equal("card_c1400002", a.name);
@@ -235,7 +235,7 @@ namespace Selector.Tests
             ResourceMng.Load<Texture2D>("texture_cardoriginal", "card_c1400002", o => calls.Add("b"));
             ResourceMng.SafeRelease("texture_cardoriginal", "card_c1400002", idA);
 
-            Assert.True(World.RunUntil(() => calls.Count > 0, 5f));
+            Assert.True(World.RunUntil(() => calls.Count > 0));
             Engine.Run(0.5f);
             Assert.Equal(new[] { "b" }, calls);
             Assert.Empty(Engine.Exceptions);

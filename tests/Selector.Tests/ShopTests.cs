@@ -18,6 +18,8 @@ namespace Selector.Tests
         {
             GameServer server = World.Lobby();
             UIManager.Instance.ChangeScene(SCENE_TYPE.UIShop, subScene);
+            // The shop waits for the banner table, which the first run of the process downloads.
+            Assert.True(World.RunUntil(() => Host.Program.Find("UIShop") != null), "the shop did not open");
             Engine.Run(1.5f);
             return server;
         }
