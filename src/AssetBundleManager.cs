@@ -345,7 +345,7 @@ public class AssetBundleManager : MonoBehaviour
             }
             else
             {
-                IOTools.DirectoryExists(SavePath + TargetName + "/" + CurFileInfo.DirectoryName + "/");
+                IOTools.EnsureDirectoryExists(SavePath + TargetName + "/" + CurFileInfo.DirectoryName + "/");
 
                 string fileName = SavePath + TargetName + "/" + CurFileInfo.DirectoryName + "/" + CurFileInfo.BundleName + CurFileInfo.BundleExtension;
                 FileStream fs = new FileStream(fileName, FileMode.Create);
@@ -533,7 +533,7 @@ public class AssetBundleManager : MonoBehaviour
             }
             else
             {
-                IOTools.DirectoryExists(SavePath + TargetName + "/" + CurFileInfo.DirectoryName + "/");
+                IOTools.EnsureDirectoryExists(SavePath + TargetName + "/" + CurFileInfo.DirectoryName + "/");
 
                 string fileName = SavePath + TargetName + "/" + CurFileInfo.DirectoryName + "/" + CurFileInfo.BundleName + CurFileInfo.BundleExtension;
 
@@ -655,7 +655,7 @@ public class AssetBundleManager : MonoBehaviour
         }
         else
         {
-            IOTools.DirectoryExists(path);
+            IOTools.EnsureDirectoryExists(path);
 
             StreamWriter sw = new StreamWriter(path, true);
             sw.WriteLine("BundleName:" + BundleName);
@@ -674,7 +674,7 @@ public class AssetBundleManager : MonoBehaviour
 
     private void WritePatchLogFile(string path, Dictionary<string, PatchLogInfo> PatchLogs)
     {
-        IOTools.DirectoryExists(path);
+        IOTools.EnsureDirectoryExists(path);
 
         StreamWriter sw = new StreamWriter(path);
         foreach (var patchInfo in PatchLogs)
@@ -780,7 +780,7 @@ public class AssetBundleManager : MonoBehaviour
                 continue;
             }
 
-            string localmd5 = FileMD5Helper.GenerateFileMD5Upper(file);
+            string localmd5 = FileMD5Helper.GenerateFileMD5(file);
             if (!string.Equals(bundleInfo.Value.MD5, localmd5))
             {
                 Downloadlist.Enqueue(bundleInfo.Value);
@@ -851,7 +851,7 @@ public class AssetBundleManager : MonoBehaviour
             string filepath = SavePath + TargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
             if (File.Exists(filepath))
             {
-                string localmd5 = FileMD5Helper.GenerateFileMD5Upper(filepath);
+                string localmd5 = FileMD5Helper.GenerateFileMD5(filepath);
                 if (string.Equals(bundlefile.MD5, localmd5))
                     download = false;
             }
@@ -884,7 +884,7 @@ public class AssetBundleManager : MonoBehaviour
             FilePath = ServerUrl + PatchTargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
             SavePath = this.SavePath + TargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
 
-            IOTools.DirectoryExists(SavePath);
+            IOTools.EnsureDirectoryExists(SavePath);
 
             WebClient wcFileDownLoad = new WebClient();
             wcFileDownLoad.DownloadFileCompleted += new AsyncCompletedEventHandler(callback);
@@ -920,7 +920,7 @@ public class AssetBundleManager : MonoBehaviour
                 FilePath = ServerUrl + PatchTargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
                 SavePath = this.SavePath + TargetName + "/" + bundlefile.DirectoryName + "/" + bundlefile.BundleName + bundlefile.BundleExtension;
 
-                IOTools.DirectoryExists(SavePath);
+                IOTools.EnsureDirectoryExists(SavePath);
 
                 WebClient wcFileDownLoad = new WebClient();
                 wcFileDownLoad.DownloadFile(FilePath, SavePath);

@@ -10,15 +10,15 @@ public class FileMD5Helper
     /// generic function to generate file md5.
     /// If sth is wrong,return an empty string.
     /// </summary>
-    public static string GenerateFileMD5Upper(string url)
+    public static string GenerateFileMD5(string path)
     {
-        if (!File.Exists(url))
+        if (!File.Exists(path))
         {
             return string.Empty;
         }
 
         //Open file to get data.
-        byte[] bytes = File.ReadAllBytes(url);
+        byte[] bytes = File.ReadAllBytes(path);
         if (bytes == null)
         {
             return string.Empty;

@@ -10,7 +10,7 @@ public static class IOTools
     /// Makes sure the folder part of path exists: a path ending in '/' is a folder, any other path
     /// names a file whose folder is created.
     /// </summary>
-    public static void DirectoryExists(string path)
+    public static void EnsureDirectoryExists(string path)
     {
         string dir = Path.GetDirectoryName(path);
 

@@ -33,7 +33,7 @@ public static class LZMAHelper
             outSize |= ((long)sizeBytes[i]) << (8 * i);
         }
 
-        IOTools.DirectoryExists(outPath);
+        IOTools.EnsureDirectoryExists(outPath);
 
         try
         {

@@ -271,15 +271,15 @@ public class ResourceMng : MonoBehaviour
 
         // Bundle name, e.g. path "ui" and name "popup" on Android give "android_ui_popup". The
         // stored name is already lower case.
-        string url = String.Format("{0}_{1}_{2}", _GetDeviceType(), loadingData._path, loadingData._name);
-        if (AssetBundleManager.Instance.CheckAssetBundle(url) ==  true)
+        string bundleName = String.Format("{0}_{1}_{2}", _GetDeviceType(), loadingData._path, loadingData._name);
+        if (AssetBundleManager.Instance.CheckAssetBundle(bundleName) ==  true)
         {
             if (UIManager.Instance.CheckCanShowLoading() == true)
             {
                 ShowLoading();
             }
 
-            AssetBundleManager.Instance.DownloadAssetBundleAsync(url, DownloadFileCompleted);
+            AssetBundleManager.Instance.DownloadAssetBundleAsync(bundleName, DownloadFileCompleted);
         }
         else
         {

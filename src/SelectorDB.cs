@@ -52,16 +52,16 @@ public sealed class SelectorDB
             string strSheetType = strData.Key + "_Data_Sheet";
 
             Type dataType = Type.GetType(strDataType);
-            Type paramValue = Type.GetType(strParamType);
+            Type paramType = Type.GetType(strParamType);
             Type sheetType = Type.GetType(strSheetType);
 
             if (dataType == null) Debug.LogWarning("Can't found Data Type - " + strDataType);
             if (sheetType == null) Debug.LogWarning("Can't found Sheet Type - " + strSheetType);
-            if (paramValue == null) Debug.LogWarning("Can't found Param Type - " + strParamType);
+            if (paramType == null) Debug.LogWarning("Can't found Param Type - " + strParamType);
 
             // A table is registered only when all three types exist, which keeps the three maps in
             // step.
-            if (dataType == null || sheetType == null || paramValue == null)
+            if (dataType == null || sheetType == null || paramType == null)
                 continue;
 
             // On a duplicate key the first table loaded is kept.
@@ -71,7 +71,7 @@ public sealed class SelectorDB
             {
                 m_datas.Add(dataType, strData.Value);
                 m_datasSheetType.Add(sheetType, strData.Value);
-                m_datasParamType.Add(paramValue, strData.Value);
+                m_datasParamType.Add(paramType, strData.Value);
             }
         }
 

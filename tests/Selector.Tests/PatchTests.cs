@@ -59,7 +59,7 @@ namespace Selector.Tests
 
         static string Md5(string file)
         {
-            return FileMD5Helper.GenerateFileMD5Upper(file);
+            return FileMD5Helper.GenerateFileMD5(file);
         }
 
         [Fact]
