@@ -823,7 +823,7 @@ public class IngameManager : Master {
             if( SelectorData.InGameData._AIData == null )
                 return;
 
-            // Copies are used so that SortCardObj can reorder them without changing the live unit
+            // Copies are used so that SortSummonObj can reorder them without changing the live unit
             // lists.
             List<SummonObj> summonTarget = new List<SummonObj>();
             List<SummonObj> EnemyTarget = new List<SummonObj>();
@@ -842,7 +842,7 @@ public class IngameManager : Master {
                 {
                     if(_Spell.getActionType() == "BUFF")
                     {
-                        SummonObj Target = SortCardObj( SelectorData.InGameData._AIData.Spell_BUFF_Type, EnemyTarget );
+                        SummonObj Target = SortSummonObj( SelectorData.InGameData._AIData.Spell_BUFF_Type, EnemyTarget );
                         if( Target != null )
                         {
                             foreach(SummonObj obj in SelectorData.InGameData._Enemy)
@@ -871,7 +871,7 @@ public class IngameManager : Master {
                     
                     if(_Spell.getActionType() == "DD")
                     {
-                        SummonObj Target = SortCardObj( SelectorData.InGameData._AIData.Spell_DD_Type, summonTarget );
+                        SummonObj Target = SortSummonObj( SelectorData.InGameData._AIData.Spell_DD_Type, summonTarget );
                         if( Target != null )
                         {
                             foreach(SummonObj objSummon in SelectorData.InGameData._Summon)
@@ -921,7 +921,7 @@ public class IngameManager : Master {
     /// highest attack, 6 highest defense. An empty list or any other value returns null. The list
     /// passed in gets sorted.
     /// </summary>
-    SummonObj SortCardObj( int nType, List<SummonObj> SummonArray )
+    SummonObj SortSummonObj( int nType, List<SummonObj> SummonArray )
     {
         if(SummonArray.Count > 0)
         {
@@ -1658,27 +1658,27 @@ public class IngameManager : Master {
             if( !GetProbability( _AIData.Arts_Rate ) )
                 return null;
 
-            List<CardBase> _card = new List<CardBase>();
-            foreach( CardBase _c in SelectorData.InGameData._AIDeckList )
+            List<CardBase> _list = new List<CardBase>();
+            foreach( CardBase _card in SelectorData.InGameData._AIDeckList )
             {
-                if( _c._cardType == CARD_TYPE.ARTS )
-                    _card.Add( _c );
+                if( _card._cardType == CARD_TYPE.ARTS )
+                    _list.Add( _card );
             }
 
-            if( _card.Count == 0 )
+            if( _list.Count == 0 )
                 return null;
 
-            int _index = UnityEngine.Random.Range(0, _card.Count);
+            int _index = UnityEngine.Random.Range(0, _list.Count);
 
             // AI arts are counted per 10000. For example, 25000 gives a cost budget of 2. Arts are
             // not deducted here.
             int nCost = (int)SelectorData.InGameData._fEnemyArts / 10000;
 
-            if(nCost >= _card[_index].Cost)
+            if(nCost >= _list[_index].Cost)
             {
                 _fEnemySpawnTime = 0f;
-                SelectorData.InGameData._AIDeckList.Remove( _card[_index] );
-                return _card[_index];
+                SelectorData.InGameData._AIDeckList.Remove( _list[_index] );
+                return _list[_index];
             }
         }
 
@@ -1694,26 +1694,26 @@ public class IngameManager : Master {
             if( _fEnemySpawnTime <= _AIData.WaitTime )
                     return null;
 
-            List<CardBase> _card = new List<CardBase>();
-            foreach( CardBase _c in SelectorData.InGameData._AIDeckList )
+            List<CardBase> _list = new List<CardBase>();
+            foreach( CardBase _card in SelectorData.InGameData._AIDeckList )
             {
-                if( _c._cardType == CARD_TYPE.SPELL )
-                    _card.Add( _c );
+                if( _card._cardType == CARD_TYPE.SPELL )
+                    _list.Add( _card );
             }
 
-            if( _card.Count == 0 )
+            if( _list.Count == 0 )
                 return null;
 
-            int _index = UnityEngine.Random.Range(0, _card.Count);
+            int _index = UnityEngine.Random.Range(0, _list.Count);
 
             // Mana is compared with the cost, but it is not spent here.
             int nCost = (int)SelectorData.InGameData._fEnemyMana;
             
-            if(nCost >= _card[_index].Cost)
+            if(nCost >= _list[_index].Cost)
             {
                 _fEnemySpawnTime = 0f;
-                SelectorData.InGameData._AIDeckList.Remove( _card[_index] );
-                return _card[_index];
+                SelectorData.InGameData._AIDeckList.Remove( _list[_index] );
+                return _list[_index];
 
             }
         }

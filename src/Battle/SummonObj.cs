@@ -62,10 +62,10 @@ namespace AssemblyCSharp
 		bool IsLeft { get { return _Type == eSummonType._MAIN_L || _Type == eSummonType._SUMMON_L; } }
 
 		/// <summary>
-		/// n only makes the object's name unique (IngameManager passes the AI deck size, 0 for main
+		/// nSuffix only makes the object's name unique (IngameManager passes the AI deck size, 0 for main
 		/// units).
 		/// </summary>
-		public void CreateUnit( CardBase card, eSummonType type, int n )
+		public void CreateUnit( CardBase card, eSummonType type, int nSuffix )
 		{
 			_Card = card;
 			_Type = type;
@@ -104,7 +104,7 @@ namespace AssemblyCSharp
 				}
 			}
 
-			_Obj = new GameObject( type.ToString().TrimStart( '_' ) + "_" + getUnitName() + "_" + n );
+			_Obj = new GameObject( type.ToString().TrimStart( '_' ) + "_" + getUnitName() + "_" + nSuffix );
 			Transform field = UIBackground.GetField();
 			if( field != null )
 				_Obj.transform.parent = field;
@@ -450,10 +450,10 @@ namespace AssemblyCSharp
 			_MapIcon.transform.localPosition = new Vector3( pos.x / SelectorData.InGameData._fMaxDistance * fWidth, pos.y / LINE_GAP * 4f, 0f );
 		}
 
-		public void setSpellOver( string elemental, bool flag )
+		public void setSpellOver( string elemental, bool bOver )
 		{
 			// The spell's element only tints its effect, which the spell itself shows (Spell_Common).
-			_bSpellOver = flag;
+			_bSpellOver = bOver;
 		}
 
 		public bool getSpellOver() { return _bSpellOver; }
