@@ -57,15 +57,15 @@ public class BannerManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The banner in use at pos for screen a and tab b, banner id pos + a * 1000 + b: the shop's
+	/// The banner in use at pos for a screen and tab, banner id pos + screen * 1000 + tab: the shop's
 	/// booster screen (2) on its WM tab (1) is 22002001. Null when there is none.
 	/// </summary>
-	public BannerParam GetBannerParam(BANNER_POS pos, int a, int b)
+	public BannerParam GetBannerParam(BANNER_POS pos, int screen, int tab)
 	{
 		if (m_table == null)
 			return null;
 
-		Banner_Data_Param row = m_table.GetSheet(0).GetParam((int)pos + a * 1000 + b) as Banner_Data_Param;
+		Banner_Data_Param row = m_table.GetSheet(0).GetParam((int)pos + screen * 1000 + tab) as Banner_Data_Param;
 
 		if (row == null || row.use == 0)
 			return null;

@@ -88,12 +88,12 @@ public class GatChaCard : MonoBehaviour
 		
 		// The collider follows the visuals relative to 0.87. A scale of 0.87 keeps the base size,
 		// 1.74 doubles x and y, and z stays 1.
-		Vector3 ccale = scale / m_baseScale;
-		ccale.x = m_baseColliderSize.x * ccale.x;
-		ccale.y = m_baseColliderSize.y * ccale.y;
-		ccale.z = 1f;
+		Vector3 colliderSize = scale / m_baseScale;
+		colliderSize.x = m_baseColliderSize.x * colliderSize.x;
+		colliderSize.y = m_baseColliderSize.y * colliderSize.y;
+		colliderSize.z = 1f;
 		
-		m_collider.size = ccale;
+		m_collider.size = colliderSize;
 	}
 	
 	public void SetShowingTweenValue(float delay, Vector3 moveDelta, Vector3 to, float duration = 0.5f)

@@ -28,12 +28,12 @@ public class UIAutoFiller : MonoBehaviour
 		m_sprite.fillAmount = 0;
 		yield return new WaitForSeconds(delay);
 		
-		float duration = 0.0f;
-		while (duration <= time)
+		float elapsed = 0.0f;
+		while (elapsed <= time)
 		{
-			m_sprite.fillAmount = duration / time;
+			m_sprite.fillAmount = elapsed / time;
 			yield return null;
-			duration += Time.deltaTime;
+			elapsed += Time.deltaTime;
 		}
 		
 		// The loop exits with a ratio below 1, so this snaps the fill to full.

@@ -12,14 +12,14 @@ public class UIGCNewCard : MonoBehaviour
     public Animator anime_raritys;
     private CardBase m_card;
     public TweenPosition raritys;
-    private Vector3 m_tempPos;
+    private Vector3 m_rarityStartPos;
     public int cardRarity = 0;
     public float skipTime;
     void Awake()
     {
         // The start position is cached so each reveal can put the rarity widget back after tweens
         // move it.
-        m_tempPos = this.rarity.transform.localPosition;
+        m_rarityStartPos = this.rarity.transform.localPosition;
     }
     public void SetCardInfo(CardBase cardBase)
     {
@@ -54,7 +54,7 @@ public class UIGCNewCard : MonoBehaviour
                 break;
         }
         NGUITools.SetActive(rarity.gameObject, true);
-        rarity.transform.localPosition = m_tempPos;
+        rarity.transform.localPosition = m_rarityStartPos;
     }
     public IEnumerator CT_SkipShowEffect()
     {
@@ -75,7 +75,7 @@ public class UIGCNewCard : MonoBehaviour
         skipTime = 1.0f;
         animeCrad.SetTrigger("CardAnimation_Start");
         NGUITools.SetActive(rarity.gameObject, false);
-        rarity.transform.localPosition = m_tempPos;
+        rarity.transform.localPosition = m_rarityStartPos;
         yield return new WaitForSeconds(skipTime*0.5f);
         NGUITools.SetActive(rarity.gameObject, true);
         // The sound name comes from rarity: (int)Rarity 2 gives "SE_035".

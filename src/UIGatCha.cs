@@ -349,12 +349,12 @@ public class UIGatCha : UIScene
     {
         // The event parameter is the card's DB index as text. The card is looked up by that index
         // in both the data and the on-screen card objects.
-        long tblIdx = long.Parse(obj.ToString());
+        long dbIdx = long.Parse(obj.ToString());
 
-        CardBase card = SelectorData.MyData.GetCard(tblIdx);
+        CardBase card = SelectorData.MyData.GetCard(dbIdx);
 
         // Array.Find returns null if no card object has this DBIdx.
-        GatChaCard gatChaCard = System.Array.Find(cardObjs, rhs => rhs.DBIdx == tblIdx);
+        GatChaCard gatChaCard = System.Array.Find(cardObjs, rhs => rhs.DBIdx == dbIdx);
 
         switch (m_curState)
         {

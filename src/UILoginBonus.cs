@@ -74,13 +74,13 @@ public class UILoginBonus : UIScene
 		m_currentPage = (SelectorData.MyData.AccAttendance -1) / pagePerItemCount;
 
 
-		Reward_Data_Param icon = data.list.Find(rhs => rhs.ID == SelectorData.MyData.AccAttendance);
+		Reward_Data_Param todayReward = data.list.Find(rhs => rhs.ID == SelectorData.MyData.AccAttendance);
 
 
-		if(icon.item_0_id == 1500034)
-			rewardIcon.SetItem(icon.item_0_main_param);
+		if(todayReward.item_0_id == 1500034)
+			rewardIcon.SetItem(todayReward.item_0_main_param);
 		else 
-			rewardIcon.SetItem(icon.item_0_id);
+			rewardIcon.SetItem(todayReward.item_0_id);
 
 		_ChangePageInfo();
 	}

@@ -7,7 +7,7 @@ using Repo.CardCategory;
 /// </summary>
 public class UIPopupGetMailCard : UIPopUp
 {
-    const int MAX_SELL_COUNT = 30;
+    const int SLOT_COUNT = 30;
 
     public UILabel labelDesc;
     public UILabel labelCardName;
@@ -71,11 +71,11 @@ public class UIPopupGetMailCard : UIPopUp
         }
     }
     /// <summary>
-    /// Pre-creates MAX_SELL_COUNT (30) hidden slots under the grid.
+    /// Pre-creates SLOT_COUNT (30) hidden slots under the grid.
     /// </summary>
     void _Init()
     {
-        for (int i = 0; i < MAX_SELL_COUNT; ++i)
+        for (int i = 0; i < SLOT_COUNT; ++i)
         {
             GameObject go = NGUITools.AddChild(grid.gameObject, prefabItem);
             ImageLoader item = go.GetComponent<ImageLoader>();

@@ -51,13 +51,13 @@ public class UIPopupLineUp : UIPopUp
                 }
                 NGUITools.SetActive(lineUps[lineUpID].gameObject, true);
                 
-                GachaLineUp_Data_Sheet table2 = SelectorDB.Instance.GetSheet<GachaLineUp_Data_Sheet>(line.lineup);
-                List<int> huckey = new List<int>();
-                foreach (var line2 in table2.list)
+                GachaLineUp_Data_Sheet lineUpTable = SelectorDB.Instance.GetSheet<GachaLineUp_Data_Sheet>(line.lineup);
+                List<int> cardIDs = new List<int>();
+                foreach (var lineUpRow in lineUpTable.list)
                 {
-                    huckey.Add(line2.ID);
+                    cardIDs.Add(lineUpRow.ID);
                 }
-                lineUps[lineUpID].SetCardList(lineUpID, huckey.ToArray());
+                lineUps[lineUpID].SetCardList(lineUpID, cardIDs.ToArray());
             }
         }
         

@@ -18,11 +18,11 @@ public class UIPopupMSReward : UIPopUp {
 		labelTitle.text = title;
 		labelDesc.text = desc;
 
-		foreach(int index in kinds)
+		foreach(int kind in kinds)
 		{
 			GameObject go = NGUITools.AddChild(grid.gameObject, prefab);
 			UIItemMSReward item = go.GetComponent<UIItemMSReward>();
-			item.SetItem(index);
+			item.SetItem(kind);
 		}
 
 		m_action = action;
