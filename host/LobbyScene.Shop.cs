@@ -150,8 +150,8 @@ namespace Host
 
             gc.screenFader = Add<UITweenPlayer>(go, "Fader");
             gc.screenFader.gameObject.AddComponent<UISprite>().spriteName = "fade";
-            ShopTween<TweenAlpha>(gc.screenFader.gameObject, 10201, 0.3f).from = 0f;
-            ShopTween<TweenAlpha>(gc.screenFader.gameObject, 10202, 0.3f).to = 0f;
+            IdleTween<TweenAlpha>(gc.screenFader.gameObject, 10201, 0.3f).from = 0f;
+            IdleTween<TweenAlpha>(gc.screenFader.gameObject, 10202, 0.3f).to = 0f;
             gc.screenFader.gameObject.SetActive(false);
 
             // Where 1, 3 and 7 cards (bottom row, top row) lie, how far apart and how large.
@@ -167,17 +167,17 @@ namespace Host
 
             gc.gatChaCardParent = Child(go, "Cards");
             gc.cardBottomUp = gc.gatChaCardParent.AddComponent<UITweenPlayer>();
-            ShopTween<TweenPosition>(gc.gatChaCardParent, 30201, 0.3f).to = new Vector3(0f, 60f, 0f);
+            IdleTween<TweenPosition>(gc.gatChaCardParent, 30201, 0.3f).to = new Vector3(0f, 60f, 0f);
             for (int i = 0; i < 7; i++)
             {
                 GameObject c = Button(gc.gatChaCardParent, "Card" + i, NOTIFICATION.SELECT_CARD, null);
                 GatChaCard card = gc.cardObjs[i] = c.AddComponent<GatChaCard>();
                 card.tweenPlayer = c.AddComponent<UITweenPlayer>();
-                ShopTween<TweenPosition>(c, 30101, 0.5f);
+                IdleTween<TweenPosition>(c, 30101, 0.5f);
                 // The flip (face turning up) and the new card's pop.
                 GameObject flip = Child(c, "Flip");
-                ShopTween<TweenScale>(flip, 30102, 0.3f).from = new Vector3(0f, 1f, 1f);
-                ShopTween<TweenScale>(flip, 30103, 0.3f).from = new Vector3(1.3f, 1.3f, 1f);
+                IdleTween<TweenScale>(flip, 30102, 0.3f).from = new Vector3(0f, 1f, 1f);
+                IdleTween<TweenScale>(flip, 30103, 0.3f).from = new Vector3(1.3f, 1.3f, 1f);
                 card.cardIllust = ShopIllust(flip);
                 card.sprBack = Add<UISprite>(Child(flip, "Back"), "Sprite");
                 card.goHighEff = Child(c, "HighEff");
@@ -193,8 +193,8 @@ namespace Host
             newCard.cardIllust = ShopIllust(newCard.gameObject);
             newCard.rarity = ShopGrade<GradeCtrlExt>(newCard.gameObject);
             newCard.rarity.tweenPlayer = newCard.rarity.gameObject.AddComponent<UITweenPlayer>();
-            ShopTween<TweenScale>(newCard.rarity.gameObject, 20101, 0.3f).from = Vector3.zero;
-            newCard.raritys = ShopTween<TweenPosition>(newCard.rarity.gameObject, 20102, 0.3f);
+            IdleTween<TweenScale>(newCard.rarity.gameObject, 20101, 0.3f).from = Vector3.zero;
+            newCard.raritys = IdleTween<TweenPosition>(newCard.rarity.gameObject, 20102, 0.3f);
             newCard.animeCrad = Add<Animator>(newCard.gameObject, "CardAnime");
             newCard.animeNew = Child(newCard.gameObject, "New");
             newCard.anime_raritys = Add<Animator>(newCard.gameObject, "Raritys");
@@ -257,7 +257,7 @@ namespace Host
             return illust;
         }
 
-        static T ShopTween<T>(GameObject go, int group, float duration) where T : UITweener
+        static T IdleTween<T>(GameObject go, int group, float duration) where T : UITweener
         {
             T tween = go.AddComponent<T>();
             tween.tweenGroup = group;

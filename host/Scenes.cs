@@ -42,8 +42,8 @@ namespace Host
                 sprite.spriteName = "logo_" + i;
                 // Hidden until its player fades it in (10201) and out (10202).
                 sprite.alpha = 0f;
-                ShopTween<TweenAlpha>(sprite.gameObject, 10201, 0.5f).from = 0f;
-                ShopTween<TweenAlpha>(sprite.gameObject, 10202, 0.5f).to = 0f;
+                IdleTween<TweenAlpha>(sprite.gameObject, 10201, 0.5f).from = 0f;
+                IdleTween<TweenAlpha>(sprite.gameObject, 10202, 0.5f).to = 0f;
             }
             // A tap anywhere skips, as the scene's full-screen button does.
             Button(root, "Skip", NOTIFICATION.SKIP_LOGO, null).GetComponent<BoxCollider>().size = new Vector3(1280f, 720f, 0f);

@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
 
 	Vector3 mStart;
 	float mWait;
-	float mRunning;
+	float mRunningTime;
 	bool mReverse;
 
 	public static Hashtable Hash(params object[] args)
@@ -39,21 +39,21 @@ public class iTween : MonoBehaviour
 	static void Launch(GameObject target, Hashtable args, string type, float unit)
 	{
 		// iTween takes the keys in any case.
-		Hashtable a = new Hashtable();
-		foreach (DictionaryEntry e in args) a[e.Key.ToString().ToLowerInvariant()] = e.Value;
+		Hashtable lowerArgs = new Hashtable();
+		foreach (DictionaryEntry e in args) lowerArgs[e.Key.ToString().ToLowerInvariant()] = e.Value;
 
-		Vector3 amount = a.Contains("amount") ? (Vector3)a["amount"] : Vector3.zero;
-		if (a.Contains("x")) amount.x = Convert.ToSingle(a["x"]);
-		if (a.Contains("y")) amount.y = Convert.ToSingle(a["y"]);
-		if (a.Contains("z")) amount.z = Convert.ToSingle(a["z"]);
+		Vector3 amount = lowerArgs.Contains("amount") ? (Vector3)lowerArgs["amount"] : Vector3.zero;
+		if (lowerArgs.Contains("x")) amount.x = Convert.ToSingle(lowerArgs["x"]);
+		if (lowerArgs.Contains("y")) amount.y = Convert.ToSingle(lowerArgs["y"]);
+		if (lowerArgs.Contains("z")) amount.z = Convert.ToSingle(lowerArgs["z"]);
 
 		iTween tw = target.AddComponent<iTween>();
 		tw.type = type;
 		tw.amount = amount * unit;
-		if (a.Contains("time")) tw.time = Convert.ToSingle(a["time"]);
-		if (a.Contains("delay")) tw.delay = Convert.ToSingle(a["delay"]);
-		if (a.Contains("looptype")) tw.loopType = (LoopType)Enum.Parse(typeof(LoopType), a["looptype"].ToString(), true);
-		if (a.Contains("easetype")) tw.easeType = a["easetype"].ToString();
+		if (lowerArgs.Contains("time")) tw.time = Convert.ToSingle(lowerArgs["time"]);
+		if (lowerArgs.Contains("delay")) tw.delay = Convert.ToSingle(lowerArgs["delay"]);
+		if (lowerArgs.Contains("looptype")) tw.loopType = (LoopType)Enum.Parse(typeof(LoopType), lowerArgs["looptype"].ToString(), true);
+		if (lowerArgs.Contains("easetype")) tw.easeType = lowerArgs["easetype"].ToString();
 		tw.mStart = type == "move" ? target.transform.localPosition : target.transform.localEulerAngles;
 		tw.mWait = tw.delay;
 		Console.Error.WriteLine("[iTween] " + type + " " + target.name + " by " + tw.amount + " in " + tw.time + "s, delay " + tw.delay + ", " + tw.loopType + ", " + tw.easeType);
@@ -69,8 +69,8 @@ public class iTween : MonoBehaviour
 			delta = -mWait;
 			mWait = 0f;
 		}
-		mRunning += delta;
-		float percent = time > 0f ? Mathf.Clamp01(mRunning / time) : 1f;
+		mRunningTime += delta;
+		float percent = time > 0f ? Mathf.Clamp01(mRunningTime / time) : 1f;
 		Apply(Ease(mReverse ? 1f - percent : percent));
 		if (percent < 1f) return;
 
@@ -81,7 +81,7 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		mReverse = !mReverse;
-		mRunning = 0f;
+		mRunningTime = 0f;
 		mWait = delay;
 	}
 
