@@ -592,7 +592,7 @@ public class AssetBundleManager : MonoBehaviour
                         str = sr.ReadLine();
                         if (str != null && str.StartsWith("BundleExtension:"))
                         {
-                            PatchLog.BundleExtension = System.Convert.ToString(str.Substring("BundleExtension:".Length));
+                            PatchLog.BundleExtension = str.Substring("BundleExtension:".Length);
                         }
                         else
                         {
@@ -602,7 +602,7 @@ public class AssetBundleManager : MonoBehaviour
                         str = sr.ReadLine();
                         if (str != null && str.StartsWith("DirectoryName:"))
                         {
-                            PatchLog.DirectoryName = System.Convert.ToString(str.Substring("DirectoryName:".Length));
+                            PatchLog.DirectoryName = str.Substring("DirectoryName:".Length);
                         }
                         else
                         {
@@ -612,7 +612,7 @@ public class AssetBundleManager : MonoBehaviour
                         str = sr.ReadLine();
                         if (str != null && str.StartsWith("MD5:"))
                         {
-                            PatchLog.MD5 = System.Convert.ToString(str.Substring("MD5:".Length));
+                            PatchLog.MD5 = str.Substring("MD5:".Length);
                         }
                         else
                         {
@@ -645,9 +645,9 @@ public class AssetBundleManager : MonoBehaviour
         {
             PatchLogInfo PatchLog = new PatchLogInfo();
             PatchLog.BundleName = BundleName;
-            PatchLog.BundleExtension = System.Convert.ToString(BundleExtension);
-            PatchLog.DirectoryName = System.Convert.ToString(DirectoryName);
-            PatchLog.MD5 = System.Convert.ToString(MD5);
+            PatchLog.BundleExtension = BundleExtension;
+            PatchLog.DirectoryName = DirectoryName;
+            PatchLog.MD5 = MD5;
 
             PatchLogs[BundleName] = PatchLog;
 

@@ -82,7 +82,7 @@ public class BundleContainer
 
             GameObject go = UnityEngine.Object.Instantiate(original.gameObject) as GameObject;
             go.name = original.gameObject.name;
-            instance = go.GetComponent(m_type) as Component;
+            instance = go.GetComponent(m_type);
         }
         else
         {

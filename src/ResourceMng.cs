@@ -420,7 +420,7 @@ public class ResourceMng : MonoBehaviour
             // main asset.
             if (_type.IsSubclassOf(typeof(Component)))
             {
-                _callback((bc.GetInstance()));
+                _callback(bc.GetInstance());
             }
             else
             {

@@ -61,7 +61,7 @@ public class Test :	MonoBehaviour {
 		else
 		{
 			
-			UINotificationCenter.Instance.PostNotification (m_EventName,(object) m_EventParam);
+			UINotificationCenter.Instance.PostNotification (m_EventName, m_EventParam);
 		}
 		m_isPressed = false;
 	}

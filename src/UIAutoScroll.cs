@@ -8,7 +8,7 @@ public class UIAutoScroll : MonoBehaviour
 	Vector3 m_endPos;
 
 	public float scrollSpeed = 100.0f;
-	public float fullWidth = (1706.0f);
+	public float fullWidth = 1706.0f;
 
 	void OnEnable()
 	{

@@ -31,7 +31,7 @@ public class UITakeAllMailBox : MonoBehaviour {
 		}
 		else
 		{
-			UINotificationCenter.Instance.PostNotification (m_EventName,(object) m_EventParam);
+			UINotificationCenter.Instance.PostNotification (m_EventName, m_EventParam);
 		}
 
 		mailBox.isTakeAll = true;
