@@ -587,9 +587,7 @@ public class IngameManager : Master {
 
         // The player's arts are saved here because InitGame resets _fCurrentArts to 0. goReTry
         // restores them if they are above 0.
-        float fArts = SelectorData.InGameData._fCurrentArts;
-
-        SelectorData.InGameData._fRemainArts = fArts;
+        SelectorData.InGameData._fRemainArts = SelectorData.InGameData._fCurrentArts;
 
         InitGame();
 
@@ -617,8 +615,7 @@ public class IngameManager : Master {
     /// </summary>
     void setGameCards()
     {
-        int iSize = SelectorData.InGameData._CardList.Count;
-        _lbCards.text = iSize.ToString();
+        _lbCards.text = SelectorData.InGameData._CardList.Count.ToString();
     }
 
     void setMana()
@@ -629,24 +626,18 @@ public class IngameManager : Master {
         {
             // Regen is per second, scaled by deltaTime. For example, with a regen of 5 at 60 fps,
             // each frame adds about 0.083.
-            float fMana = SelectorData.InGameData._fCurrentMana + (Time.deltaTime * SelectorData.InGameData._MainSummon.getWPRegen() );
-            SelectorData.InGameData._fCurrentMana = fMana;
+            SelectorData.InGameData._fCurrentMana += Time.deltaTime * SelectorData.InGameData._MainSummon.getWPRegen();
         }
 
         // The AI fills its mana at the rate set by the stage's AI data (WP_Charge). It uses the
         // same cap and state gates as the player.
         if( !SelectorData.InGameData._bGameTutorial && SelectorData.InGameData._fEnemyMana < SelectorData.InGameData._nMaxMana && SelectorData.InGameData._GameState == eGameState._BATTLE )
         {
-            float fMana = SelectorData.InGameData._fEnemyMana + (Time.deltaTime * SelectorData.InGameData._AIData.WP_Charge );
-            SelectorData.InGameData._fEnemyMana = fMana;
+            SelectorData.InGameData._fEnemyMana += Time.deltaTime * SelectorData.InGameData._AIData.WP_Charge;
         }
 
-        float fFloatMana = SelectorData.InGameData._fCurrentMana;
-
         // Casting to int truncates, so 49.9 mana shows as "49".
-        int iIntMana = ( int ) ( fFloatMana );
-
-        _lbMana.text = iIntMana.ToString();
+        _lbMana.text = ( (int)SelectorData.InGameData._fCurrentMana ).ToString();
     }
 
 
@@ -1390,16 +1381,14 @@ public class IngameManager : Master {
             {
                 // The inactive panel is dimmed to about 40 % grey and drawn underneath at depth
                 // 21.
-                Color _color = new Color(0.4f, 0.4f, 0.41f, 1.0f);
-                objCard.setColor(_color);
+                objCard.setColor(new Color(0.4f, 0.4f, 0.41f, 1.0f));
 
                 objCard.setOverPosition( false );
             }
 
             foreach(CardObj objArtsCard in SelectorData.InGameData._ArtsCard)
             {
-                Color _color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-                objArtsCard.setColor(_color);
+                objArtsCard.setColor(new Color(1.0f, 1.0f, 1.0f, 1.0f));
 
                 objArtsCard.setOverPosition( true );
             }
@@ -1414,16 +1403,14 @@ public class IngameManager : Master {
         {
             foreach(CardObj objCard in SelectorData.InGameData._Card)
             {
-                Color _color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-                objCard.setColor(_color);
+                objCard.setColor(new Color(1.0f, 1.0f, 1.0f, 1.0f));
 
                 objCard.setOverPosition( true );
             }
 
             foreach(CardObj objArtsCard in SelectorData.InGameData._ArtsCard)
             {
-                Color _color = new Color(0.4f, 0.4f, 0.40f, 1.0f);
-                objArtsCard.setColor(_color);
+                objArtsCard.setColor(new Color(0.4f, 0.4f, 0.40f, 1.0f));
 
                 objArtsCard.setOverPosition( false );
             }
@@ -1488,8 +1475,7 @@ public class IngameManager : Master {
         if(SelectorData.InGameData._AIDeckList.Count > 0)
         {
             // Rand(7) picks the requested line for CreateEnemy, which expects 0–6.
-            int nMaxRow = Rand(7);
-            CreateEnemy(nMaxRow);
+            CreateEnemy(Rand(7));
         }
     }
 

@@ -155,7 +155,6 @@ public class UIGatCha : UIScene
 
         float startTime = 0f; // 애니메이션 시작 시간
         float timeGap = 0.05f; // 카드간 애니메이션 시간 차이
-        Vector3 originPos = Vector3.zero;
         // Cards are placed 1000 units above their final spot and tween down by startOffset into
         // place.
         Vector3 startOffset = new Vector3(0, -1000, 0);

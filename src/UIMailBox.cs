@@ -52,7 +52,6 @@ public class UIMailBox : UIScene  {
 				// Dictionary.Add throws if two messages share an idx.
 				m_itemList.Add(msg.idx, item);
 				MailList.Add(msg.idx);
-				GameObject temp = GameObject.Find(item.name);
 
 				item.transform.localPosition = new Vector3(0,0,0);
 				item.transform.localScale = new Vector3(1,1,1);

@@ -50,8 +50,6 @@ public class UIPopupMailBox : UIPopUp
                 // UpdateUI builds them again.
                 m_itemList.Add(msg.idx, item);
 
-				GameObject obj = GameObject.Find (item.name);
-
 				item.transform.localPosition = new Vector3 (0, 0, 0);
 				item.transform.localScale = new Vector3 (1, 1, 1);
 				

@@ -23,16 +23,12 @@ public class UIShopListCtrl : MonoBehaviour {
     public GameObject AddChildGrid()
     {
         // 인벤토리에 아이템 하나 추가시키기
-        GameObject item = NGUITools.AddChild(grid.gameObject, prefabItem);
-
-        return item;
+        return NGUITools.AddChild(grid.gameObject, prefabItem);
     }
 
     public GameObject AddChildTable()
     {
-        GameObject item = NGUITools.AddChild(table.gameObject, prefabItem);
-
-        return item;
+        return NGUITools.AddChild(table.gameObject, prefabItem);
     }
 
     /// <summary>

@@ -13,7 +13,7 @@ public class UIWidget : UIRect
 	[SerializeField] protected int mHeight = 100;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
-	public override float alpha { get { return mColor.a; } set { Color c = mColor; c.a = value; mColor = c; } }
+	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
 	public virtual int width { get { return mWidth; } set { mWidth = Mathf.Max(2, value); } }
 	public virtual int height { get { return mHeight; } set { mHeight = Mathf.Max(2, value); } }
 
