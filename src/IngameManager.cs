@@ -683,7 +683,7 @@ public class IngameManager : Master {
 
         // The circle spins only above 10000 arts. AI arts use the same scale: 10000 points buy one
         // cost unit (see AIPickArtsCard).
-        if( SelectorData.InGameData._fCurrentArts > 10000f )
+        if( SelectorData.InGameData._fCurrentArts > CardObj.ARTS_UNIT )
             _sprCharCircle.transform.Rotate( 0f, 0f, -1.5f );
 
         // These timers keep running outside _BATTLE, so on entering battle they may already exceed
@@ -757,7 +757,7 @@ public class IngameManager : Master {
 
                 while( !bLineCheck )
                 {
-                    if(iCheckLine >= 0 && iCheckLine < 7)
+                    if(iCheckLine >= 0 && iCheckLine < InGameData.LINE_COUNT)
                     {
                         if(!SelectorData.InGameData._EnemyArray[iCheckLine])
                         {
@@ -767,7 +767,7 @@ public class IngameManager : Master {
                         }
                     }
 
-                    if(iCheckLine >= 7)
+                    if(iCheckLine >= InGameData.LINE_COUNT)
                     {
                         break;
                     }
@@ -780,7 +780,7 @@ public class IngameManager : Master {
                 // indexes _EnemyArray below 0.
                 while( !bLineCheck )
                 {
-                    if(iCheckLine >= 0 && iCheckLine < 7 && !SelectorData.InGameData._EnemyArray[iCheckLine])
+                    if(iCheckLine >= 0 && iCheckLine < InGameData.LINE_COUNT && !SelectorData.InGameData._EnemyArray[iCheckLine])
                     {
                         iLine = iCheckLine;
                         bLineCheck = true;
@@ -1029,7 +1029,7 @@ public class IngameManager : Master {
             {
                 // An idle enemy that is not overlapped gets a new target of x = 0, which keeps it
                 // advancing toward the player.
-                if(objEnemy.getState() == 0 && SelectorData.InGameData._GameState == eGameState._BATTLE && objEnemy.getOverlaped() == false)
+                if(objEnemy.getState() == (int)eSummonState._IDLE && SelectorData.InGameData._GameState == eGameState._BATTLE && objEnemy.getOverlaped() == false)
                 {
                     objEnemy.MoveTo(0);
                 }
@@ -1474,8 +1474,8 @@ public class IngameManager : Master {
     {
         if(SelectorData.InGameData._AIDeckList.Count > 0)
         {
-            // Rand(7) picks the requested line for CreateEnemy, which expects 0–6.
-            CreateEnemy(Rand(7));
+            // Rand(InGameData.LINE_COUNT) picks the requested line for CreateEnemy, which expects 0–6.
+            CreateEnemy(Rand(InGameData.LINE_COUNT));
         }
     }
 
@@ -1658,7 +1658,7 @@ public class IngameManager : Master {
 
             // AI arts are counted per 10000. For example, 25000 gives a cost budget of 2. Arts are
             // not deducted here.
-            int nCost = (int)SelectorData.InGameData._fEnemyArts / 10000;
+            int nCost = (int)SelectorData.InGameData._fEnemyArts / (int)CardObj.ARTS_UNIT;
 
             if(nCost >= _list[_index].Cost)
             {

@@ -19,7 +19,7 @@ public class NetManager : MonoBehaviour
 	/// <summary>
 	/// MessageBox's first argument for a list of mails (take all).
 	/// </summary>
-	const int MAIL_TAKE_ALL = -8;
+	public const int MAIL_TAKE_ALL = -8;
 
 	static NetManager m_instance = null;
 	public static NetManager Instance

@@ -77,7 +77,7 @@ public class UILoginBonus : UIScene
 		Reward_Data_Param todayReward = data.list.Find(rhs => rhs.ID == SelectorData.MyData.AccAttendance);
 
 
-		if(todayReward.item_0_id == 1500034)
+		if(todayReward.item_0_id == (int)SPC_ITEM_ID.CARD)
 			rewardIcon.SetItem(todayReward.item_0_main_param);
 		else 
 			rewardIcon.SetItem(todayReward.item_0_id);

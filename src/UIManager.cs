@@ -28,7 +28,7 @@ public class UIManager : MonoBehaviour
 	/// The fade-in of a newly opened screen or popup.
 	/// </summary>
 	public const float FADE_IN_TIME = 0.5f;
-	const float FADE_OUT_TIME = 0.3f;
+	public const float FADE_OUT_TIME = 0.3f;
 
 	static UIManager s_instance = null;
 	public static UIManager Instance

@@ -121,7 +121,7 @@ public class UIPopupMailBox : UIPopUp
             }
         }
 
-        NetManager.Instance.Send(eReq.MessageBox, _ResTakeAllMessage, -8, allmailList.ToArray());
+        NetManager.Instance.Send(eReq.MessageBox, _ResTakeAllMessage, NetManager.MAIL_TAKE_ALL, allmailList.ToArray());
     }
 
     void _OnShowMail(object obj)

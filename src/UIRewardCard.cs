@@ -14,9 +14,9 @@ public class UIRewardCard : MonoBehaviour {
 	public void Set( Reward_Data_Param _reward ) {
 		m_reward = _reward;
 
-		// Only rewards whose first item id is 1500034 update the display; any other reward is
+		// Only rewards whose first item is SPC_ITEM_ID.CARD update the display; any other reward is
 		// stored but leaves labels, grade and image untouched.
-		if ( m_reward.item_0_id != 1500034 ) {
+		if ( m_reward.item_0_id != (int)SPC_ITEM_ID.CARD ) {
 			return;
 		}
 

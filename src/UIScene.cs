@@ -79,11 +79,11 @@ public abstract class UIScene : UIBase
 
             // Fades out over 0.3 s while the old screen closes, then fades in over 0.5 s as the
             // new one opens.
-            UIManager.Instance.StartFade(Color.black, false, 0.3f);
+            UIManager.Instance.StartFade(Color.black, false, UIManager.FADE_OUT_TIME);
             yield return StartCoroutine(m_subScenes[m_curScene].CR_CloseUI());
             UINotificationCenter.Instance.PostNotification(NOTIFICATION.SHOW_MAINMENU, false);
         }
-        UIManager.Instance.StartFade(Color.black, true, 0.5f);
+        UIManager.Instance.StartFade(Color.black, true, UIManager.FADE_IN_TIME);
         m_subScenes[subSceneID].OpenUI();
         m_curScene = subSceneID;
 

@@ -61,8 +61,8 @@ public class UIShopBoosterPack : UIBase
         foreach (Store_Data_Param param in sheet.list)
         {
 
-            // Only store type 1 entries go in this list.
-            if (param.store_type != 1)
+            // Only booster-pack entries go in this list.
+            if (param.store_type != (int)SHOP_TYPE.BOOSTER_PACK)
                 continue;
 
             GameObject go;
@@ -85,8 +85,8 @@ public class UIShopBoosterPack : UIBase
 
     void _Reposition()
     {
-        scrollLists[0].Reposition();
-        scrollLists[1].Reposition();
+        scrollLists[(int)TAB.WM].Reposition();
+        scrollLists[(int)TAB.SP].Reposition();
     }
 
     void _OnChangeTab(object obj)

@@ -14,9 +14,6 @@ namespace AssemblyCSharp
 		_SUMMON_R,
 	}
 
-	/// <summary>
-	/// _IDLE must stay 0: IngameManager reads getState() == 0 as an idle enemy.
-	/// </summary>
 	public enum eSummonState
 	{
 		_IDLE = 0,
