@@ -180,7 +180,7 @@ namespace Selector.Tests
                 Call(m, "CreateEnemy", line);
                 return D._Enemy[D._Enemy.Count - 1].getLine();
             };
-            Array.Clear(D._EnemyArray, 0, 7);
+            Array.Clear(D._EnemyArray, 0, InGameData.LINE_COUNT);
             D._EnemyArray[3] = true;
             Assert.Equal(1, summon(1));
             Assert.Equal(4, summon(1 + 3));

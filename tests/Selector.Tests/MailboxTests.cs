@@ -52,7 +52,7 @@ namespace Selector.Tests
         static void ManyMails(GameServer server, int n)
         {
             for (int i = 0; i < n; i++)
-                server.Data.mails.Add(new GameServer.Mail { idx = 1001 + i, kind = 1500029, amount = 10, y_nick = "Selector" });
+                server.Data.mails.Add(new GameServer.Mail { idx = 1001 + i, kind = (int)SPC_ITEM_ID.SP, amount = 10, y_nick = "Selector" });
             SelectorData.MyData.Apply(JsonMapper.ToObject(JsonMapper.ToJson(new Dictionary<string, object> { { "mails", server.Data.mails } })));
         }
 

@@ -82,7 +82,7 @@ namespace Selector.Tests
 
             // The account and the tables.
             Assert.Equal(3000, SelectorData.MyData.GetCurrency(CURRENCY.SP));
-            Item_Data_Param item = SelectorDB.Instance.GetParam<Item_Data_Param>(1500019);
+            Item_Data_Param item = SelectorDB.Instance.GetParam<Item_Data_Param>((int)SPC_ITEM_ID.FINAL_TICKET);
             Assert.Equal("決賽入場券", item.name_tw);
             Assert.Null(SelectorDB.Instance.GetParam<Item_Data_Param>(42));
         }
@@ -169,7 +169,7 @@ namespace Selector.Tests
                 Assert.Empty(Engine.Exceptions);
                 Assert.Null(SelectorDB.Instance.GetParam<Dialogue_Data_Param>(7));
                 Assert.Null(SelectorDB.Instance.GetParam<Item_Data_Param>(7));
-                Assert.NotNull(SelectorDB.Instance.GetParam<Item_Data_Param>(1500019));
+                Assert.NotNull(SelectorDB.Instance.GetParam<Item_Data_Param>((int)SPC_ITEM_ID.FINAL_TICKET));
             }
             finally
             {

@@ -351,7 +351,7 @@ namespace Selector.Tests
             Assert.False(popup.chances[0].gameObject.activeSelf);
             Assert.False(popup.lineUps[0].gameObject.activeSelf);
             Assert.Equal("3%", popup.chances[4].labelChance.text);
-            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.RARITY_NORMAL + 4), popup.lineUps[4].labelRarity.text);
+            Assert.Equal(UIUtil.GetText(SYSTEM_STRING.RARITY_LEGEND), popup.lineUps[4].labelRarity.text);
 
             Click("LineUp4/Grid/000");
             Assert.Equal("大天使 弧光蓋因", Find("UIPopupCardDetail/Name").GetComponent<UILabel>().text);
